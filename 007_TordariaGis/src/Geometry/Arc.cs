@@ -1,0 +1,185 @@
+using Tordaria.Gis.Geometry.Support;
+using Tordaria.Gis.Geometry.Utils;
+namespace Tordaria.Gis.Geometry
+{
+    /// <summary>
+    /// Implements a Curve base class.  An Arc represents a circular arc defined by
+    /// its start and end points, its radius and its normal vector.
+    /// </summary>
+    public class Arc : Curve
+    {
+
+        protected CoordinateList _coordinateList;
+        protected NormalVector _normalVector;
+        protected double _radius;
+        protected ReadonlyCoordinate _centerPoint;
+      
+		public Arc() { }
+
+		public Arc(double X1, double Y1, double Z1,
+					double X2, double Y2, double Z2,
+					double I, double J, double K,
+                    double Radius)
+		{
+			// The coordList setter enforces exactly two points, the start and the end of the arc.
+			coordList = new CoordinateList(Dimension.dim3D,X1,Y1,Z1,X2,Y2,Z2);
+			_normalVector	= new NormalVector(I,J,K);
+			_radius			= Radius;
+
+			_valid			= true;
+		}
+        public ReadonlyCoordinate centerPoint
+        {
+            get
+            {
+                // The center is computed lazily and cached. Later changes to radius, normal or
+                // coordinates do not refresh it.
+                if (_centerPoint == null)
+                {
+                    Coordinate c = ArcMath.GetCircleCenter(coordList.startPoint, coordList.endPoint, _radius, normalVector);
+                    _centerPoint = new ReadonlyCoordinate(this);
+                    _centerPoint.dX = c.X;
+                    _centerPoint.dY = c.Y;
+                    _centerPoint.dZ = c.Z;
+                }
+                return _centerPoint;
+            }
+        }
+
+    
+
+        /// <summary>
+        /// The collection of coordinates that define the form of the Arc.
+        /// </summary>
+        public override CoordinateList coordList
+		{
+			get{return _coordinateList;}
+			set
+			{
+				if (value.Count!=2)
+				throw new System.ArgumentException("coordList for arc must have exactly 2 points");
+				
+				_coordinateList = value;
+			}
+		}
+
+        public double radius
+        {
+            get
+            {
+                return _radius;
+            }
+            set
+            {
+                _radius = value;
+            }
+        }
+
+        /// <summary>
+        /// The normal of the arc (expressed in vector form, I=i-unit,J = j-unit, K=k-unit)
+        /// </summary>
+        public NormalVector normalVector
+        {
+            get
+            {
+                return _normalVector;
+            }
+            set
+            {
+                _normalVector = value;
+            }
+        }
+
+
+        internal override BoundingBox getEnvelope()
+        {
+            double minx, miny ;
+            double maxx,maxy;
+            
+            
+            // The box starts as the extent of the two endpoints, and the steps below widen it
+            // where the arc crosses an axis extreme.
+            if (coordList.startPoint.X>coordList.endPoint.X )
+            {
+                maxx = coordList.startPoint.X; 
+                minx = coordList.endPoint.X;
+            }
+            else
+            {
+                minx = coordList.startPoint.X;
+                maxx = coordList.endPoint.X;
+            } 
+
+             if (coordList.startPoint.Y>coordList.endPoint.Y )
+            {
+                maxy = coordList.startPoint.Y; 
+                miny = coordList.endPoint.Y;
+            }
+            else
+            {
+                miny = coordList.startPoint.Y;
+                maxy = coordList.endPoint.Y;
+            } 
+
+            // relative co-ords centered at arc
+            double x1 = (coordList.startPoint.X - centerPoint.X) / _radius;
+            // Dividing by the radius puts the endpoints on a unit circle around the center. A zero
+            // radius produces infinities or NaN.
+            double y1 = (coordList.startPoint.Y - centerPoint.Y) / _radius;
+            double x2 = (coordList.endPoint.X - centerPoint.X) / _radius;
+            double y2 = (coordList.endPoint.Y - centerPoint.Y) / _radius;
+
+
+            /* ******************************************************
+             *           O O O o o 
+             *        O o           o O 
+             *
+             *      O o               o O   
+             *      oX               Xo 
+             *        O                    O
+             *       O                   O
+             *        O       <<<        O
+             *          O              O   
+             *           o             O
+             *             O O O o o O 
+             *
+             */
+            if ((y1 > 0 && y2 < 0) || (y1 < 0 && y2 > 0)) 
+            {
+                // The endpoints lie on opposite sides of the horizontal through the center, so the
+                // arc may pass the leftmost or rightmost point of the circle. The sign of x1 picks
+                // which side is reached.
+                if (x1 < 0) minx = centerPoint.X - _radius;
+                if (x1 > 0) maxx = centerPoint.X + _radius;
+            }
+
+
+            /* ******************************************************
+             *           o o o O O 
+             *        o O           O o 
+             *      o o               O o   
+             *      oX               Xo 
+             *        o                    o
+             *       o                     o
+             *        o       >>>>        o
+             *          o              o 
+             *           O            o 
+             *             O O O O O 
+             *
+             */
+            if ((x1 > 0 && x2 < 0) || (x1 < 0 && x2 > 0)) 
+            {
+                // The endpoints lie on opposite sides of the vertical through the center, so the
+                // arc may pass the top or bottom of the circle. The sign of y1 picks which one is
+                // reached.
+                if (y1 < 0) miny = centerPoint.Y - _radius;
+                if (y1 > 0) maxy = centerPoint.Y + _radius;
+            }
+
+           
+
+            _envelope = new BoundingBox(minx, miny, maxx, maxy);
+            return _envelope;
+        }
+	}
+}

@@ -1,0 +1,12 @@
+namespace Tordaria.Gis.DataServices.GDO.Sqlserver
+{
+    /// <summary>
+    /// Sql Server SqlParameterCollection 
+    /// </summary>
+    public class GdoSqlParameterCollection : SptlDbParameterCollection
+    {
+        internal GdoSqlParameterCollection():base()
+        {
+        }
+    }
+}

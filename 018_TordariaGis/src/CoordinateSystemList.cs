@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using Tordaria.Gis.ReferenceSystemServices;
+
+namespace Tordaria.Gis
+{
+    public class CoordinateSystemList : List<CoordinateSystem>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tordaria.Gis.DocumentServices
+{
+	public class Project
+	{
+		public Project()
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Tordaria.Gis.Support;
+
+namespace Tordaria.Gis
+{
+	public class GisSettings : DictionaryPlus<string, string>
+	{
+		public GisSettings()
+		{
+		}
+	}
+}

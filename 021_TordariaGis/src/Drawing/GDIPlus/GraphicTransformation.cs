@@ -1,0 +1,10 @@
+namespace Tordaria.Gis.Drawing.GDIPlus
+{	
+	/// <summary>
+	/// Placeholder type with no members.
+	/// </summary>
+	class GraphicTransformation
+	{
+		
+	}
+}

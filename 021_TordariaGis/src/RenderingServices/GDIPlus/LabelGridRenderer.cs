@@ -1,0 +1,133 @@
+using System;
+using System.Drawing;
+using Tordaria.Gis.Geometry;
+using Tordaria.Gis.Geometry.Support;
+using Tordaria.Gis.Geometry.Utils;
+using Tordaria.Gis.RenderingServices.PlanarBase;
+using Point = System.Drawing.Point;
+
+namespace Tordaria.Gis.RenderingServices.GDIPlus
+{
+    public partial class LabelGridRenderer : BitmapMapRendererBase
+    {
+        protected Font _outFont;
+        protected SolidBrush _outBrush;
+
+        public LabelGridRenderer(BitmapMap map, RenderStyle s) : base(map, s) { }
+
+
+        public override void PrepareToRender()
+        {
+            base.PrepareToRender();
+            _outFont = new Font((String)_style["FontFamilyName"], Convert.ToSingle(_style["FontSize"]), (FontStyle)_style["FontStyle"], 
+                (GraphicsUnit)_style["GraphicsUnit"]);
+            
+            _outBrush = new SolidBrush((Color)_style["FontColor"]);
+        }
+
+        /// <summary>
+        /// The main entry to render a geometry item in a point way.
+        /// </summary>
+        /// <param name="geometry">The input geometry instance.</param>
+        public override void RenderGeometry(GeometryBase geometry)
+        {
+            renderGeometry(_forwardTransform.Transform(geometry));
+        }
+
+
+        /// <summary>
+        /// The inner processing entry to render a (transformed) Label in a label way.
+        /// </summary>
+        /// <param name="lb">The input label instance.</param>
+        protected virtual void renderLabel(Label lb)
+        {
+            // Labels whose anchor is outside the clip window are not drawn, even if their text
+            // would reach into view.
+            Point pt = ((BitmapMap)_map).RenderTransform.ProjectionToMap(lb.Origin[0].X, lb.Origin[0].Y);
+            if (getPointIntesectMask(pt) == 0)
+            {
+                SizeF ms = _outGraphic.MeasureString(lb.Text, _outFont);
+                switch (lb.TextAlignment)
+                {
+                    case Tordaria.Gis.Geometry.Label.TextAlignmentType.Left:
+                        // For left alignment the anchor moves right by half the measured width and
+                        // up by half the height; other alignments except Center throw.
+                        pt.X = pt.X + (Int32)ms.Width/2;
+                        pt.Y = pt.Y - (Int32)ms.Height/2;
+                        break;
+                    
+                    case Tordaria.Gis.Geometry.Label.TextAlignmentType.Center:
+                        break;
+
+                    default:
+                        throw new System.NotImplementedException();
+                }
+                // The translated origin is again passed to DrawString, so the text ends up offset
+                // by twice pt from the anchor before rotation.
+                _outGraphic.TranslateTransform(pt.X, pt.Y);
+                _outGraphic.RotateTransform((Single)lb.Rotation, System.Drawing.Drawing2D.MatrixOrder.Append);
+                _outGraphic.DrawString(lb.Text, _outFont, _outBrush, pt.X, pt.Y);
+                // Clears the rotation so later drawing on the shared Graphics is not affected.
+                _outGraphic.ResetTransform();
+            }
+        }
+
+
+        //;Override property/method in base/Imp
+        public override DomainGeometryType RendererGeometryDomain
+        {
+            get
+            {
+                return DomainGeometryType.Point;
+            }
+        }
+
+        /// <summary>
+        /// Only Label geometries are accepted.
+        /// </summary>
+        public override bool IsRenderable(GeometryBase geometry)
+        {
+            if (geometry is Tordaria.Gis.Geometry.Label)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+
+        //Override property in base
+        protected override RenderStyle renderStyle
+        {
+            get
+            {
+                return this.Style;
+            }
+            set
+            {
+                this.Style = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a renderreing style instance used by this renderer.
+        /// </summary>
+        public RenderStyle Style
+        {
+            get
+            {
+                return _style;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new System.ArgumentException("invalid null style", "style");
+                }
+
+                _style = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Drawing;
+using Tordaria.Gis.Geometry;
+using Tordaria.Gis.Geometry.Support;
+using Tordaria.Gis.Geometry.Utils;
+using Tordaria.Gis.RenderingServices.PlanarBase;
+using Point = System.Drawing.Point;
+
+namespace Tordaria.Gis.RenderingServices.GDIPlus
+{
+    /// <summary>
+    /// Draws each point feature as a dot sized by the style PointSize.
+    /// </summary>
+    public class SimplePointGridRenderer : BitmapMapRendererBase
+    {
+        protected Pen _outpen;
+
+
+        public SimplePointGridRenderer(BitmapMap map, RenderStyle s) : base(map, s) { }
+
+
+        public override void PrepareToRender()
+        {
+            base.PrepareToRender();
+            _outpen = new Pen((Color)_style["Color"], (Int32)_style["PointSize"]);
+        }
+
+        
+        protected virtual void renderPoint(Tordaria.Gis.Geometry.Point pg)
+        {
+            Point pt = ((BitmapMap)_map).RenderTransform.ProjectionToMap(pg.Origin[0].X, pg.Origin[0].Y);
+            // Points outside the widened clip window are skipped.
+            if (getPointIntesectMask(pt) == 0)
+            {
+                // A zero-size ellipse draws a dot whose size comes from the pen width.
+                _outGraphic.DrawEllipse(_outpen, pt.X, pt.Y, 0, 0);
+            }
+        }
+
+        //;Override property/method in base/Imp
+        public override DomainGeometryType RendererGeometryDomain
+        {
+            get
+            {
+                return DomainGeometryType.Vertex;
+            }
+        }
+
+        public override bool IsRenderable(GeometryBase geometry)
+        {
+            return true;
+        }
+
+        protected override RenderStyle renderStyle
+        {
+            get
+            {
+                return this.Style;
+            }
+            set
+            {
+                this.Style = value;
+            }
+        }
+
+        public RenderStyle Style
+        {
+            get
+            {
+                return _style;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new System.ArgumentException("invalid null style", "style");
+                }
+
+                _style = value;
+            }
+        }
+    }
+}

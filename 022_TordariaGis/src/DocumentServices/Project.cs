@@ -1,0 +1,41 @@
+using System.Data.Common;
+using System.Dynamic;
+using System.Runtime.Serialization;
+using Tordaria.Gis;
+using Tordaria.Gis.ReferenceSystemServices;
+using Tordaria.Gis.ReferenceSystemServices.Transformations;
+using Tordaria.Gis.Support;
+using Tordaria.Gis.DataServices;
+
+namespace Tordaria.Gis.DocumentServices
+{
+   /// <summary>
+   /// Only members marked DataMember are written by the data contract serializer, and none of the
+   /// properties below carry it, so they are never saved with a project by that serializer.
+   /// </summary>
+   [DataContract]
+   public class Project 
+   {
+
+      #region PersistentVariables
+         public ProjectMetadata Metadata { get; set; }
+         public ProjectEnvironmentPersistables ProjectPersistables { get; set; }
+         
+         #region Collections
+            public DataConnectionPool DataConnections { get; set; }
+            public DataCommandPool DataCommands { get; set; }
+         #endregion
+      #endregion
+
+      /// <summary>
+      /// Every collection starts non-null, so callers can add to them right after construction.
+      /// </summary>
+      public Project()
+      {
+         ProjectPersistables = new ProjectEnvironmentPersistables();
+         DataConnections = new DataConnectionPool();
+         DataCommands = new DataCommandPool();
+         Metadata = new ProjectMetadata();
+      }
+   }
+}

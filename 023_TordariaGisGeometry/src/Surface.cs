@@ -1,0 +1,9 @@
+namespace Tordaria.Gis.Geometry
+{
+	/// <summary>
+	/// Base for all surface geometries
+	/// </summary>
+	public abstract class Surface:GeometryBase
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Tordaria.Gis.Geometry.Image.Tiff
+{
+    /// <summary>
+    /// Thrown when an unsupported <see cref="FieldType"/> value is used. Generally, they are 
+    /// Tiff undefined data types.
+    /// </summary>
+    public class UnsupportedTypeException : InvalidOperationException
+    {
+        public UnsupportedTypeException( string message ) : base( message ) { }
+
+    } // end exception UnsupportedTypeException
+}

@@ -1,0 +1,89 @@
+using System;
+using ICSharpCode.SharpZipLib.Zip.Compression;
+
+namespace Tordaria.Gis.ImagingServices.Tiff
+{
+    public class CompressionDeflate : Compression
+    {
+        #region fields
+
+        private Inflater _inflater;
+
+        #endregion
+
+        #region constructors
+
+        public CompressionDeflate() 
+            : base()
+        {
+            _inflater = 
+                new Inflater();
+        }
+
+        #endregion
+
+        #region Compression members
+
+        public override byte[] DecompressBlock(BitmapBlock block, byte[] comprData
+            , int srcBitsPerSample)
+        {
+            if (_inflater == null)
+            {
+                _inflater = new Inflater();
+            }
+
+            if (srcBitsPerSample % 8 != 0)
+            {
+                throw new UnsupportedTypeException(
+                    "sorry unsupported, bits per sample must be modulo of 8");
+            }
+
+            int dstLen = block.PaddingWidth * block.PaddingHeight
+                * (srcBitsPerSample / 8);
+
+            if (_uncompressedDataBuff == null)
+            {
+                _uncompressedDataBuff = new byte[dstLen];
+            }
+            else if (_uncompressedDataBuff.Length != dstLen)
+            {
+                Array.Resize<byte>(ref _uncompressedDataBuff, dstLen);
+            }
+
+            _inflater.Reset();
+            try
+            {
+                _inflater.SetInput(comprData);
+
+                // Decompress the data
+                int resultLength =
+                    _inflater.Inflate(_uncompressedDataBuff);
+            }
+            catch
+            {
+            }
+
+            return alignDataToStride(
+                block.PaddingWidth, 
+                block.PaddingHeight,
+                _uncompressedDataBuff, 
+                srcBitsPerSample);
+        }
+
+        #endregion
+
+        #region overrides
+
+        public override CompressionType[] CompressionTypes
+        {
+            get
+            {
+                return new CompressionType[] { 
+                    CompressionType.DEFLATE_INOFFICIAL, 
+                    CompressionType.DEFLATE };
+            }
+        }
+
+        #endregion
+    }
+}
