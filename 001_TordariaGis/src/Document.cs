@@ -1,6 +1,5 @@
 using Tordaria.Gis.RenderingServices;
 using Tordaria.Gis.DataServices;
-using Tordaria.Gis.ReferenceSystems;
 using Tordaria.Gis.RenderingServices.PlanarBase;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
 

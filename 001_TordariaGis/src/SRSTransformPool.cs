@@ -1,4 +1,3 @@
-using Tordaria.Gis.ReferenceSystems;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
 using Tordaria.Gis.ReferenceSystemServices;
 
@@ -39,6 +38,8 @@ namespace Tordaria.Gis
             }
             // не нашли в кэше
             tr = SearchTransform.ByCoordinateSystems(sourceCS, targetCS);
+            if (tr == null)
+                return null;
             _cache.Add(tr);
             if (getInverseTransform)
             {
@@ -46,7 +47,8 @@ namespace Tordaria.Gis
                     tr = tr.Inverse();
                 else
                     tr = SearchTransform.ByCoordinateSystems(targetCS, sourceCS);
-                _cache.Add(tr);
+                if (tr != null)
+                    _cache.Add(tr);
 
             }
             return tr;

@@ -43,7 +43,7 @@ namespace Tordaria.Gis.DataServices
             get { return _metadata; }
             set
             {
-                if (_metadata == null)
+                if (value == null)
                     throw new ArgumentException("invalid null metadata");
 
                 _metadata = value;

@@ -166,5 +166,29 @@ namespace Tordaria.Gis.DataServices
             return cs;
         }
         #endregion methods for inheritance by specific command and data reader implementations
+
+        #region metadata query methods
+        public bool EqualParams(SpatialDbCommand anotherCmd)
+        {
+            if (anotherCmd == null)
+                return false;
+
+            return GetType() == anotherCmd.GetType()
+                && CommandText == anotherCmd.CommandText
+                && ((SpatialDbConnection)Connection).EqualParams((SpatialDbConnection)anotherCmd.Connection)
+                && Parameters.Count == anotherCmd.Parameters.Count;
+        }
+
+        /// <summary>
+        /// metadata of the feature the command reads, prepared from the command text when not yet done
+        /// </summary>
+        public virtual FeatureMetadata GetFeatureMetadata()
+        {
+            if (_metadata == null)
+                prepareSpatialMetadata();
+
+            return _metadata;
+        }
+        #endregion metadata query methods
     }
 }

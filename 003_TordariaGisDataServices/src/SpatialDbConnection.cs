@@ -16,6 +16,8 @@ namespace Tordaria.Gis.DataServices
     {
         public Dictionary<string, object> Extensions = new Dictionary<string, object>();
 
+        protected string _connName = "";
+
         public SpatialDbConnection() : base()
         {
         }
@@ -27,6 +29,28 @@ namespace Tordaria.Gis.DataServices
 
         public SpatialDbConnection(string connectionString) : this()
         {
+        }
+
+        public string Name
+        {
+            get { return _connName; }
+            set
+            {
+                if (value == null)
+                    throw new ArgumentException("connection name cant be null, please supply valid (not null) name");
+
+                _connName = value;
+            }
+        }
+
+        public bool EqualParams(SpatialDbConnection anotherConn)
+        {
+            if (anotherConn == null)
+                return false;
+
+            return GetType() == anotherConn.GetType()
+                && Name == anotherConn.Name
+                && ConnectionString == anotherConn.ConnectionString;
         }
 
         #region Methods implementing schema information retrieval

@@ -62,7 +62,7 @@ namespace Tordaria.Gis.DataServices
 
         public override System.Collections.IEnumerator GetEnumerator()
         {
-            return xparams.GetEnumerator();
+            return xparams.Values.GetEnumerator();
         }
         #endregion implementing methods DbParameterCollection
 

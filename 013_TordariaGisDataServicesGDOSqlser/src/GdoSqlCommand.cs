@@ -78,30 +78,30 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
             if(srs.Rows[0]["COORDINATESYSTEM_INFO"] is DBNull)
                throw new ApplicationException("null COORDINATESYSTEM_INFO, cant create metadata");
             metadata.GeometryFieldsMetadata[i].SRS = base.parseCoordinateSystemInfo((string)srs.Rows[0]["COORDINATESYSTEM_INFO"]);
-            // Several codes share a domain type: 3 and 7 both give LineString, and 5 and 33 both
-            // give Curve. Any code not listed throws.
+            // Several codes share a domain type: 1 and 2 both give Point, and 3, 5, 7 and 33 all
+            // give Line. Any code not listed throws.
             switch ((int)dt.Rows[i]["DOMAIN_GEOMETRY_TYPE"]) {
                case 1:
                   metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Point;
                   break;
                case 2:
-                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.MultiPoint;
+                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Point;
                   break;
                case 3:
-                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.LineString;
+                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Line;
                   break;
                case 5:
                case 33:
-                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Curve;
+                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Line;
                   break;
                case 10:
                   metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Grid;
                   break;
                case 7:
-                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.LineString;
+                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Line;
                   break;
                case 4:
-                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Polygon;
+                  metadata.GeometryFieldsMetadata[i].DomainType = DomainGeometryType.Surface;
                   break;
                default:
                   throw new ApplicationException("invalid gdo domain geometry type " + dt.Rows[i]["DOMAIN_GEOMETRY_TYPE"].ToString());

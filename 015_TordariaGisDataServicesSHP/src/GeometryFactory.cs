@@ -22,7 +22,7 @@ namespace Tordaria.Gis.DataServices.SHP
         private delegate Byte[] SaveGeometryFn(GeometryBase geometry);
         /// <summary>
         /// Filled once in the static constructor and only read afterwards; a shape type without an
-        /// entry makes createGeometry throw KeyNotFoundException.
+        /// entry (MultiPatch, MultiPointZ/M) makes createGeometry throw KeyNotFoundException.
         /// </summary>
         private static Dictionary<ShapeGeometryTypes, CreateGeometryFn> storageToGeometry;
         /// <summary>
@@ -49,6 +49,9 @@ namespace Tordaria.Gis.DataServices.SHP
             storageToGeometry.Add(ShapeGeometryTypes.Polygon, new CreateGeometryFn(GeometryFactory.binaryToPolygon));
             storageToGeometry.Add(ShapeGeometryTypes.PolygonM, new CreateGeometryFn(GeometryFactory.binaryToPolygon)); // M and Z are
             storageToGeometry.Add(ShapeGeometryTypes.PolygonZ, new CreateGeometryFn(GeometryFactory.binaryToPolygon)); // not currently handled
+
+            storageToGeometry.Add(ShapeGeometryTypes.Multipoint, new CreateGeometryFn(GeometryFactory.binaryToMultiPoint));
+            storageToGeometry.Add(ShapeGeometryTypes.NullShape, new CreateGeometryFn(GeometryFactory.binaryToNullShape));
 
             geometryToStorage = new Dictionary<Type, SaveGeometryFn>();
             geometryToStorage.Add(typeof(Point), new SaveGeometryFn(GeometryFactory.pointToBinary));
@@ -123,14 +126,12 @@ namespace Tordaria.Gis.DataServices.SHP
         public static Byte[] pointToBinary(GeometryBase geometry)
         {
             Point oPnt = (Point)geometry;
-            // The buffer is fixed at 10 bytes, while the writes below need 2 bytes for the type
-            // plus 8 bytes for each double.
-            Byte[] result = new Byte[10];
+            // 4 bytes for the type plus 8 bytes for each double.
+            Byte[] result = new Byte[20];
 
             BinaryWriter file = new BinaryWriter(new MemoryStream(result));
 
-            // The type is written as Int16, while the readers read it back as Int32.
-            file.Write((Int16)ShapeGeometryTypes.Point);
+            file.Write((Int32)ShapeGeometryTypes.Point);
             file.Write(oPnt.Origin[0].X);
             file.Write(oPnt.Origin[0].Y);
 
@@ -164,6 +165,7 @@ namespace Tordaria.Gis.DataServices.SHP
             Int32 iPointCount = file.ReadInt32();
 
             int[] parts = readPartIndexes(file, iPartCount, iPointCount);
+            int pointsStart = (int)file.BaseStream.Position;
 
             // Common variables
             Polygon poly = null;
@@ -191,28 +193,19 @@ namespace Tordaria.Gis.DataServices.SHP
                     partLength = iPointCount - parts[i];
                 }
 
-                // The coordinate list is built over the blob starting at the current stream
-                // position, which is never advanced past the points, so every part starts at the
-                // same offset.
-                CoordinateList coords = new CoordinateList(ref data, (int)file.BaseStream.Position, partLength, Dimension.XY);
+                // The coordinate list is built over the blob at the part's first point (16 bytes a
+                // point after the part indexes).
+                CoordinateList coords = new CoordinateList(ref data, pointsStart + parts[i] * 16, partLength, Dimension.dim2D);
                 LineRing ring = new LineRing();
                 ring.coordList = coords;
                 // Process the LineRing.
 
                 if (!SurfaceMath.IsCCW(ring))
                 {
-                    // A clockwise ring initiates a new polygon, or is added to the current one
-                    if (poly == null)
-                    {
-                        poly = new Polygon();
-                        mtlr.Add(poly);
-                        poly.Add(ring);
-                    }
-                    else
-                    {
-                        poly.Add(ring);
-                        poly = null;
-                    }
+                    // A clockwise ring initiates a new polygon
+                    poly = new Polygon();
+                    mtlr.Add(poly);
+                    poly.Add(ring);
                 }
                 else
                 {
@@ -297,7 +290,7 @@ namespace Tordaria.Gis.DataServices.SHP
             foreach (Coordinate point in pointList)
             {
                 // Only X and Y are compared, so points that differ only in Z match.
-                if (point.Equals(testPoint, Dimension.XY))
+                if (point.Equals(testPoint, Dimension.dim2D))
                     return true;
             }
             return false;
@@ -322,6 +315,7 @@ namespace Tordaria.Gis.DataServices.SHP
             Int32 iPointCount = file.ReadInt32();
 
             int[] parts = readPartIndexes(file, iPartCount, iPointCount);
+            int pointsStart = (int)file.BaseStream.Position;
 
             // Common variables
             MultiLine mtlr = new MultiLine();
@@ -344,8 +338,7 @@ namespace Tordaria.Gis.DataServices.SHP
                 }
 
                 LineString line = new LineString();
-                // Like the polygon reader, each part is read from the same stream position.
-                line.coordList = new CoordinateList(ref data, (int)file.BaseStream.Position, partLength, Dimension.XY);
+                line.coordList = new CoordinateList(ref data, pointsStart + parts[i] * 16, partLength, Dimension.dim2D);
                 mtlr.Add(line);
             }
 
@@ -362,5 +355,35 @@ namespace Tordaria.Gis.DataServices.SHP
         }
 
 #endregion LineString functions --------------
+
+#region MultiPoint and NullShape functions. ----------------------
+
+        public static GeometryBase binaryToMultiPoint(byte[] data)
+        {
+            BinaryReader file = new BinaryReader(new MemoryStream(data));
+            ShapeGeometryTypes eType = (ShapeGeometryTypes)file.ReadInt32();
+            if (eType != ShapeGeometryTypes.Multipoint)
+                throw new ApplicationException("Attempting to load a non-multipoint as MultiPoint.");
+
+            // Bounding box
+            for (int i = 0; i < 4; i++)
+                file.ReadDouble();  // Eat the stuff we don't use
+
+            Int32 iPointCount = file.ReadInt32();
+            readPartIndexes(file, 0, iPointCount);
+
+            MultiPoint mtpt = new MultiPoint();
+            for (int i = 0; i < iPointCount; i++)
+                mtpt.Add(new Point(file.ReadDouble(), file.ReadDouble(), 0));
+
+            return mtpt;
+        }
+
+        public static GeometryBase binaryToNullShape(byte[] data)
+        {
+            return null;
+        }
+
+#endregion MultiPoint and NullShape functions --------------
     }
 }

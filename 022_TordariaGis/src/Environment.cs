@@ -138,9 +138,9 @@ namespace Tordaria.Gis
                     {
                         if (_components.ContainsKey(_kvp.Key) == false)
                         {
-                            _components.Add(_kvp.Key, _kvp.Value);
+                            _components.Add(_kvp.Key, new CustomComponentSet());
                         }
-                        else 
+                        if (_kvp.Value != null)
                         {
                             _components[_kvp.Key].Add(_kvp.Value);
                         }
@@ -168,6 +168,7 @@ namespace Tordaria.Gis
                 for (EnvironmentPersistablesBase ep = _EP; ep != null; ep = ep.ParentPersistable)
                 {
                     _libraries.SRSLibrary.Add(ep.Libraries.SRSLibrary.CoordinateSystems);
+                    _libraries.SRSTransformLibrary.Add(ep.Libraries.SRSTransformLibrary.Transformations);
                 }
 
                 _librariesChanged = false;
@@ -205,6 +206,7 @@ namespace Tordaria.Gis
                 _project = (Project)XamlReader.Load(docStr);
                 _project.ProjectPersistables.ParentPersistable = _EP;
                 _EP = _project.ProjectPersistables;
+                _settingsChanged = _componentsChanged = _librariesChanged = true;
                 return true;
             }
             catch {
@@ -302,12 +304,8 @@ namespace Tordaria.Gis
 
             Assembly assembly = Assembly.GetAssembly(sep.GetType());
             FileInfo fileInfo = new FileInfo(assembly.Location);
-            String fileName = fileInfo.Directory + "\\Tordaria.Gis.Environment.json";
-            if (!File.Exists(fileName))
-            {
-                return fileName;
-            }
-            return null;
+            String fileName = Path.Combine(fileInfo.DirectoryName, "Tordaria.Gis.Environment.json");
+            return fileName;
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace Tordaria.Gis.Geometry
     {
       _sourceData = gridData;
       this._isEmpty = false;
+      this._valid = true;
     }
 
     public string DataLocation

@@ -65,6 +65,18 @@ namespace Tordaria.Gis.Geometry.Utils
             return (float)(hypotenuse / (size * 1.0));
         }
 
+        /// <summary>
+        /// Counter-clockwise angle of the vector (I, J) from the X axis, in degrees.
+        /// </summary>
+        /// <returns>0 &lt;= angle &lt; 360</returns>
+        public static float GetVectorCcwAngle(Vector v)
+        {
+            double angle = Math.Atan2(v.J, v.I) * 180 / Math.PI;
+            if (angle < 0)
+                angle += 360;
+            return (float)angle;
+        }
+
         /// <returns>0 &lt;= angle &lt;= 360</returns>
         public static float GetRotationAngleFrom2Vectors(Vector horizontal, Vector vertical)
         {

@@ -4,21 +4,21 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Collections.ObjectModel;
 using System.IO;
-using Tordaria.Gis.ImagingServices.Cit;
+using Tordaria.Gis.ImagingServices;
 
-namespace Tordaria.Gis.ImagingServices
+namespace Tordaria.Gis.Imaging.Cit
 {
      /// <summary>
      /// Decoder that always yields exactly one frame built from a CitBitmap.
      /// </summary>
      public class CitBitmapDecoder : GridBitmapDecoderBase
      {
-         Tordaria.Gis.ImagingServices.Cit.CitCodecInfo _cInfo; 
+         Tordaria.Gis.Imaging.Cit.CitCodecInfo _cInfo; 
          #region Constructors
          public CitBitmapDecoder(Stream citStream, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
              :base(citStream, createOptions, cacheOption)
          {
-             _cInfo = new Tordaria.Gis.ImagingServices.Cit.CitCodecInfo(); 
+             _cInfo = new Tordaria.Gis.Imaging.Cit.CitCodecInfo(); 
              // Rejects a wrong first word before any frame is built. CitBitmap.Create seeks back
              // to 0, so the two bytes read here do not shift later reads.
              BinaryReader br = new BinaryReader(this._data);
@@ -26,10 +26,17 @@ namespace Tordaria.Gis.ImagingServices
              readHeaderMagicNumber(br);
              prepareFrames( this._data);
          }
+         /// <summary>
+         /// decodeAs8bpp true gives the Indexed8 frame, false the 1-bit BlackWhite one.
+         /// </summary>
+         public CitBitmapDecoder(Stream citStream, bool decodeAs8bpp)
+             : this(citStream, decodeAs8bpp ? BitmapCreateOptions.None : BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default)
+         {
+         }
          public CitBitmapDecoder(Uri FileUri, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
              :base(FileUri, createOptions, cacheOption)
          {
-             _cInfo = new Tordaria.Gis.ImagingServices.Cit.CitCodecInfo(); 
+             _cInfo = new Tordaria.Gis.Imaging.Cit.CitCodecInfo(); 
              BinaryReader br = new BinaryReader(this._data);
              //bitmap definition
              readHeaderMagicNumber(br);
@@ -62,7 +69,7 @@ namespace Tordaria.Gis.ImagingServices
          protected void prepareFrames(System.IO.Stream citStream)
          {
              // Throws ArgumentException unless the data type code is CCITTGroup4.
-             Tordaria.Gis.ImagingServices.Cit.CitBitmap prew = Tordaria.Gis.ImagingServices.Cit.CitBitmap.Create(citStream, this._createOptions, this._cacheOption);
+             Tordaria.Gis.Imaging.Cit.CitBitmap prew = Tordaria.Gis.Imaging.Cit.CitBitmap.Create(citStream, this._createOptions, this._cacheOption);
              List<BitmapFrame> outFrames = new List<BitmapFrame>();
              outFrames.Add(BitmapFrame.Create(prew));
              this._frames = new ReadOnlyCollection<BitmapFrame>(outFrames);

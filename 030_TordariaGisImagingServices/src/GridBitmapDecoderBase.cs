@@ -28,36 +28,8 @@ namespace Tordaria.Gis.ImagingServices
     /// Its strengths are clearest when used in concert with IGridBitmapDecoder and its concrete
     /// implementations.
     /// </summary>
-    public abstract class GridBitmapDecoderBase : DispatcherObject, IGridBitmapDecoder
+    public abstract class GridBitmapDecoderBase : SimpleBitmapDecoder, IGridBitmapDecoder
     {
-        /// <summary>
-        /// Creation and cache options are kept as given and only stored here; a derived decoder
-        /// decides when they are applied to the frames it builds.
-        /// </summary>
-        protected BitmapCreateOptions _createOptions;
-        protected BitmapCacheOption _cacheOption;
-
-        /// <summary>
-        /// The stream read by the derived decoder. With the stream constructor it is the caller's
-        /// stream as passed, including null; with the file constructor it is a FileStream this
-        /// object opened itself.
-        /// </summary>
-        protected Stream _data;
-
-        #region Abstract properties
-        /// <summary>
-        /// CodecInfo returns a BitmapCodecInfo object from the decoder.
-        /// </summary>
-        public abstract BitmapCodecInfo CodecInfo { get; }
-
-        /// <summary>
-        /// Frames returns a ReadOnlyCollection of BitmapFrames the BitmapDecoder has
-        /// managed to parse from the data stream.
-        /// </summary>
-        public abstract ReadOnlyCollection<BitmapFrame> Frames { get; }
-
-        #endregion
-
         #region Constructors (uri and stream)
         /// <summary>
         /// Constructor for stream data.
@@ -66,11 +38,8 @@ namespace Tordaria.Gis.ImagingServices
         /// <param name="createOptions">BitmapCreateOptions</param>
         /// <param name="cacheOption">BitmapCacheOption</param>
         protected GridBitmapDecoderBase(Stream data, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
+            : base(data, createOptions, cacheOption)
         {
-            _createOptions = createOptions;
-            _cacheOption = cacheOption;
-
-            _data = data;
         }
 
         /// <summary>
@@ -80,9 +49,8 @@ namespace Tordaria.Gis.ImagingServices
         /// <param name="createOptions">BitmapCreateOptions</param>
         /// <param name="cacheOption">BitmapCacheOption</param>
         protected GridBitmapDecoderBase(Uri fileUri, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
+            : base(null, createOptions, cacheOption)
         {
-            _createOptions = createOptions;
-            _cacheOption = cacheOption;
 
             // Only file URIs are accepted, because the stream is opened from LocalPath; any other
             // scheme fails here before a file is touched.

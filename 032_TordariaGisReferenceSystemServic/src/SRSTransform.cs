@@ -61,7 +61,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             // All four corners are transformed, not only Min and Max, because a flip or swap can
             // move the extremes to other corners. For example, with FlipX the box (0,0)-(2,1) has
             // corners (0,0), (-2,1), (0,1) and (-2,0), so the former Min becomes the largest X.
-            CoordinateList coordList = new CoordinateList(4, Dimension._3Dimensional);
+            CoordinateList coordList = new CoordinateList(4, Dimension.dim3D);
             coordList[0] = Transform(box.Min);
             coordList[1] = Transform(box.Max);
             // These are the two corners not stored in the box: (min X, max Y) and (max X, min Y).
@@ -90,6 +90,10 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             if (g is MultiLine) return TransformMultiLine(g as MultiLine);
             if (g is MultiArea) return TransformMultiPolygon(g as MultiArea);
             if (g is Grid) return TransformGrid(g as Grid);
+            if (g is LineRing) return TransformLinearRing(g as LineRing);
+            if (g is Arc) { Transform(((Arc)g).coordList); return g; }
+            // Paths, path rings, collections of labels and plain collections: element by element.
+            if (g is GeometryCollection) { TransformGeometryCollection(g as GeometryCollection); return g; }
             else throw new ArgumentException("Could not transform geometry type '"+g.GetType().ToString()+"'");
         }
 
@@ -138,8 +142,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         public Polygon TransformPolygon(Polygon p)
         {
           // Every ring of the polygon is transformed in place, holes included.
-          foreach (LineRing ring in p)
-            TransformLinearRing(ring);
+          foreach (GeometryBase ring in p)
+            Transform(ring);
           return p; 
         }
 
@@ -327,6 +331,18 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             point.Y = c.Y;
             point.Z = c.Z;
             return point;
+        }
+
+        /// <summary>
+        /// Transforms a PointD.
+        /// </summary>
+        /// <param name="point">Point that will be transformed.</param>
+        /// <returns>Transformed point.</returns>
+        public virtual PointD Transform(PointD point)
+        {
+            Coordinate c = new Coordinate(point.X, point.Y, point.Z);
+            transform(c);
+            return new PointD(c.X, c.Y) { Z = c.Z };
         }
 
         /// <summary>

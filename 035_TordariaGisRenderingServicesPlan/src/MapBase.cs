@@ -2,6 +2,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
    using System;
    using Tordaria.Gis.Geometry.Support;
    using Tordaria.Gis.ReferenceSystemServices;
+   using AxisOrientationType = Tordaria.Gis.ReferenceSystemServices.Axis.OrientationType;
 
    /// <summary>
    /// Base class for all maps (which are kind of legends) to serve

@@ -44,7 +44,7 @@ namespace testDocumentServices
                     {"Version","0.8 beta" }
                 },
                 Components = new Tordaria.Gis.CustomComponents(){
-                    {"GridDataDecoders",new Dictionary<string, Tordaria.Gis.CustomComponent>(){{"cit",new Tordaria.Gis.CustomComponent()
+                    {"GridDataDecoders",new Tordaria.Gis.CustomComponentSet(){{"cit",new Tordaria.Gis.CustomComponent()
                         {
                             AssemblyFile=@"D:\My Documents\C#.NET\Tordaria.Gis\ImagingServices\Cit\bin\Release\Tordaria.Gis.ImagingServices.Cit.dll",
                             AssemblyName="Tordaria.Gis.ImagingServices.Cit",

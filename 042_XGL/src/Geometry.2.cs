@@ -38,6 +38,13 @@ namespace XGL
 		protected const short INGR_COMPOSITE_POLYLINE_GEOMETRY_SHORT 		= 203;
 		protected const short INGR_COMPOSITE_POLYGON_GEOMETRY_SHORT 		= 204;
 
+		/// <summary>
+		/// GUIDs heading native blobs; the first byte each writes is the type code above.
+		/// </summary>
+		protected const string INGR_POINT_GEOMETRY_GUID 					= "0FD2FFC0-8CBC-11CF-ABDE-08003601B769";
+		protected const string INGR_ORIENTED_POINT_GEOMETRY_GUID			= "0FD2FFC8-8CBC-11CF-ABDE-08003601B769";
+		protected const string INGR_POLYGON_GEOMETRY_GUID 					= "0FD2FFC3-8CBC-11CF-ABDE-08003601B769";
+
 
 		/// <summary>
 		/// Values reported through GeometryType.

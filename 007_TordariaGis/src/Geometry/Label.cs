@@ -26,7 +26,7 @@ namespace Tordaria.Gis.Geometry
         }
 
         private string _text;
-        private Support.NormalVector _normalVector;
+        private Support.NormalVector _normalVector = new Support.NormalVector(0, 0, 1);
         private TextAlignmentType _textAlign;
         private TextEncodingType _encoding;
 
@@ -34,9 +34,6 @@ namespace Tordaria.Gis.Geometry
         #region constructors
         public Label()
         {
-            // The vector is held in a local only, so NormalVector stays null for a Label built
-            // this way.
-            Support.NormalVector DefNV = new Support.NormalVector(0, 0, 1);
         }
 
         public Label(double X, double Y, double Z, string mapText)

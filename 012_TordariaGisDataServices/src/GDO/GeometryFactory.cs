@@ -4,7 +4,6 @@ using System.Text;
 using Tordaria.Gis.Geometry;
 using Tordaria.Gis.Geometry.Support;
 using System.IO;
-using Tordaria.Gis.DataServices.GridData;
 using Path = Tordaria.Gis.Geometry.Path;
 
 namespace Tordaria.Gis.DataServices.GDO
@@ -130,7 +129,7 @@ namespace Tordaria.Gis.DataServices.GDO
 
             bwGeometry.Write(geomType.ToByteArray()); // Geometry Type
 
-            bwGeometry.Write(gLabel.Origin.ToArray(Dimension.WithZ));
+            bwGeometry.Write(gLabel.Origin.ToArray(Dimension.dim3D));
 
             bwGeometry.Write(gLabel.Rotation);
 
@@ -146,7 +145,7 @@ namespace Tordaria.Gis.DataServices.GDO
             bwGeometry.Write((Byte)gLabel.TextAlignment);
 
             System.Text.Encoding encoderSel;
-            if (gLabel.TextEncoding == Label.TextEncodingType.Ansi)
+            if (gLabel.TextEncoding == Label.TextEncodingType.WindowAnsi)
                 encoderSel = System.Text.Encoding.Default;
             else
                 encoderSel = System.Text.Encoding.Unicode;
@@ -172,7 +171,7 @@ namespace Tordaria.Gis.DataServices.GDO
             if (geomType == getGuid[GeometryType.Line])
             {
                 checkBounds(vData, arrayOffset + 16L, 2 * 24);
-                coordList = new CoordinateList(ref vData, arrayOffset + 16, 2, Dimension.WithZ);
+                coordList = new CoordinateList(ref vData, arrayOffset + 16, 2, Dimension.dim3D);
             }
             else
             {
@@ -181,7 +180,7 @@ namespace Tordaria.Gis.DataServices.GDO
                 {
                     Int32 nPoints = *((Int32*)pBuff);
                     checkBounds(vData, arrayOffset + 20L, (long)nPoints * 24);
-                    coordList = new CoordinateList(ref vData, arrayOffset + 16 + 4, nPoints, Dimension.WithZ);
+                    coordList = new CoordinateList(ref vData, arrayOffset + 16 + 4, nPoints, Dimension.dim3D);
                 }
             }
 
@@ -208,7 +207,7 @@ namespace Tordaria.Gis.DataServices.GDO
 
             bwGeometry.Write(geomType.ToByteArray()); // Geometry Type
             bwGeometry.Write(thisLineString.coordList.Count);
-            bwGeometry.Write(thisLineString.coordList.ToArray(Dimension.WithZ));
+            bwGeometry.Write(thisLineString.coordList.ToArray(Dimension.dim3D));
             return bwMemStream.ToArray();
         }
 
@@ -267,7 +266,7 @@ namespace Tordaria.Gis.DataServices.GDO
             Arc arc = new Arc();
 
             checkBounds(vData, arrayOffset, 96);
-            arc.coordList = new CoordinateList(ref vData, arrayOffset + 16, 2, Dimension.WithZ);
+            arc.coordList = new CoordinateList(ref vData, arrayOffset + 16, 2, Dimension.dim3D);
             arc.normalVector = new NormalVector(ref vData, arrayOffset + 64);
 
             fixed (byte* pBuff = &vData[arrayOffset + 88])
@@ -293,7 +292,7 @@ namespace Tordaria.Gis.DataServices.GDO
             bwMemStream.Position = 0;
 
             bwGeometry.Write(geomType.ToByteArray()); // Geometry Type
-            bwGeometry.Write(thisArc.coordList.ToArray(Dimension.WithZ));
+            bwGeometry.Write(thisArc.coordList.ToArray(Dimension.dim3D));
             bwGeometry.Write((Double)thisArc.normalVector.I);
             bwGeometry.Write((Double)thisArc.normalVector.J);
             bwGeometry.Write((Double)thisArc.normalVector.K);
@@ -323,7 +322,7 @@ namespace Tordaria.Gis.DataServices.GDO
             {
                 Int32 nPoints = *((Int32*)pBuff);
                 checkBounds(vData, arrayOffset + 20L, (long)nPoints * 24);
-                coordList = new CoordinateList(ref vData, arrayOffset + 20, nPoints, Dimension.WithZ);
+                coordList = new CoordinateList(ref vData, arrayOffset + 20, nPoints, Dimension.dim3D);
             }
 
             lineRing.coordList = coordList;
@@ -347,7 +346,7 @@ namespace Tordaria.Gis.DataServices.GDO
             geomType = getGuid[GeometryType.Polygon];
             bwGeometry.Write(geomType.ToByteArray()); // Geometry Type
             bwGeometry.Write(thisLineRing.coordList.Count);
-            bwGeometry.Write(thisLineRing.coordList.ToArray(Dimension.WithZ));
+            bwGeometry.Write(thisLineRing.coordList.ToArray(Dimension.dim3D));
             return bwMemStream.ToArray();
         }
 
@@ -468,7 +467,7 @@ namespace Tordaria.Gis.DataServices.GDO
             Point point = new Point();
 
             checkBounds(vData, arrayOffset, 40);
-            CoordinateList coordList = new CoordinateList(ref vData, arrayOffset + 16, 1, Dimension.WithZ);
+            CoordinateList coordList = new CoordinateList(ref vData, arrayOffset + 16, 1, Dimension.dim3D);
             point.Origin = coordList;
 
             Guid geomType;
@@ -522,7 +521,7 @@ namespace Tordaria.Gis.DataServices.GDO
             bwMemStream.Position = 0;
 
             bwGeometry.Write(geomType.ToByteArray()); // Geometry Type
-            bwGeometry.Write(point.Origin.ToArray(Dimension.WithZ));
+            bwGeometry.Write(point.Origin.ToArray(Dimension.dim3D));
 
             if (point.Rotation != 0)
             {

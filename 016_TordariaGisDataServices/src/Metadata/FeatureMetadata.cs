@@ -1,4 +1,5 @@
 using System;
+using Tordaria.Gis.Geometry;
 using Tordaria.Gis.Geometry.Support;
 using Tordaria.Gis.ReferenceSystemServices;
 
@@ -24,7 +25,7 @@ namespace Tordaria.Gis.DataServices.Metadata
         /// </summary>
         public CoordinateSystem SRS { get; set; }
 
-        public DomainGeometryTypeEnum DomainType { get; set; }
+        public DomainGeometryType DomainType { get; set; }
         public string Abstract { get; set; }
     }
 
@@ -139,31 +140,4 @@ namespace Tordaria.Gis.DataServices.Metadata
 
     }
 
-}
-
-namespace Tordaria.Gis.DataServices
-{
-    //Enumeradores
-    public enum DataEndian
-    {
-        /// <summary>
-        /// Numeric values 0 and 1 are fixed; keep them if they are stored or serialized.
-        /// </summary>
-        LittleIndian = 0,
-        BigIndian = 1
-    }
-
-    public enum DomainGeometryTypeEnum
-    {
-        /// <summary>
-        /// Numbering starts at 1, so a default-initialized value of 0 matches no member.
-        /// </summary>
-        Point = 1,
-        Line = 2,
-        Surface = 3,
-        Label = 4,
-        Mixed = 5,
-        Grid = 6,
-    }
-    
 }

@@ -5,16 +5,13 @@ namespace Tordaria.Gis.Geometry.GridSupport
   /// <summary>
   /// Blocks returns the live list, so callers add and remove blocks through it.
   /// </summary>
-  public abstract class GridFrame
+  public abstract class GridFrame : GridFrameBase
   {
     private List<GridBlock> _blocks = new List<GridBlock>();
     public List<GridBlock> Blocks
     {
       get { return _blocks; }
     }
-
-    public abstract int Width { get; }
-    public abstract int Height { get; }
 
     private GridCells _cells;
     public GridCells Cells

@@ -10,12 +10,13 @@ namespace Tordaria.Gis.Geometry.GridSupport
         protected GridFrameBase()
         { }
 
-        public virtual BoundingBox Bounds { get; set; }
+        protected BoundingBox _bounds;
+        public virtual BoundingBox Bounds { get { return _bounds; } set { _bounds = value; } }
 
         /// <summary>
-        /// Only subclasses assign the image; callers get it read-only.
+        /// The frame's image, read-only; subclasses hand out their own image object.
         /// </summary>
-        public BitmapSource Data { get; protected set; }
+        public abstract object Data { get; }
 
         // frame geometry in pixels
         public abstract int Width { get; }

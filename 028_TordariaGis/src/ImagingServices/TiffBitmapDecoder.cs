@@ -1,4 +1,4 @@
-namespace Tordaria.Gis.ImagingServices {
+namespace Tordaria.Gis.Imaging.Tiff {
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -6,11 +6,11 @@ namespace Tordaria.Gis.ImagingServices {
     using System.IO;
     using System.Windows;
     using System.Windows.Media.Imaging;
-    using Tordaria.Gis.ImagingServices.Tiff;
+    using Tordaria.Gis.ImagingServices;
     using System.Security.Permissions;
 
 
-    public class TiffBitmapDecoder : GridBitmapDecoderBase
+    public class Decoder : GridBitmapDecoderBase
         {
         #region Fields
         protected TiffCodecInfo _tInfo;                                               // information about the codec
@@ -29,7 +29,7 @@ namespace Tordaria.Gis.ImagingServices {
         #endregion
 
         // Initialize static structures - the encodings.
-        static TiffBitmapDecoder() {
+        static Decoder() {
             _compressions = new Hashtable();
 
             // Set up Compression that are not pixel-format decoders
@@ -49,7 +49,7 @@ namespace Tordaria.Gis.ImagingServices {
         /// <param name="data"> Binary stream of data conatining TIFF file. </param>
         /// <param name="createOptions">Load on demand or cache on demand the TIFF file. </param>
         /// <param name="cacheOption">Caching policy to use.</param>
-        public TiffBitmapDecoder(Stream data, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
+        public Decoder(Stream data, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
             : base(data, createOptions, cacheOption)
             {
             _tInfo = new TiffCodecInfo();
@@ -69,7 +69,7 @@ namespace Tordaria.Gis.ImagingServices {
         /// <param name="FileUri"> Uri to source file. </param>
         /// <param name="createOptions">Load on demand or cache on demand the TIFF file. </param>
         /// <param name="cacheOption">Caching policy to use.</param>
-        public TiffBitmapDecoder(Uri FileUri, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
+        public Decoder(Uri FileUri, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
             : base(FileUri, createOptions, cacheOption)
             {
             _tInfo = new TiffCodecInfo();

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Media.Imaging;
 using System.IO;
 
-namespace Tordaria.Gis.ImagingServices.Cit
+namespace Tordaria.Gis.Imaging.Cit
 {
     /// <summary>
     /// Class for codec information retrieval and containing basic 

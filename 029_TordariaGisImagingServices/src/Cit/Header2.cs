@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Tordaria.Gis.ImagingServices.Cit {
+namespace Tordaria.Gis.Imaging.Cit {
     /// <summary>
     /// Plain data holder for the second CIT header block, with public fields only; nothing here
     /// reads or writes it. The two array fields start as null until something assigns them, so

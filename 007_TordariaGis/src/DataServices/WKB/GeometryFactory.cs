@@ -417,7 +417,7 @@ namespace Tordaria.Gis.DataServices.WKB
 
         #region IGeometryFactory Members
 
-        public GeometryBase CreateGeometry(object vData)
+        public GeometryBase createGeometry(object vData)
         {
             //cast to byte[]
             byte[] blob = (byte[])vData;
@@ -433,7 +433,7 @@ namespace Tordaria.Gis.DataServices.WKB
 
         #region IGeometryFactory Members
 
-        public object SaveGeometry(GeometryBase oGeom)
+        public object saveGeometry(GeometryBase oGeom)
         {
             byte[] saveBlob = _saveGeometryBlob(oGeom);
             return saveBlob;
@@ -443,7 +443,7 @@ namespace Tordaria.Gis.DataServices.WKB
 
         #region IGeometryFactory Members
 
-        public bool CanSave(GeometryBase geometry)
+        public bool canSave(GeometryBase geometry)
         {
             try
             {

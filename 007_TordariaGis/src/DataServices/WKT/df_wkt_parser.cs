@@ -662,7 +662,7 @@ namespace Tordaria.Gis.DataServices.WKT
         /// which implements all geometry types.
         /// </summary>
         /// <param name="vData">The result object passed as reference.</param>
-        public GeometryBase CreateGeometry(ref object vData)
+        public GeometryBase createGeometry(ref object vData)
         {
             // A non-string vData throws InvalidCastException. The ref is not updated, so the
             // caller's vData stays unchanged.
@@ -674,7 +674,7 @@ namespace Tordaria.Gis.DataServices.WKT
         /// which implements all geometry types.
         /// </summary>
         /// <param name="vData">The result object.</param>
-        public GeometryBase CreateGeometry(object vData)
+        public GeometryBase createGeometry(object vData)
         {
             string output = (string)vData;
             return _createGeometry(ref output, null);
@@ -684,7 +684,7 @@ namespace Tordaria.Gis.DataServices.WKT
         /// Creates a storage object for the storage type from the current geometry.
         /// </summary>
         /// <param name="oGeom">The geometry object to transfom to a WKT.</param>
-        public object SaveGeometry(GeometryBase oGeom)
+        public object saveGeometry(GeometryBase oGeom)
         {
             return _saveGeometryBlob(oGeom);
         }
@@ -693,7 +693,7 @@ namespace Tordaria.Gis.DataServices.WKT
         /// Determines if the given geometry to serialize to WKT is 
         /// supported geometry type. 
         /// </summary>
-        public bool CanSave(GeometryBase geometry)
+        public bool canSave(GeometryBase geometry)
         {
             try
             {

@@ -114,5 +114,81 @@ namespace Tordaria.Gis.Geometry.Support
 		{
 			return this.GetType().ToString() + "{" + X + ";" + Y + "}";
 		}
+
+		/// <summary>
+		/// Reads text like "40°44′55″N, 73 59 11W": parts split on ',' or ';', each part degrees
+		/// [minutes [seconds]] with an optional N/S/E/W letter (N/S give Y, E/W give X, S and W are
+		/// negative); parts without a letter fill X, Y and Z in order.
+		/// </summary>
+		public static Coordinate Parse(string value)
+		{
+			Coordinate coord = new Coordinate();
+			double?[] ordinates = new double?[3];
+			foreach (string part in value.Split(new char[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string text = part.Trim().ToUpperInvariant();
+				char hemisphere = ' ';
+				if (text.Length > 0 && "NSEW".IndexOf(text[text.Length - 1]) >= 0)
+				{
+					hemisphere = text[text.Length - 1];
+					text = text.Substring(0, text.Length - 1);
+				}
+				else if (text.Length > 0 && "NSEW".IndexOf(text[0]) >= 0)
+				{
+					hemisphere = text[0];
+					text = text.Substring(1);
+				}
+				string[] fields = text.Split(new char[] { '°', '′', '″', '\'', '"', ':', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				if (fields.Length == 0 || fields.Length > 3)
+					throw new FormatException("invalid coordinate part '" + part + "'");
+				double degrees = 0.0;
+				for (int i = 0; i < fields.Length; i++)
+					degrees += Math.Abs(double.Parse(fields[i], System.Globalization.CultureInfo.InvariantCulture)) / Math.Pow(60, i);
+				if (fields[0].StartsWith("-") || hemisphere == 'S' || hemisphere == 'W')
+					degrees = -degrees;
+				int index = (hemisphere == 'N' || hemisphere == 'S') ? 1 : (hemisphere == 'E' || hemisphere == 'W') ? 0 : Array.IndexOf(ordinates, null);
+				if (index < 0 || ordinates[index] != null)
+					throw new FormatException("ordinate given twice in '" + value + "'");
+				ordinates[index] = degrees;
+			}
+			coord.X = ordinates[0] ?? 0.0;
+			coord.Y = ordinates[1] ?? 0.0;
+			coord.Z = ordinates[2] ?? 0.0;
+			return coord;
+		}
+
+		/// <summary>
+		/// Writes the coordinate in degrees: "deg->ddd:mm:ss|NE" gives degrees:minutes:seconds,
+		/// latitude with N/S first, then longitude with E/W; without "|NE" X then Y, signed.
+		/// </summary>
+		public string ToString(string format)
+		{
+			if (format == null || !format.StartsWith("deg->"))
+				return ToString();
+			string[] spec = format.Substring(5).Split('|');
+			int fields = spec[0].Split(':').Length;
+			if (spec.Length > 1 && spec[1] == "NE")
+				return formatDegrees(Y, fields, Y < 0 ? "S" : "N") + ", " + formatDegrees(X, fields, X < 0 ? "W" : "E");
+			return formatDegrees(X, fields, X < 0 ? "-" : "") + ", " + formatDegrees(Y, fields, Y < 0 ? "-" : "");
+		}
+
+		private static string formatDegrees(double value, int fields, string sign)
+		{
+			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+			// The value is rounded in its smallest unit before it is split, so 54.9999999″ is
+			// written as 55″ and not as 54″.
+			double scale = Math.Pow(60, fields - 1);
+			double total = Math.Round(Math.Abs(value) * scale, 6);
+			string text = "";
+			for (int i = 0; i < fields - 1; i++)
+			{
+				double unit = Math.Pow(60, fields - 1 - i);
+				double whole = Math.Floor(total / unit);
+				text += whole.ToString(inv) + ":";
+				total -= whole * unit;
+			}
+			text += Math.Round(total, 6).ToString("0.######", inv);
+			return sign == "-" ? sign + text : text + sign;
+		}
 	}
 }

@@ -71,6 +71,11 @@ namespace Tordaria.Gis.Geometry.Support
             initInternalCoords();
         }
 
+        public CoordinateList(ref byte[] vData, int BeginOfCoords, int NumCoords, Dimension dim)
+            : this(vData, BeginOfCoords, NumCoords, dim)
+        {
+        }
+
         public bool isEmpty
         {
             get { return _isEmpty; }
@@ -211,6 +216,23 @@ namespace Tordaria.Gis.Geometry.Support
         public Dimension dimension
         {
             get { return _dimension; }
+        }
+
+        /// <summary>
+        /// The smallest box (min and max of X and Y) holding every point of the list.
+        /// </summary>
+        public BoundingBox getEnvelope()
+        {
+            double minX = double.MaxValue, minY = double.MaxValue;
+            double maxX = double.MinValue, maxY = double.MinValue;
+            foreach (ICoordinate c in this)
+            {
+                minX = Math.Min(minX, c.X);
+                minY = Math.Min(minY, c.Y);
+                maxX = Math.Max(maxX, c.X);
+                maxY = Math.Max(maxY, c.Y);
+            }
+            return new BoundingBox(minX, minY, maxX, maxY);
         }
 
         public byte[] getBuffer()

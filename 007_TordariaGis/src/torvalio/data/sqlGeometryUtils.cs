@@ -42,7 +42,7 @@ namespace torvalio.data
             if (gdoBlob.IsNull) 
                 return null;
             byte[] dataBuffer = gdoBlob.Value;
-            GeometryBase geom = _ingrF.CreateGeometry(dataBuffer);
+            GeometryBase geom = _ingrF.createGeometry(dataBuffer);
             string typeName = geom.GetType().ToString();
             // The result keeps the leading dot, e.g. ".Point".
             return typeName.Substring(typeName.LastIndexOf("."));
@@ -81,10 +81,10 @@ namespace torvalio.data
         [SqlFunction(DataAccess = DataAccessKind.Read, IsDeterministic = true, IsPrecise = true)]
         public static SqlBytes Wkt2GdoBlob(string wktGeometry)
         {
-            GeometryBase ingrGeom = _ogcFT.CreateGeometry(wktGeometry);
+            GeometryBase ingrGeom = _ogcFT.createGeometry(wktGeometry);
             // A WKT geometry the blob factory cannot save makes this throw; unlike GdoBlob2Wkt,
             // CanSave is not checked first.
-            SqlBytes gdoBlob = new SqlBytes( (byte[])_ingrF.SaveGeometry( ingrGeom) );
+            SqlBytes gdoBlob = new SqlBytes( (byte[])_ingrF.saveGeometry( ingrGeom) );
 
             return gdoBlob;
         }
@@ -106,9 +106,9 @@ namespace torvalio.data
             // No IsNull check here, so a NULL argument throws from Value instead of returning
             // null.
             byte[] dataBuffer = gdoBlob.Value;
-            GeometryBase geom = _ingrF.CreateGeometry(dataBuffer);
-            if (_ogcFT.CanSave(geom))
-                return (String)_ogcFT.SaveGeometry(geom);
+            GeometryBase geom = _ingrF.createGeometry(dataBuffer);
+            if (_ogcFT.canSave(geom))
+                return (String)_ogcFT.saveGeometry(geom);
 
             return null;
         }
@@ -131,7 +131,7 @@ namespace torvalio.data
             // A local factory is built here instead of the shared _ogcFT.
             Tordaria.Gis.DataServices.WKT.GeometryFactory factoryWKT = new Tordaria.Gis.DataServices.WKT.GeometryFactory();
 
-            GeometryBase geom = factoryWKT.CreateGeometry(wktGeometry);
+            GeometryBase geom = factoryWKT.createGeometry(wktGeometry);
             // Name matching ignores case; an unknown name gives 0.0, which cannot be told apart
             // from a real zero coordinate.
             switch (sCoordName.ToLower())
@@ -167,7 +167,7 @@ namespace torvalio.data
         {
             double result = 0.0;
             byte[] _dataBuffer = gdoBlob.Value;
-            GeometryBase geom = _ingrF.CreateGeometry(_dataBuffer);
+            GeometryBase geom = _ingrF.createGeometry(_dataBuffer);
 
             switch (sCoordName.ToLower())
             {
@@ -193,10 +193,10 @@ namespace torvalio.data
         public static SqlBytes GdoBlob2Wkb(SqlBytes gdoBlob)
         {
             byte[] dataBuffer = gdoBlob.Value;
-            GeometryBase geom = _ingrF.CreateGeometry(dataBuffer);
+            GeometryBase geom = _ingrF.createGeometry(dataBuffer);
             // null is returned when the WKB writer has no entry for the geometry's runtime type.
-            if (_ogcFB.CanSave(geom))
-                return new SqlBytes((byte[])_ogcFB.SaveGeometry(geom));
+            if (_ogcFB.canSave(geom))
+                return new SqlBytes((byte[])_ogcFB.saveGeometry(geom));
 
             return null;
         }
@@ -209,9 +209,9 @@ namespace torvalio.data
             byte[] dataBuffer = wkbBlob.Value;
             // Throws InvalidDataException for counts that exceed the data, or ArgumentException
             // for nested collections.
-            GeometryBase geom = _ogcFB.CreateGeometry(dataBuffer);
-            if (_ingrF.CanSave(geom))
-                return new SqlBytes((byte[])_ingrF.SaveGeometry(geom));
+            GeometryBase geom = _ogcFB.createGeometry(dataBuffer);
+            if (_ingrF.canSave(geom))
+                return new SqlBytes((byte[])_ingrF.saveGeometry(geom));
 
             return null;
         }
@@ -234,7 +234,7 @@ namespace torvalio.data
             {
                 byte[] dataBuffer = gdoBlob.Value;
                 // Valid means only that parsing succeeded; no geometry rules are checked.
-                GeometryBase geom = _ingrF.CreateGeometry(dataBuffer);
+                GeometryBase geom = _ingrF.createGeometry(dataBuffer);
                 Type geomType = geom.GetType();
                 return true;
             }

@@ -3,7 +3,7 @@ using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Tordaria.Gis.Geometry;
-using Tordaria.Gis.Utility;
+using Point = System.Drawing.Point;
 using Tordaria.Gis.ReferenceSystemServices;
 using Tordaria.Gis.RenderingServices.PlanarBase;
 using Tordaria.Gis.Geometry.Support;
@@ -81,14 +81,14 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             startPoint = ((MemGridMap)_map).RenderTransform.ProjectionToMap(br.ReadDouble(), br.ReadDouble());
 
             // In XYZ data the Z value is read and discarded only to move past its 8 bytes.
-            if (dim == Dimension.XYZ)
+            if (dim == Dimension.dim3D)
                 br.ReadDouble();
             
             for (i = 0; i < n; i++)
             {
                 endPoint = ((MemGridMap)_map).RenderTransform.ProjectionToMap(br.ReadDouble(), br.ReadDouble());
 
-                if (dim == Dimension.XYZ)
+                if (dim == Dimension.dim3D)
                     br.ReadDouble();
 
                 // Segments that collapse to one screen pixel are skipped, but startPoint still
@@ -176,8 +176,9 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                             }
                             else
                             {
-                                // The end point is kept only if it lies inside the window.
-                                if (startPtMask == 0)
+                                // The end point is kept when the segment comes into the window
+                                // from outside and ends inside it.
+                                if (startPtMask != 0)
                                     addPointToArray(x2, y2);
                             }
                             return true;
@@ -272,8 +273,8 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
         protected void computeCrossCornerPoints(int ims, int ime)
         {
-            // Used when both ends lie outside on different sides and no crossing was found. Only
-            // two combined mask values are handled.
+            // Used when both ends lie outside on different sides and no crossing was found: the
+            // corners the segment passes outside the window are added.
             if (ims != ime && (ims & ime) == 0)
             {
                 switch ((ims | ime))
@@ -283,6 +284,29 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                         break;
                     case 9:
                         addPointToArray(xright, ybottom);
+                        break;
+                    case 6:
+                        addPointToArray(xleft, ytop);
+                        break;
+                    case 10:
+                        addPointToArray(xleft, ybottom);
+                        break;
+                    // Past two corners: the one on the start's side comes first.
+                    case 7:
+                        if ((ims & 2) != 0) { addPointToArray(xleft, ytop); addPointToArray(xright, ytop); }
+                        else { addPointToArray(xright, ytop); addPointToArray(xleft, ytop); }
+                        break;
+                    case 11:
+                        if ((ims & 2) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xright, ybottom); }
+                        else { addPointToArray(xright, ybottom); addPointToArray(xleft, ybottom); }
+                        break;
+                    case 13:
+                        if ((ims & 8) != 0) { addPointToArray(xright, ybottom); addPointToArray(xright, ytop); }
+                        else { addPointToArray(xright, ytop); addPointToArray(xright, ybottom); }
+                        break;
+                    case 14:
+                        if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
+                        else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
                         break;
 
                     default:

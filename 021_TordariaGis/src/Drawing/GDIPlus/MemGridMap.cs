@@ -1,7 +1,6 @@
 using System;
 using Tordaria.Gis.Geometry;
 using Tordaria.Gis.RenderingServices.PlanarBase;
-using Tordaria.Gis.RenderingServices.PlanarOrthogonal;
 using Tordaria.Gis.ReferenceSystemServices;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
 using Tordaria.Gis.Geometry.Utils;
@@ -17,8 +16,8 @@ namespace Tordaria.Gis.Drawing.GDIPlus
     {
         #region Constructors
         /// <summary>
-        /// This form sets its own output axes (X easting, Y northing) and pixel paper units, since
-        /// no base arguments supply them.
+        /// This form sets its own output axes (X east, Y south: bitmap rows grow downwards) and
+        /// pixel paper units, since no base arguments supply them.
         /// </summary>
         public MemGridMap()
         {
@@ -28,8 +27,8 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
             _OutputRenredingAxes = new AxisList();
 
-            _OutputRenredingAxes.Add(new Axis( "X", AxisOrientationType.Easting));
-            _OutputRenredingAxes.Add(new Axis( "Y", AxisOrientationType.Northing));
+            _OutputRenredingAxes.Add(new Axis( "X", Axis.East));
+            _OutputRenredingAxes.Add(new Axis( "Y", Axis.South));
 
             DisplayPaperUnits = MapPaperUnits.px;
         }

@@ -10,13 +10,13 @@ using Point = System.Drawing.Point;
 
 
 
-namespace Tordaria.Gis.RenderingServices.GDIPlus
+namespace Tordaria.Gis.Drawing.GDIPlus
 {
     /// <summary>
-    /// Base for renderers that draw onto a BitmapMap's Graphics; holds the pixel clip window used
+    /// Base for renderers that draw onto a MemGridMap's Graphics; holds the pixel clip window used
     /// by all outcode tests.
     /// </summary>
-    public abstract class BitmapMapRendererBase : RendererBase
+    public abstract class GridMapRenderer : RendererBase
     {
         protected System.Drawing.Graphics _outGraphic;
 
@@ -33,7 +33,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         /// <summary>
         /// Initializes a new instance of the MapRenderer class.
         /// </summary>
-        public BitmapMapRendererBase()
+        public GridMapRenderer()
         {
         }
 
@@ -42,7 +42,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         /// Initializes a new instance of the MapRenderer class by using a PlanarBitMap instance.
         /// </summary>
         /// <param name="map">The target map that will be rendered.</param>
-        public BitmapMapRendererBase(BitmapMap map, RenderStyle s) : base(map, s) { }
+        public GridMapRenderer(MemGridMap map, RenderStyle s) : base(map, s) { }
 
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         public override void PrepareToRender()
         {
             base.PrepareToRender();
-            _outGraphic = ((BitmapMap)_map).OutputGraphics;
+            _outGraphic = ((MemGridMap)_map).OutputGraphics;
             // The 10-pixel margin lets shapes and pen strokes just past the edge still reach the
             // bitmap, so line ends are not cut visibly at the border.
             xleft = -10;
@@ -96,17 +96,17 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         protected override MapBase renderMap
         {
 			set{
-				Map = (BitmapMap)value;
+				Map = (MemGridMap)value;
 			}
 		}
 
         /// <summary>
         /// Gets or sets the PlanarBitmap instance represents the target map.
         /// </summary>
-		public BitmapMap Map
+		public MemGridMap Map
 		{
 			// Only a setter exists; the stored map is read back through _map, which is always cast
-			// to BitmapMap.
+			// to MemGridMap.
 			set{
                 if (null == value)
                 {

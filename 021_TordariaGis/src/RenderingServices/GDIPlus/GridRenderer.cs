@@ -18,16 +18,16 @@ using PixelFormats = System.Windows.Media.PixelFormats;
 using GridUtils = Tordaria.Gis.Geometry.Utils.GridMath;
 using Vector = Tordaria.Gis.Geometry.Support.Vector;
 
-namespace Tordaria.Gis.RenderingServices.GDIPlus
+namespace Tordaria.Gis.Drawing.GDIPlus
 {
-    public class GridRenderer : BitmapMapRendererBase
+    public class GridGridRenderer : GridMapRenderer
     {
-        public GridRenderer():base()
+        public GridGridRenderer():base()
         {
         }
 
 
-        public GridRenderer(BitmapMap map, RenderStyle s)
+        public GridGridRenderer(MemGridMap map, RenderStyle s)
             : base (map, s)
         {
         }
@@ -67,7 +67,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
             }
             var rect = GridFrameExtent.Create(frame, _reverseTransform.TransformBox(_map.ProjectionExtent));
             var dsptBounds = _forwardTransform.TransformBox(rect.Bounds);
-            DisplayTransformMatrix mtx = ((BitmapMap)_map).RenderTransform;
+            DisplayTransformMatrix mtx = ((MemGridMap)_map).RenderTransform;
             //Draw grid
             System.Drawing.Point uprLeft = mtx.ProjectionToMap(dsptBounds.Left, dsptBounds.Top);
             System.Drawing.Point lwRight = mtx.ProjectionToMap(dsptBounds.Right, dsptBounds.Bottom);

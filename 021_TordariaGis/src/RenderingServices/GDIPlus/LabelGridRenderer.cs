@@ -6,14 +6,14 @@ using Tordaria.Gis.Geometry.Utils;
 using Tordaria.Gis.RenderingServices.PlanarBase;
 using Point = System.Drawing.Point;
 
-namespace Tordaria.Gis.RenderingServices.GDIPlus
+namespace Tordaria.Gis.Drawing.GDIPlus
 {
-    public partial class LabelGridRenderer : BitmapMapRendererBase
+    public partial class LabelGridRenderer : GridMapRenderer
     {
         protected Font _outFont;
         protected SolidBrush _outBrush;
 
-        public LabelGridRenderer(BitmapMap map, RenderStyle s) : base(map, s) { }
+        public LabelGridRenderer(MemGridMap map, RenderStyle s) : base(map, s) { }
 
 
         public override void PrepareToRender()
@@ -43,7 +43,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         {
             // Labels whose anchor is outside the clip window are not drawn, even if their text
             // would reach into view.
-            Point pt = ((BitmapMap)_map).RenderTransform.ProjectionToMap(lb.Origin[0].X, lb.Origin[0].Y);
+            Point pt = ((MemGridMap)_map).RenderTransform.ProjectionToMap(lb.Origin[0].X, lb.Origin[0].Y);
             if (getPointIntesectMask(pt) == 0)
             {
                 SizeF ms = _outGraphic.MeasureString(lb.Text, _outFont);

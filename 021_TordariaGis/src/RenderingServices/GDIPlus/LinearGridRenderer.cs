@@ -8,7 +8,7 @@ using Tordaria.Gis.RenderingServices.PlanarBase;
 using System.Drawing.Drawing2D;
 using Path = Tordaria.Gis.Geometry.Path;
 
-namespace Tordaria.Gis.RenderingServices.GDIPlus
+namespace Tordaria.Gis.Drawing.GDIPlus
 {
     /// <summary>
     /// Draws curve geometries (line strings, paths, arcs) as polylines with one pen from the style.
@@ -35,7 +35,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         }
 
 
-        public LinearGridRenderer(BitmapMap map, RenderStyle s)
+        public LinearGridRenderer(MemGridMap map, RenderStyle s)
             : base(map, s)
         {
 

@@ -6,17 +6,17 @@ using Tordaria.Gis.Geometry.Utils;
 using Tordaria.Gis.RenderingServices.PlanarBase;
 using Point = System.Drawing.Point;
 
-namespace Tordaria.Gis.RenderingServices.GDIPlus
+namespace Tordaria.Gis.Drawing.GDIPlus
 {
     /// <summary>
     /// Draws each point feature as a dot sized by the style PointSize.
     /// </summary>
-    public class SimplePointGridRenderer : BitmapMapRendererBase
+    public class SimplePointGridRenderer : GridMapRenderer
     {
         protected Pen _outpen;
 
 
-        public SimplePointGridRenderer(BitmapMap map, RenderStyle s) : base(map, s) { }
+        public SimplePointGridRenderer(MemGridMap map, RenderStyle s) : base(map, s) { }
 
 
         public override void PrepareToRender()
@@ -28,7 +28,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         
         protected virtual void renderPoint(Tordaria.Gis.Geometry.Point pg)
         {
-            Point pt = ((BitmapMap)_map).RenderTransform.ProjectionToMap(pg.Origin[0].X, pg.Origin[0].Y);
+            Point pt = ((MemGridMap)_map).RenderTransform.ProjectionToMap(pg.Origin[0].X, pg.Origin[0].Y);
             // Points outside the widened clip window are skipped.
             if (getPointIntesectMask(pt) == 0)
             {

@@ -6,7 +6,7 @@ using Tordaria.Gis.Geometry.Support;
 using Tordaria.Gis.Geometry.Utils;
 using Tordaria.Gis.RenderingServices.PlanarBase;
 
-namespace Tordaria.Gis.RenderingServices.GDIPlus
+namespace Tordaria.Gis.Drawing.GDIPlus
 {
     public partial class SurfaceGridRenderer : EdgeGeomGridRenderer
     {
@@ -18,7 +18,7 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         }
 
 
-        public SurfaceGridRenderer(BitmapMap map, RenderStyle s)
+        public SurfaceGridRenderer(MemGridMap map, RenderStyle s)
             : base(map, s)
         {
         }       

@@ -6,7 +6,7 @@ using System.Windows.Interop;
 using System.Runtime.InteropServices;
 using System.Windows.Threading;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     public abstract class BitmapBlock : BitmapSource
     {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Media.Imaging;
 using System.Windows;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     public class BitmapBlocks : IEnumerable<BitmapBlock>
     {

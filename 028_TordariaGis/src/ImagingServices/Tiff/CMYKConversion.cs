@@ -1,4 +1,4 @@
-namespace Tordaria.Gis.ImagingServices.Tiff {
+namespace Tordaria.Gis.Imaging.Tiff {
     /// <summary>
     /// Static helpers that turn print colour samples into screen colour samples; the private
     /// constructor keeps the class from being created.

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
 	public static class ColorSpaceConverter
     {

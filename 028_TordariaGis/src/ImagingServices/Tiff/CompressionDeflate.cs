@@ -1,7 +1,7 @@
 using System;
 using ICSharpCode.SharpZipLib.Zip.Compression;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     public class CompressionDeflate : Compression
     {

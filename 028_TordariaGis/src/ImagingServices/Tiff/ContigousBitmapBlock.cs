@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.IO;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     public class ContigousBitmapBlock : BitmapBlock
     {

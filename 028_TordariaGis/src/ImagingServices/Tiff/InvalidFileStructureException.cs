@@ -1,6 +1,6 @@
 using System;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     /// <summary>
     /// Represents an error when reading invalid TIFF tag data.

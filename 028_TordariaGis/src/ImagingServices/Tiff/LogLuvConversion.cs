@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     /// <summary>
     /// Helper class to convert from/to 8bit photometric values.

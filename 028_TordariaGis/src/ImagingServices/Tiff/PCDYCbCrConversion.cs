@@ -1,6 +1,6 @@
 using System;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
     {
       /** <summary>Conversion routines for PhotoCD YCbCr colour model.</summary> */
       public class PCDYCbCrConversion

@@ -1,6 +1,6 @@
 using System;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     public class Rational
     {

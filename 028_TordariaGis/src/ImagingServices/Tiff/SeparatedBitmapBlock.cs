@@ -5,7 +5,7 @@ using System.Windows.Media.Imaging;
 using System.IO;
 using System.Windows;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     public class SeparatedBitmapBlock : BitmapBlock
     {

@@ -1,4 +1,4 @@
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
 	public class TiffCompressionLogLuv : Compression
     {

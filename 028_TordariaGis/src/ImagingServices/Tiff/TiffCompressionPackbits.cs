@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
 	public class TiffCompressionPackbits : Compression
     {

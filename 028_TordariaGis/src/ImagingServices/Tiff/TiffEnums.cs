@@ -1,4 +1,4 @@
-namespace Tordaria.Gis.ImagingServices.Tiff {
+namespace Tordaria.Gis.Imaging.Tiff {
 
     /// <summary> Http://www.awaresystems.be/imaging/tiff/tifftags/subfiletype.html</summary>
     public enum OSubfileType {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     /// <summary>
     /// A default instance has BitsPerPixel 0 and a null name.

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace Tordaria.Gis.ImagingServices.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     /// <summary>
     /// TiffReader wraps <see cref="System.IO.BinaryReader">BinaryReader</see>, adding big/little-endian support.

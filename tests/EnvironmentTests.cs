@@ -1,0 +1,192 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.Serialization.Json;
+using Tordaria.Gis.DataServices;
+using Tordaria.Gis.ReferenceSystemServices;
+using Tordaria.Gis.ReferenceSystemServices.Transformations;
+using Tordaria.Gis.Support;
+using Xunit;
+
+namespace Tordaria.Gis.Tests
+{
+    public class EnvironmentTests
+    {
+        static readonly string SystemFile = Path.Combine(Path.GetDirectoryName(typeof(GisSettings).Assembly.Location), "Tordaria.Gis.Environment.json");
+
+        // Environment and DocumentService are static and load once, so each case runs in a new application domain.
+        static void InNewDomain(CrossAppDomainDelegate body)
+        {
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
+            AppDomain domain = AppDomain.CreateDomain("environment", null, setup);
+            try { domain.DoCallBack(body); }
+            finally { AppDomain.Unload(domain); }
+        }
+
+        static CustomComponent Component(string className)
+        {
+            return new CustomComponent { AssemblyName = "Tordaria.Gis", ClassName = className };
+        }
+
+        [Fact]
+        public void DocumentServicesProgramBuildsItsConfiguration()
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testDocumentServices.exe") + "\"")
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(start))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Equal("child ok", output.Trim());
+                Assert.Equal(0, p.ExitCode);
+            }
+        }
+
+        [Fact]
+        public void SystemLevelLoadsFromFileAndProjectLevelMergesOverIt()
+        {
+            var system = new SystemEnvironmentPersistables();
+            system.Settings.Add("Version", "system");
+            system.Settings.Add("Units", "metre");
+            system.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tif", Component("Tordaria.Gis.GisSettings") }, { ".cit", Component("Tordaria.Gis.CustomComponentSet") } });
+            system.Components.Add("ProjectionTransforms", null);
+            system.Libraries.SRSLibrary.CoordinateSystems.Add(SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", ""));
+            system.Libraries.SRSTransformLibrary.Transformations.Add(SearchTransform.Transforms[0]);
+            using (FileStream fs = new FileStream(SystemFile, FileMode.Create))
+                new DataContractJsonSerializer(typeof(SystemEnvironmentPersistables)).WriteObject(fs, system);
+            try { InNewDomain(LoadedLevelsMerge); }
+            finally { File.Delete(SystemFile); }
+        }
+
+        static void LoadedLevelsMerge()
+        {
+            Assert.Equal(SystemFile, Environment.GetSystemPath());
+            Assert.Equal("system", Environment.Settings["Version"]);
+            Assert.IsType<GisSettings>(Environment.Components["GridDataDecoders"][".tif"].CreateInstance());
+            Assert.Empty(Environment.Components["ProjectionTransforms"]);
+            Assert.Single(Environment.Libraries.SRSTransformLibrary.Transformations);
+            Assert.Equal(4326, Environment.SearchSrsBy("EPSG", "4326", "").Metadata.AuthorityCode);
+
+            // A project saved and opened again becomes the level above the system level: its entries win.
+            Environment.CreateProject("merge");
+            Environment.ActiveProject.ProjectPersistables.Settings.Add("Version", "project");
+            Environment.ActiveProject.ProjectPersistables.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tif", Component("Tordaria.Gis.GisLibraries") } });
+            var ms = new MemoryStream();
+            Environment.SaveProject(ms);
+            ms.Position = 0;
+            Assert.True(Environment.OpenProject(ms));
+            Assert.Equal("merge", Environment.ActiveProject.Metadata.Name);
+            Assert.Equal("project", Environment.Settings["Version"]);
+            Assert.Equal("metre", Environment.Settings["Units"]);
+            CustomComponentSet decoders = Environment.Components["GridDataDecoders"];
+            Assert.Equal("Tordaria.Gis.GisLibraries", decoders[".tif"].ClassName);
+            Assert.Equal("Tordaria.Gis.CustomComponentSet", decoders[".cit"].ClassName);
+            Assert.Single(Environment.ActiveProject.ProjectPersistables.Components["GridDataDecoders"]);
+            Assert.Equal(3, Environment.Components.Count);
+        }
+
+        [Fact]
+        public void WithoutFileOnlyTheFixedLevelIsThere()
+        {
+            Assert.False(File.Exists(SystemFile));
+            InNewDomain(FixedLevelOnly);
+        }
+
+        static void FixedLevelOnly()
+        {
+            Assert.Equal(SystemFile, Environment.GetSystemPath());
+            Assert.Empty(Environment.Settings);
+            Assert.Equal(new[] { "GridDataDecoders", "ProjectionTransforms", "SpatialDataProviders" }, Environment.Components.Keys);
+            Assert.Null(Environment.SearchSrsBy("EPSG", "4326", ""));
+        }
+
+        [Fact]
+        public void ComponentIsCreatedByFullClassNameOnly()
+        {
+            Assert.IsType<GisSettings>(Component("Tordaria.Gis.GisSettings").CreateInstance());
+            Assert.Null(Component("GisSettings").CreateInstance());
+            var metadata = (Metadata)Component("Tordaria.Gis.ReferenceSystemServices.Metadata").CreateInstance(new object[] { "WGS 84", "EPSG", 4326, "", "", "" });
+            Assert.Equal(4326, metadata.AuthorityCode);
+        }
+
+        [Fact]
+        public void DocumentIsSavedAndLoaded()
+        {
+            InNewDomain(SaveAndLoadDocument);
+        }
+
+        static void SaveAndLoadDocument()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                Document saved = DocumentService.Document;
+                DocumentService.SaveDocument(file);
+                using (FileStream fs = File.OpenRead(file))
+                    Assert.True(DocumentService.LoadDocument(fs));
+                Assert.NotSame(saved, DocumentService.Document);
+                Assert.Empty(DocumentService.Document.DbConnections);
+                Assert.NotNull(DocumentService.Document.Transforms);
+            }
+            finally { File.Delete(file); }
+        }
+
+        class PoolConnection : SpatialDbConnection
+        {
+            public int Opened;
+            ConnectionState _state;
+            public override ConnectionState XState { get; set; }
+            public override ConnectionState State { get { return _state; } }
+            public override void Open() { Opened++; _state = ConnectionState.Open; }
+            public override void Close() { _state = ConnectionState.Closed; }
+            public override string ConnectionString { get; set; }
+            public override string Database { get { return ""; } }
+            public override string DataSource { get { return ""; } }
+            public override string ServerVersion { get { return ""; } }
+            public override void ChangeDatabase(string databaseName) { }
+            protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { return null; }
+            protected override DbCommand CreateDbCommand() { return null; }
+            protected override DataTable getFeaturesInfo(string[] tableRowFilter) { return null; }
+            protected override DataTable getFieldsInfo(string[] tableRowFilter) { return null; }
+            protected override DataTable getCsInfo(string[] tableRowFilter) { return null; }
+            protected override DataTable getSpatialIndexInfo(string[] tableRowFilter) { return null; }
+            protected override DataTable getTileSpatialIndexInfo(string[] tableRowFilter) { return null; }
+            protected override DataTable getQtreeSpatialIndexInfo(string[] tableRowFilter) { return null; }
+        }
+
+        [Fact]
+        public void ConnectionPoolsOpenWhatShouldBeOpenAsItIsAdded()
+        {
+            foreach (DictionaryPlus<string, SpatialDbConnection> pool in new DictionaryPlus<string, SpatialDbConnection>[] { new DbConnectionPool(), new DataConnectionPool() })
+            {
+                var toOpen = new PoolConnection { XState = ConnectionState.Open };
+                var closed = new PoolConnection { XState = ConnectionState.Closed };
+                pool.Add("a", toOpen);
+                pool.Add(new System.Collections.Generic.KeyValuePair<string, SpatialDbConnection>("b", closed));
+                Assert.Equal(1, toOpen.Opened);
+                Assert.Equal(0, closed.Opened);
+                var again = new PoolConnection { XState = ConnectionState.Open };
+                Assert.Throws<ArgumentException>(() => pool.Add("a", again));
+                Assert.Equal(0, again.Opened);
+            }
+        }
+
+        [Fact]
+        public void TransformPoolCachesFoundTransformsAndNotMissingOnes()
+        {
+            var pool = new SRSTransformPool();
+            CoordinateSystem jtsk = SearchCoordinateSystem.ByAuthorityAndCode("INGR", "49", "metre");
+            CoordinateSystem wgs84 = SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", "");
+            SRSTransform found = pool.GetTransform(jtsk, wgs84, false);
+            Assert.NotNull(found);
+            Assert.Same(found, pool.GetTransform(jtsk, wgs84, false));
+
+            CoordinateSystem nowhere = new GeocentricCoordinateSystem();
+            Assert.Null(pool.GetTransform(nowhere, wgs84, false));
+            Assert.Null(pool.GetTransform(nowhere, wgs84, false));
+            Assert.Same(found, pool.GetTransform(jtsk, wgs84, false));
+        }
+    }
+}

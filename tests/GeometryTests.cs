@@ -1,0 +1,89 @@
+using System;
+using Tordaria.Gis.Geometry;
+using Tordaria.Gis.Geometry.Support;
+using Tordaria.Gis.Geometry.Utils;
+using Xunit;
+
+namespace Tordaria.Gis.Tests
+{
+    public class GeometryTests
+    {
+        [Fact]
+        public void GeometryProgramRunsToItsEnd()
+        {
+            var program = System.Reflection.Assembly.Load("testGeometryServices").GetType("testGeometryServices.Program");
+            program.GetMethod("Main", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(null, new object[] { new string[0] });
+        }
+
+        [Fact]
+        public void DmsTextParsesWritesAndParsesBack()
+        {
+            Coordinate c = Coordinate.Parse("40°44′55″N, 73 59 11W");
+            Assert.Equal(-(73 + 59 / 60.0 + 11 / 3600.0), c.X, 9);
+            Assert.Equal(40 + 44 / 60.0 + 55 / 3600.0, c.Y, 9);
+
+            string text = c.ToString("deg->ddd:mm:ss|NE");
+            Assert.Equal("40:44:55N, 73:59:11W", text);
+            Coordinate back = Coordinate.Parse(text);
+            Assert.Equal(c.X, back.X, 9);
+            Assert.Equal(c.Y, back.Y, 9);
+        }
+
+        [Fact]
+        public void DmsSecondsAreRoundedBeforeSplitting()
+        {
+            var c = new Coordinate(14.0 + 25 / 60.0 + 54.9999999 / 3600.0, -(50.0 + 5 / 60.0), 0);
+            Assert.Equal("50:5:0S, 14:25:55E", c.ToString("deg->ddd:mm:ss|NE"));
+            Coordinate plain = Coordinate.Parse("14.5; -50.25; 300");
+            Assert.Equal(new double[] { 14.5, -50.25, 300 }, new[] { plain.X, plain.Y, plain.Z });
+        }
+
+        [Theory]
+        [InlineData(1, 1, 45)]
+        [InlineData(-1, 1, 135)]
+        [InlineData(-0.89, -1.09, 230.77)]
+        [InlineData(0.89, -0.89, 315)]
+        [InlineData(1, 0, 0)]
+        public void VectorAngleIsCounterClockwiseInEachQuadrant(double i, double j, double expected)
+        {
+            Assert.Equal(expected, GridMath.GetVectorCcwAngle(new Vector(i, j, 0)), 2);
+        }
+
+        [Fact]
+        public void OrdinatesAreReadFrom2DAnd3DLists()
+        {
+            var list3 = new CoordinateList(Dimension.dim3D, 1, 2, 3, 4, 5, 6);
+            Assert.Equal(new double[] { 4, 5, 6 }, new[] { list3[1].X, list3[1].Y, list3[1].Z });
+            var list2 = new CoordinateList(Dimension.dim2D, 1, 2, 3, 4);
+            Assert.Equal(new double[] { 3, 4, 0 }, new[] { list2[1].X, list2[1].Y, list2[1].Z });
+        }
+
+        [Fact]
+        public void EnvelopeHoldsEveryPoint()
+        {
+            var list = new CoordinateList(Dimension.dim2D, 5, -1, -2, 7, 3, 3);
+            BoundingBox box = list.getEnvelope();
+            Assert.Equal(new double[] { -2, -1, 5, 7 }, new[] { box.Left, box.Bottom, box.Right, box.Top });
+            Assert.Equal(-2, new LineString { coordList = list }.BoundingBox.Left);
+        }
+
+        [Fact]
+        public void RefConstructorSharesTheCallersBuffer()
+        {
+            byte[] data = new byte[4 + 16];
+            Buffer.BlockCopy(new double[] { 1.5, 2.5 }, 0, data, 4, 16);
+            var list = new CoordinateList(ref data, 4, 1, Dimension.dim2D);
+            Assert.Equal(2.5, list[0].Y);
+            list[0].X = 9;
+            Assert.Equal(9.0, BitConverter.ToDouble(data, 4));
+        }
+
+        [Fact]
+        public void LabelHasUpwardNormalVector()
+        {
+            Assert.Equal(1.0, new Label().NormalVector.K);
+            Assert.Equal(1.0, new Label(1, 2, 3, "x").NormalVector.K);
+        }
+    }
+}
