@@ -17,10 +17,10 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
     [KnownType(typeof(GeographicCoordinateSystem))]
     public abstract class SRSTransform
     {
-        private CoordinateSystem _sourceCS;
-        private CoordinateSystem _targetCS;
+        protected CoordinateSystem _sourceCS;
+        protected CoordinateSystem _targetCS;
         private Metadata _metadata;
-        private bool _isInverse = false;
+        protected bool _isInverse = false;
 
         public abstract bool IsInversible { get; }
         
@@ -348,7 +348,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         /// <summary>
         /// Prepares the transform when source, target and transform rules are complete
         /// </summary>
-        public void UpdateTransform()
+        public virtual void UpdateTransform()
         {
             // If source, target or rules are incomplete, this does nothing and keeps whatever
             // state the last successful preparation left.
@@ -358,6 +358,22 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             }
         }
 
+
+        /// <summary>
+        /// Converts an angle in radians to degrees.
+        /// </summary>
+        public static double radians2Degrees(double radians)
+        {
+            return radians * 180.0 / Math.PI;
+        }
+
+        /// <summary>
+        /// Converts an angle in degrees to radians.
+        /// </summary>
+        public static double degrees2Radians(double degrees)
+        {
+            return degrees * Math.PI / 180.0;
+        }
 
         public bool IsValid()
         {

@@ -10,8 +10,9 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
     public enum StyleScaleType
     {
         /// <summary>
-        /// Dependent symbols resize with the map range; independent ones keep their size.
+        /// Dependent symbols resize with the map range; independent ones keep their size; nominal-scale
+        /// ones are drawn at the map's nominal scale.
         /// </summary>
-        ScaleDepended, ScaleIndependent
+        ScaleDepended, ScaleIndependent, NominalScale
     }
 }

@@ -263,7 +263,7 @@ namespace XGL
 			dDistSinTheta = dDistY / dDist;
 
 			// The centre sits left of start-to-end, e.g. (10,10)→(20,20), r=15: centre about
-			// (4.39, 25.61).
+			// (5.65, 24.35).
 			ptCentre.dX = StartPoint.X + 0.5 * dDist * dDistCosTheta - dDistCenter * dDistSinTheta;
 			ptCentre.dY = StartPoint.Y + 0.5 * dDist * dDistSinTheta + dDistCenter * dDistCosTheta;
 			ptCentre.dZ = 0;

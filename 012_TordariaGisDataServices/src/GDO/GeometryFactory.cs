@@ -111,6 +111,38 @@ namespace Tordaria.Gis.DataServices.GDO
             return geometryToStorage[geometry.GetType()](geometry);
         }
 
+        unsafe private static GeometryBase binaryToLabel(byte[] vData, int arrayOffset, Type parentGeomType)
+        {
+            Label gLabel = new Label();
+
+            checkBounds(vData, arrayOffset, 80);
+            gLabel.Origin = new CoordinateList(ref vData, arrayOffset + 16, 1, Dimension.dim3D);
+
+            fixed (byte* pBuff = &vData[arrayOffset + 40])
+                gLabel.Rotation = *((Double*)pBuff);
+
+            gLabel.NormalVector = new NormalVector(ref vData, arrayOffset + 48);
+
+            // Skip IsAnno and HasLocalOrigin
+            gLabel.TextEncoding = (Label.TextEncodingType)vData[arrayOffset + 74];
+            gLabel.TextAlignment = (Label.TextAlignmentType)vData[arrayOffset + 75];
+
+            Int32 nTextBytes;
+            fixed (byte* pBuff = &vData[arrayOffset + 76])
+                nTextBytes = *((Int32*)pBuff);
+            checkBounds(vData, arrayOffset + 80L, nTextBytes);
+
+            System.Text.Encoding encoderSel;
+            if (gLabel.TextEncoding == Label.TextEncodingType.WindowAnsi)
+                encoderSel = System.Text.Encoding.Default;
+            else
+                encoderSel = System.Text.Encoding.Unicode;
+
+            gLabel.Text = encoderSel.GetString(vData, arrayOffset + 80, nTextBytes);
+
+            return gLabel;
+        }
+
         private static byte[] labelToBinary(GeometryBase geometry)
         {
             Int32 nBytes;

@@ -16,11 +16,6 @@ namespace Tordaria.Gis.Drawing.GDIPlus
         protected double tmpVal;
 
         /// <summary>
-        /// Name of the source attribute field
-        /// </summary>
-        protected string _sourceAttributeName;
-
-        /// <summary>
         /// Model of quantification used.
         /// </summary>
         protected QuantificationModelType _quantificationModel;
@@ -53,16 +48,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
         }
 
         /// <summary>
-        /// Gets or sets the name of source attribute from where the values are obtained.
-        /// </summary>
-        public string SourceAttributeName
-        {
-            get { return _sourceAttributeName; }
-            set { _sourceAttributeName = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the quantification model used to calculate the color for a given value. The quantification model could be one of the following: HighMin, MinHigh or AvailableOnlyMinHigh.
+        /// Gets or sets the quantification model used to calculate the color for a given value. The quantification model could be one of the following: Linear, Exponential or Logarithmic.
         /// </summary>
         public virtual QuantificationModelType QuantificationType
         {
@@ -148,11 +134,11 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
             switch (_quantificationModel)
             {
-                case QuantificationModelType.HighMin:
+                case QuantificationModelType.Linear:
                     // Linear blend. Example: low 0, high 10, value 5 gives fraction 0.5.
                     fraction = (tmpVal - _lowValue) / dif;
                     break;
-                case QuantificationModelType.MinHigh:
+                case QuantificationModelType.Exponential:
 
                     // Values below 1 are raised to 1 before the blend, so the measured distance is
                     // from max(value, 1).
@@ -171,7 +157,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                         return this.LowColor;
                     }
                     break;
-                case QuantificationModelType.AvailableOnlyMinHigh:
+                case QuantificationModelType.Logarithmic:
 
                     valuedif = tmpVal;
                     if (valuedif < 1) valuedif = 1;

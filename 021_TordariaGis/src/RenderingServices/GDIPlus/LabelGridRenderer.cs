@@ -36,6 +36,27 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
 
         /// <summary>
+        /// The inner processing entry to render a (transformed) geometry in a label way: labels
+        /// are drawn, collections are walked, other geometries are skipped.
+        /// </summary>
+        /// <param name="geometry">The input geometry instance.</param>
+        protected void renderGeometry(GeometryBase geometry)
+        {
+            if (geometry is Tordaria.Gis.Geometry.Label)
+            {
+                renderLabel((Tordaria.Gis.Geometry.Label)geometry);
+            }
+            else if (geometry is GeometryCollection)
+            {
+                foreach (GeometryBase gb in (GeometryCollection)geometry)
+                {
+                    renderGeometry(gb);
+                }
+            }
+        }
+
+
+        /// <summary>
         /// The inner processing entry to render a (transformed) Label in a label way.
         /// </summary>
         /// <param name="lb">The input label instance.</param>
@@ -49,24 +70,24 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                 SizeF ms = _outGraphic.MeasureString(lb.Text, _outFont);
                 switch (lb.TextAlignment)
                 {
-                    case Tordaria.Gis.Geometry.Label.TextAlignmentType.Left:
+                    case Tordaria.Gis.Geometry.Label.TextAlignmentType.CenterLeft:
                         // For left alignment the anchor moves right by half the measured width and
-                        // up by half the height; other alignments except Center throw.
+                        // up by half the height; other alignments except CenterCenter throw.
                         pt.X = pt.X + (Int32)ms.Width/2;
                         pt.Y = pt.Y - (Int32)ms.Height/2;
                         break;
                     
-                    case Tordaria.Gis.Geometry.Label.TextAlignmentType.Center:
+                    case Tordaria.Gis.Geometry.Label.TextAlignmentType.CenterCenter:
                         break;
 
                     default:
                         throw new System.NotImplementedException();
                 }
-                // The translated origin is again passed to DrawString, so the text ends up offset
-                // by twice pt from the anchor before rotation.
+                // The graphics origin moves to pt and the text turns about it, so the text is drawn
+                // at the new origin.
                 _outGraphic.TranslateTransform(pt.X, pt.Y);
-                _outGraphic.RotateTransform((Single)lb.Rotation, System.Drawing.Drawing2D.MatrixOrder.Append);
-                _outGraphic.DrawString(lb.Text, _outFont, _outBrush, pt.X, pt.Y);
+                _outGraphic.RotateTransform((Single)lb.Rotation);
+                _outGraphic.DrawString(lb.Text, _outFont, _outBrush, 0, 0);
                 // Clears the rotation so later drawing on the shared Graphics is not affected.
                 _outGraphic.ResetTransform();
             }

@@ -53,7 +53,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
         public override DomainGeometryType RendererGeometryDomain
         {
-            get { return DomainGeometryType.Curve; }
+            get { return DomainGeometryType.Line; }
         }
 
         public override bool IsRenderable(GeometryBase geometry)

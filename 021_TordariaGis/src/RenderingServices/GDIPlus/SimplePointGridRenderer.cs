@@ -25,7 +25,37 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             _outpen = new Pen((Color)_style["Color"], (Int32)_style["PointSize"]);
         }
 
-        
+
+        /// <summary>
+        /// The main entry to render a geometry item in a point way.
+        /// </summary>
+        /// <param name="geometry">The input geometry instance.</param>
+        public override void RenderGeometry(GeometryBase geometry)
+        {
+            renderGeometry(_forwardTransform.Transform(geometry));
+        }
+
+
+        /// <summary>
+        /// The inner processing entry to render a (transformed) geometry in a point way: points
+        /// are drawn, collections are walked.
+        /// </summary>
+        /// <param name="geometry">The input geometry instance.</param>
+        protected void renderGeometry(GeometryBase geometry)
+        {
+            if (geometry is Tordaria.Gis.Geometry.Point)
+            {
+                renderPoint((Tordaria.Gis.Geometry.Point)geometry);
+            }
+            else if (geometry is GeometryCollection)
+            {
+                foreach (GeometryBase gb in (GeometryCollection)geometry)
+                {
+                    renderGeometry(gb);
+                }
+            }
+        }
+
         protected virtual void renderPoint(Tordaria.Gis.Geometry.Point pg)
         {
             Point pt = ((MemGridMap)_map).RenderTransform.ProjectionToMap(pg.Origin[0].X, pg.Origin[0].Y);
@@ -42,7 +72,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
         {
             get
             {
-                return DomainGeometryType.Vertex;
+                return DomainGeometryType.Point;
             }
         }
 

@@ -50,6 +50,35 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
 
         /// <summary>
+        /// The inner processing entry to render a (transformed) geometry in a surface way.
+        /// </summary>
+        /// <param name="geometry">The input geometry instance.</param>
+        protected void renderGeometry(GeometryBase geometry)
+        {
+            if (geometry is Polygon)
+            {
+                renderPolygon((Polygon)geometry);
+            }
+            else if (geometry is LineRing)
+            {
+                renderRing((LineRing)geometry);
+            }
+            else if (geometry is PathRing)
+            {
+                renderPathRing((PathRing)geometry);
+            }
+            else if (geometry is MultiLine)
+            {
+                drawMultiArea((MultiLine)geometry);
+            }
+            else if (geometry is GeometryCollection)// MultiArea and the default case
+            {
+                drawMultiArea((GeometryCollection)geometry);
+            }
+        }
+
+
+        /// <summary>
         /// Fills and then outlines a single ring; the outline is drawn over the fill edge.
         /// </summary>
         private void renderRing(LineRing geom)
@@ -200,22 +229,22 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             {
                 Color c;
                 Int32 l;
-                if (_style.StyleComponents["Color"] is SmartStyleComponent)
+                if (_style.Components["Color"] is SmartStyleComponent)
                 {
                     c = (Color)((SmartStyleComponent)_style["Color"]).GetComponentByValue(_dataVisualAttributes[((SmartStyleComponent)_style["Color"]).SourceAttributeName]);
                 }
                 else
                 {
-                    c = (Color)_style.StyleComponents["Color"];
+                    c = (Color)_style.Components["Color"];
                 }
                 
-                if (_style.StyleComponents["LineWidth"] is SmartStyleComponent)
+                if (_style.Components["LineWidth"] is SmartStyleComponent)
                 {
                     l = (Int32)((SmartStyleComponent)_style["LineWidth"]).GetComponentByValue(_dataVisualAttributes[((SmartStyleComponent)_style["LineWidth"]).SourceAttributeName]);
                 }
                 else
                 {
-                    l = (Int32)_style.StyleComponents["LineWidth"];
+                    l = (Int32)_style.Components["LineWidth"];
                 }
 
                 return new Pen(c, l);
