@@ -121,9 +121,10 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
 
         public override object GetValue(int i)
         {
-            // The column's stored binary form is handed to the factory. The other typed getters,
-            // and GetBytes, still return the raw database value.
-            if (_gfieldNames.Contains(_sqlDr.GetName(i)))
+            // The column's stored binary form is handed to the factory; a NULL geometry comes back
+            // as DBNull like any other column. The other typed getters, and GetBytes, still return
+            // the raw database value.
+            if (_gfieldNames.Contains(_sqlDr.GetName(i)) && !_sqlDr.IsDBNull(i))
                 return _gdoF.createGeometry((object)_sqlDr.GetSqlBytes(i).Value);
             return _sqlDr.GetValue(i);
         }

@@ -99,9 +99,9 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             pos.J = pos.J * DistanceParameterUnit.MetersPerUnit;
             pos.K = pos.K * DistanceParameterUnit.MetersPerUnit;
 
-            // The forward direction negates all seven parameters, so the stored values describe
-            // the target-to-source shift; the inverse applies them as given.
-            if (!IsInverse)
+            // The inverse direction negates all seven parameters; the forward direction applies
+            // them as given.
+            if (IsInverse)
             {
                 pos.I *= -1;
                 pos.J *= -1;
@@ -158,6 +158,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             }
 
             if (IsInverse) outP.lon += meridianDifference;
+            P.lon = outP.lon;
+            P.lat = outP.lat;
             
             // Height is recomputed only when the input carried a height or DefaultHeight is set;
             // otherwise P.Z is left unchanged.
@@ -189,7 +191,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
         public override Dimension TransformDimension
         {
-            get { return Dimension.Dimension3; }
+            get { return Dimension.dim3D; }
         }
     }
 }

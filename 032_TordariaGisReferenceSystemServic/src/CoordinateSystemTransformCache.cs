@@ -9,7 +9,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
     /// </summary>
     [DataContract(Name = "GlobalCrsTransformCache")]
     [KnownType(typeof(BursaWolfGeographicTransform))]
-    [KnownType(typeof(ProjectionUnitTransform))]
+    [KnownType(typeof(MeasureUnitTransform))]
     [KnownType(typeof(ChainedTransform))]
     [KnownType(typeof(StandardMolodenskyTransform))]
     [KnownType(typeof(XYQuadrantTransform))]

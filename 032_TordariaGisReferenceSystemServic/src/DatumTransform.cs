@@ -1,9 +1,12 @@
+using System.Runtime.Serialization;
+
 namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 {
     /// <summary>
     /// Base for datum shifts whose subclasses work in radians; angle conversion to and from the
     /// coordinate system units is done here, around transformN.
     /// </summary>
+    [DataContract]
     public abstract class DatumTransform : InversibleParametricTransform
     {
         protected DatumTransform() : base()
@@ -13,9 +16,6 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         protected DatumTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS, DistanceUnit distanceParamUnit, AngularUnit angularParamUnit, bool createInverse, TransformParameters parameters)
             : base(sourceCS, targetCS, distanceParamUnit, angularParamUnit, createInverse, parameters)
         {
-            // Both systems must have angular units, since the cast throws otherwise.
-            _srcUnit = (AngularUnit)sourceCS.Unit;
-            _trgtUnit = (AngularUnit)targetCS.Unit;
             this.UpdateTransform();
         }
         protected override void transform(Gis.Geometry.Support.ICoordinate coord)
@@ -51,8 +51,9 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
         protected abstract void transformN(Gis.Geometry.Support.ICoordinate coord);
 
-        private AngularUnit _srcUnit;
-        private AngularUnit _trgtUnit;
+        // Both systems must have angular units, since the cast throws otherwise.
+        private AngularUnit _srcUnit { get { return (AngularUnit)Source.Unit; } }
+        private AngularUnit _trgtUnit { get { return (AngularUnit)Target.Unit; } }
 
     }
 

@@ -183,7 +183,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         {
             get
             {
-                return Tordaria.Gis.Geometry.Support.Dimension.__3D;
+                return Tordaria.Gis.Geometry.Support.Dimension.dim3D;
             }
         }
     }

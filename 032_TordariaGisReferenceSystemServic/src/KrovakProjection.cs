@@ -6,12 +6,6 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
     using System.Runtime.Serialization;
 
     using Tordaria.Gis.Geometry.Support;
-    using Tordaria.Gis.ReferenceSystems.CoordinateSystems;
-    using Tordaria.Gis.ReferenceSystems.CoordinateSystems.Support;
-    using Tordaria.Gis.ReferenceSystems.Support.Metadata;
-    using Tordaria.Gis.ReferenceSystems.Support.Units;
-
-    using Support;
 
     /// <summary>
     /// Converts between geographic coordinates and Krovak grid X/Y. The projection constants are
@@ -29,21 +23,22 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         #region private members
 
         /// <summary>
-        /// alfa, u0 and fi0 are used in degrees, Uk and Vk in radians, and ro0 in metres.
+        /// alfa, u0 and fi0 are used in degrees, Uk and Vk in radians, and ro0 in metres. They are
+        /// read-only properties, so a deserialized instance has them too.
         /// </summary>
-        private double alfa = 1.000597498372;
+        private double alfa { get { return 1.000597498372; } }
 
-        private double u0 = 49.4599572917;
+        private double u0 { get { return 49.4599572917; } }
 
-        private double fi0 = 49.5;
+        private double fi0 { get { return 49.5; } }
 
-        private double Uk = 1.0421685638532243;
+        private double Uk { get { return 1.0421685638532243; } }
 
-        private double Vk = 0.7422081354332598;
+        private double Vk { get { return 0.7422081354332598; } }
 
-        private double n = 0.97992470462;
+        private double n { get { return 0.97992470462; } }
 
-        private double ro0 = 1298039.00462;
+        private double ro0 { get { return 1298039.00462; } }
         /// <summary>
         /// Intermediate results live in these fields and are overwritten on every call.
         /// </summary>
@@ -196,7 +191,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         {
             get
             {
-                return Dimension.XY;
+                return Dimension.dim2D;
             }
         }
         #endregion

@@ -5,29 +5,24 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
     using System;
 
     using Tordaria.Gis.Geometry.Support;
-    using Tordaria.Gis.ReferenceSystems.CoordinateSystems;
-    using Tordaria.Gis.ReferenceSystems.Support.Metadata;
-    using Tordaria.Gis.ReferenceSystems.Support.Units;
-
-    using Support;
 
     /// <summary>
     /// Scales X and Y by one ratio between the storage units of two coordinate systems of the same
     /// type whose other parameters differ.
     /// </summary>
-    public class ProjectionUnitTransform : MathTransform
+    public class MeasureUnitTransform : InversibleTransform
     {
 
         private double _ratio;
-        public ProjectionUnitTransform()
+        public MeasureUnitTransform()
         {
         }
-        public ProjectionUnitTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS)
+        public MeasureUnitTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS)
             : this(sourceCS, targetCS, false)
         {
         }
-        public ProjectionUnitTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS, bool isInverse)
-            : base(sourceCS,targetCS,null,null)
+        public MeasureUnitTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS, bool isInverse)
+            : base(sourceCS,targetCS,isInverse)
         {
             // This is set before validation because validation calls UpdateTransform, which reads
             // the flag.
@@ -101,7 +96,12 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             }
             this.UpdateTransform();
         }
-        public override void UpdateTransform()
+        protected override bool graphCompleted()
+        {
+            return true;
+        }
+
+        protected override void updateTransform()
         {
             if (this._sourceCS == null || this._targetCS == null)
             {
@@ -132,14 +132,14 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         /// </summary>
         public override SRSTransform Inverse()
         {
-            return new ProjectionUnitTransform(this._sourceCS, this._targetCS, !this._isInverse);
+            return new MeasureUnitTransform(this._sourceCS, this._targetCS, !this._isInverse);
         }
 
         public override Dimension TransformDimension
         {
             get
             {
-                return Dimension.XY;
+                return Dimension.dim2D;
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 
-using Microsoft.VGIS.GIS.ReferenceSystems;
 using System.Windows.Markup;
 using System.Reflection;
 using System.IO;
@@ -38,7 +37,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             Assembly thisExe;
             thisExe = System.Reflection.Assembly.GetAssembly(n.GetType());
             FileInfo fi = new FileInfo(thisExe.Location);
-            string cacheFileName=fi.Directory + @"\CoordinateSystemTransformCache.xct";
+            string cacheFileName=Path.Combine(fi.DirectoryName, "CoordinateSystemTransformCache.xct");
 
             FileStream xamlFile = new FileStream(cacheFileName, FileMode.Open, FileAccess.Read);
             CoordinateSystemTransformCache cstc = (CoordinateSystemTransformCache)XamlReader.Load(xamlFile);
@@ -78,7 +77,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             TransformList result_tl;
             
             //Совпадают ли системы координат без учета единиц хранения
-            //Если да-то VoidTransform или ProjectionUnitTransform
+            //Если да-то VoidTransform или MeasureUnitTransform
             if (sourceCS.EqualParams(targetCS, CsCompareType.SkipStorageUnits))
             {
                 // The systems differ at most in storage units. If they are fully equal, a
@@ -88,7 +87,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 { 
                     result_tl.Add(new VoidTransform(sourceCS, targetCS)); 
                 }
-                else { result_tl.Add(new ProjectionUnitTransform(sourceCS, targetCS)); }
+                else { result_tl.Add(new MeasureUnitTransform(sourceCS, targetCS)); }
                 return result_tl;
             }
 
@@ -108,26 +107,22 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             if (result_tl != null) { return result_tl; }
 
             //3 Ищем проекция-геогрфаф.сис
-            if (sourceCS is ProjectedCoordinateSystem && targetCS.EqualParams(((ProjectedCoordinateSystem)sourceCS).GeographicCoordinateSystem, CsCompareType.SkipStorageUnits))
+            if (sourceCS is ProjectedCoordinateSystem)
             {
-                // Projection to its own geographic system. The projection steps must come first in
-                // the list, so they are inserted at the front.
+                // Projection to its own geographic system, then on from there to the target. The
+                // projection steps must come first in the list, so they are inserted at the front.
                 SRSTransform tr = ProjectionTransform.Create((ProjectedCoordinateSystem)sourceCS, false);
                 if (tr != null)
                 {
                     //Есть ли прямая трансформация
-                    result_tl = directTransform(((ProjectedCoordinateSystem)sourceCS).GeographicCoordinateSystem, targetCS);
+                    result_tl = byCoordinateSystems(((ProjectedCoordinateSystem)sourceCS).GeographicCoordinateSystem, targetCS);
                     
                     if (result_tl != null) 
                     { 
                         if (tr is ChainedTransform)
                         {
-                            // Insert(0) on each item in turn reverses the order of the chain's
-                            // steps at the front of the list.
-                            foreach (SRSTransform t in ((ChainedTransform)tr).CoordinateTransformList)
-                            {
-                                result_tl.Insert(0, t);
-                            }
+                            // InsertRange keeps the chain's own order.
+                            result_tl.InsertRange(0, ((ChainedTransform)tr).CoordinateTransformList);
                         }
                         else { result_tl.Insert(0, tr); }
 
@@ -137,13 +132,13 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             }
 
             //4 Ищем География-проекция
-            if (targetCS is ProjectedCoordinateSystem && sourceCS.EqualParams(((ProjectedCoordinateSystem)targetCS).GeographicCoordinateSystem, CsCompareType.SkipStorageUnits))
+            if (targetCS is ProjectedCoordinateSystem)
             {
                 SRSTransform tr = ProjectionTransform.Create((ProjectedCoordinateSystem)targetCS, true);
                 if (tr != null)
                 {
                     //Есть ли прямая трансформация
-                    result_tl = directTransform(sourceCS, ((ProjectedCoordinateSystem)targetCS).GeographicCoordinateSystem);
+                    result_tl = byCoordinateSystems(sourceCS, ((ProjectedCoordinateSystem)targetCS).GeographicCoordinateSystem);
                     
                     if (result_tl != null) 
                     { 
@@ -154,7 +149,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                                 result_tl.Add(t);
                             }
                         }
-                        else { result_tl.Insert(0, tr); }
+                        else { result_tl.Add(tr); }
 
                         return result_tl; 
                     }
@@ -222,24 +217,22 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 result_tl = new TransformList();
                 // Walking from the leaf up to the root yields the transforms in forward order. The
                 // leaf's transform starts at sourceCS.
-                CSTPNode node = vars[0];
-                result_tl.Add(node.transform);
-                while (node.Parent != null)
+                // The root node carries no transform and is left out.
+                for (CSTPNode node = vars[0]; node.Parent != null; node = node.Parent)
                 {
-                    result_tl.Add(node.Parent.transform);
-                    node = node.Parent;
+                    result_tl.Add(node.transform);
                 }
                 //стыковка трансформаций и с исходными системами координат
-                if (result_tl[0].Source.EqualParams(sourceCS, CsCompareType.CompareAllParams)) { result_tl.Insert(0, new ProjectionUnitTransform(result_tl[0].Source, sourceCS)); }
-                if (result_tl[result_tl.Count - 1].Target.EqualParams(targetCS, CsCompareType.CompareAllParams)) { result_tl.Insert(0, new ProjectionUnitTransform(result_tl[result_tl.Count - 1].Target, targetCS)); }
+                if (!result_tl[0].Source.EqualParams(sourceCS, CsCompareType.CompareAllParams)) { result_tl.Insert(0, new MeasureUnitTransform(sourceCS, result_tl[0].Source)); }
+                if (!result_tl[result_tl.Count - 1].Target.EqualParams(targetCS, CsCompareType.CompareAllParams)) { result_tl.Add(new MeasureUnitTransform(result_tl[result_tl.Count - 1].Target, targetCS)); }
                 return result_tl;
             }
         }
 
         /// <summary>
         /// Depth-first expansion. A transform becomes a child when its Target matches the current
-        /// system and its Target has not already been used as a Source on this branch; that check
-        /// prevents cycles.
+        /// system and its Source has not already been used as a Source on this branch; that check
+        /// prevents cycles. The search goes on from the child's Source.
         /// </summary>
         private static void searchTransforms(CSTPNode current, CoordinateSystem currentCS)
         {
@@ -253,7 +246,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
             foreach (SRSTransform t in Transforms)
             {
-                if (t.Target.EqualParams(currentCS, CsCompareType.SkipStorageUnits) && !csExistInTreeAsSource(current, t.Target))
+                if (t.Target.EqualParams(currentCS, CsCompareType.SkipStorageUnits) && !csExistInTreeAsSource(current, t.Source))
                 {
                     CSTPNode addCSTPNode = new CSTPNode(current, t);
                     current.childs.Add(addCSTPNode);
@@ -266,7 +259,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             {
                 foreach (CSTPNode c in current.childs)
                 {
-                    searchTransforms(c, c.transform.Target);
+                    searchTransforms(c, c.transform.Source);
                 }
             }
             return;
@@ -326,9 +319,9 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                     t.Target.EqualParams(targetCS, CsCompareType.SkipStorageUnits))
                 {
                     TransformList tl = new TransformList();
-                    if (!t.Source.EqualParams(sourceCS, CsCompareType.CompareAllParams)) { tl.Add(new ProjectionUnitTransform(sourceCS, t.Source)); }
+                    if (!t.Source.EqualParams(sourceCS, CsCompareType.CompareAllParams)) { tl.Add(new MeasureUnitTransform(sourceCS, t.Source)); }
                     tl.Add(t);
-                    if (!t.Target.EqualParams(targetCS, CsCompareType.CompareAllParams)) { tl.Add(new ProjectionUnitTransform(t.Target, targetCS)); }
+                    if (!t.Target.EqualParams(targetCS, CsCompareType.CompareAllParams)) { tl.Add(new MeasureUnitTransform(t.Target, targetCS)); }
                     return tl;
                 }
             }
@@ -369,14 +362,14 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 TransformList tl = new TransformList();
                 // A mismatch that survives skipping orientation means the units differ, so a unit
                 // conversion is added.
-                if (!t.Source.EqualParams(sourceCS, CsCompareType.SkipProjectionAxesOrientation)) { tl.Add(new ProjectionUnitTransform(sourceCS, t.Source)); }
+                if (!t.Source.EqualParams(sourceCS, CsCompareType.SkipProjectionAxesOrientation)) { tl.Add(new MeasureUnitTransform(sourceCS, t.Source)); }
                 // A mismatch that survives skipping units means the axes differ. This is handled
                 // only for projected systems; if the quadrant transform cannot be built, the whole
                 // match is rejected.
                 if (!t.Source.EqualParams(sourceCS, CsCompareType.SkipStorageUnits) && t.Source is ProjectedCoordinateSystem) { SRSTransform tr = XYQuadrantTransform.Create((ProjectedCoordinateSystem)sourceCS, (ProjectedCoordinateSystem)t.Source); if (tr != null) { tl.Add(tr); } else { return null; } }
                 tl.Add(t);
                 if (!t.Target.EqualParams(targetCS, CsCompareType.SkipStorageUnits) && t.Target is ProjectedCoordinateSystem) { SRSTransform tr = XYQuadrantTransform.Create((ProjectedCoordinateSystem)t.Target, (ProjectedCoordinateSystem)targetCS); if (tr != null) { tl.Add(tr); } else { return null; } }
-                if (!t.Target.EqualParams(targetCS, CsCompareType.SkipProjectionAxesOrientation)) { tl.Add(new ProjectionUnitTransform(t.Target, targetCS)); }
+                if (!t.Target.EqualParams(targetCS, CsCompareType.SkipProjectionAxesOrientation)) { tl.Add(new MeasureUnitTransform(t.Target, targetCS)); }
                 return tl;
             }
             return null;
@@ -391,7 +384,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             if (sourceCS.EqualParams(targetCS, CsCompareType.SkipStorageUnits | CsCompareType.SkipProjectionAxesOrientation))
             {
                 TransformList tl = new TransformList();
-                if (!sourceCS.EqualParams(targetCS, CsCompareType.SkipProjectionAxesOrientation)) { tl.Add(new ProjectionUnitTransform(sourceCS, targetCS)); }
+                if (!sourceCS.EqualParams(targetCS, CsCompareType.SkipProjectionAxesOrientation)) { tl.Add(new MeasureUnitTransform(sourceCS, targetCS)); }
                 if (!targetCS.EqualParams(sourceCS, CsCompareType.SkipStorageUnits) && targetCS is ProjectedCoordinateSystem && sourceCS is ProjectedCoordinateSystem) 
                 {
                     SRSTransform tr = XYQuadrantTransform.Create((ProjectedCoordinateSystem)sourceCS, (ProjectedCoordinateSystem)targetCS); 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.Serialization;
 using Tordaria.Gis.ReferenceSystemServices;
-using Tordaria.Gis.ReferenceSystemServices.Support;
 using Tordaria.Gis.Geometry.Support;
 
 namespace Tordaria.Gis.ReferenceSystemServices.Transformations
@@ -175,7 +174,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
     public override Dimension TransformDimension
     {
-      get { return Dimension.XYZ; }
+      get { return Dimension.dim3D; }
     }
   }
 }

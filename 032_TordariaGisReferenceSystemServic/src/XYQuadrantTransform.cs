@@ -169,7 +169,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         {
             // Only the presence of a key matters; its value is ignored. Add("FlipX", 0) still
             // turns flipping on.
-            return Parameters.ContainsKey("SwapXY") || Parameters.ContainsKey("FlipX") || Parameters.ContainsKey("FlipY"); 
+            return Parameters != null && (Parameters.ContainsKey("SwapXY") || Parameters.ContainsKey("FlipX") || Parameters.ContainsKey("FlipY")); 
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         public override Dimension TransformDimension
         {
             // Only X and Y change; Z passes through.
-            get { return Dimension._2Dimensional; }
+            get { return Dimension.dim2D; }
         }
 
 

@@ -8,7 +8,6 @@ using Tordaria.Gis.Geometry;
 using Tordaria.Gis.Geometry.Support;
 using System.Xml.Serialization;
 using Tordaria.Gis.RenderingServices.PlanarBase;
-using Tordaria.Gis.DataServices.Common;
 
 namespace Tordaria.Gis.RenderingServices.PlanarBase
 {

@@ -1,9 +1,7 @@
 using System;
 
-using Tordaria.Gis.DataServices.Common;
 using Tordaria.Gis.DataServices.Metadata;
 using Tordaria.Gis.Geometry;
-using Tordaria.Gis.ReferenceSystems;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
 
 namespace Tordaria.Gis.RenderingServices.PlanarBase
@@ -44,7 +42,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
 			get
 			{
 				if(_parent == null)
-					return (MapLegend)this;
+					return (MapLegend)(object)this;
 				else
 					return _parent.Legend;
 			}

@@ -461,7 +461,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
 
             // Only pixel paper units are handled; anything else throws after the bounds have
             // already changed.
-            if (_parentMap.DisplayPaperUnit != MapPaperUnits.px)
+            if (_parentMap.DisplayPaperUnits != MapPaperUnits.px)
                 throw new System.ArgumentException("not implemented sorry");
 
             //? assuming square pixels

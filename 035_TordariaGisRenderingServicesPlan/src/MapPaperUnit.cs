@@ -1,9 +1,7 @@
 using System;
-using Tordaria.Gis.DataServices.Common;
 using Tordaria.Gis.DataServices.Metadata;
 using Tordaria.Gis.Geometry;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
-using Tordaria.Gis.ReferenceSystems;
 
 namespace Tordaria.Gis.RenderingServices.PlanarBase
 {

@@ -1,7 +1,6 @@
 using System;
 using Tordaria.Gis.DataServices.Metadata;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
-using Tordaria.Gis.ReferenceSystems;
 using Tordaria.Gis.Geometry;
 
 namespace Tordaria.Gis.RenderingServices.PlanarBase

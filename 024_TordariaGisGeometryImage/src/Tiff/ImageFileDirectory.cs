@@ -2,40 +2,43 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace Tordaria.Gis.Geometry.Image.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
 	public class ImageFileDirectory
 	{
-		private Dictionary<TagId, Tag> _tags;
+		private Dictionary<TagType, TagBase> _tags;
 		private string dateTime;
 		private long _nextTablePtr;
 		#region _ Object Management _ 
 		private ImageFileDirectory()
 		{
-			_tags = new Dictionary<TagId, Tag>();
+			_tags = new Dictionary<TagType, TagBase>();
 		}
 		#endregion
 		#region _ Creator _ 
 
-		internal ImageFileDirectory(BinaryReader tiffReader, TiffDataEndian dataEndian) : this()
+		internal ImageFileDirectory(TiffReader tiffReader) : this()
 		{
 			// The tag count is read as a signed 16-bit value, so counts above 32767 come out
 			// negative and are rejected below.
-			int numTags = EndianConverter.ToInt16(tiffReader.ReadInt16(), dataEndian);
+			int numTags = tiffReader.ReadInt16();
 			if(numTags < 0) {
 				throw new InvalidFileStructureException("Number of tags in IFD smaller than 1 @" + tiffReader.BaseStream.Position + ": " + numTags);
 			}
+			long entries = tiffReader.BaseStream.Position;
 			for(int t=0; t < numTags; t++) {
-				Tag tag = new Tag(this, tiffReader, dataEndian);
+				// a tag whose values lie outside the entry leaves the reader there
+				tiffReader.BaseStream.Seek(entries + t * 12, SeekOrigin.Begin);
+				TagBase tag = Tag.Create(tiffReader);
 				if(tag != null) {
 					// Dictionary.Add throws on a repeated tag id, so a directory that lists the
 					// same tag twice fails here instead of keeping one of the two entries.
 					_tags.Add(tag.Id, tag);
 				}
 			}
-			// The offset of the next directory must be read right after the last entry, because
-			// each Tag constructor advances the reader through the entry table.
-			_nextTablePtr = EndianConverter.ToInt32(tiffReader.ReadInt32(), dataEndian);
+			// The offset of the next directory follows the last entry.
+			tiffReader.BaseStream.Seek(entries + numTags * 12, SeekOrigin.Begin);
+			_nextTablePtr = tiffReader.ReadInt32();
 			// Validation runs only after every entry is loaded, so a check can look up any other
 			// tag whatever its position in the file.
 			validateSpecifisTags();
@@ -47,7 +50,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 		/// Throws KeyNotFoundException when the directory has no such tag, so callers must only ask
 		/// for tags they expect to be present.
 		/// </summary>
-		public Tag GetTag(TagId tId)
+		public TagBase GetTag(TagType tId)
 		{
 			return _tags[tId];
 		}
@@ -57,116 +60,116 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 		/// </summary>
 		public void validateSpecifisTags()
 		{
-			Tag tag;
-			foreach(KeyValuePair<TagId, Tag> t in _tags) {
+			TagBase tag;
+			foreach(KeyValuePair<TagType, TagBase> t in _tags) {
 				tag = t.Value;
 				switch(tag.Id) {
-					case TagId.IMAGEWIDTH:
+					case TagType.IMAGEWIDTH:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for image width (count=" + tag.Count + ", type=" + tag.Type + ").");
 						}
 						break;
-					case TagId.IMAGELENGTH:
+					case TagType.IMAGELENGTH:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for image height (count=" + tag.Count + ", type=" + tag.Type + ").");
 						}
 						break;
-					case TagId.BITSPERSAMPLE:
-						checkBitsPerSample(tag);
+					case TagType.BITSPERSAMPLE:
+						checkBitsPerSample((Tag)tag);
 						break;
-					case TagId.COMPRESSION:
+					case TagType.COMPRESSION:
 						checkCompression(tag);
 						break;
-					case TagId.THRESHHOLDING:
+					case TagType.THRESHHOLDING:
 						break;
-					case TagId.TILEOFFSETS:
+					case TagType.TILEOFFSETS:
 						checkTileOffsets(tag);
 						break;
-					case TagId.PHOTOMETRIC:
+					case TagType.PHOTOMETRIC:
 						preparePhotometric(tag);
 						break;
-					case TagId.ORIENTATION:
+					case TagType.ORIENTATION:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for image height (count=" + tag.Count + ", type=" + tag.Type + ").");
 						}
 						break;
-					case TagId.XRESOLUTION:
+					case TagType.XRESOLUTION:
 						// Resolution must be a single RATIONAL value, unlike the integer-only tags
 						// around it.
 						if(tag.Count != 1 || tag.Type != TagDataType.RATIONAL) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for planar configuration.");
 						}
 						break;
-					case TagId.YRESOLUTION:
+					case TagType.YRESOLUTION:
 						if(tag.Count != 1 || tag.Type != TagDataType.RATIONAL) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for planar configuration.");
 						}
 						break;
-					case TagId.RESOLUTIONUNIT:
+					case TagType.RESOLUTIONUNIT:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for planar configuration.");
 						}
 						break;
-					case TagId.PLANARCONFIG:
+					case TagType.PLANARCONFIG:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for planar configuration.");
 						}
 						break;
-					case TagId.ROWSPERSTRIP:
+					case TagType.ROWSPERSTRIP:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for image height.");
 						}
 						break;
-					case TagId.SAMPLESPERPIXEL:
+					case TagType.SAMPLESPERPIXEL:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for samples per pixel.");
 						}
 						break;
-					case TagId.STRIPBYTECOUNTS:
+					case TagType.STRIPBYTECOUNTS:
 						checkStripByteCounts(tag);
 						break;
-					case TagId.DATETIME:
-						prepareDateTime(tag);
+					case TagType.DATETIME:
+						prepareDateTime((Tag)tag);
 						break;
 
-					case TagId.DOCUMENTNAME:
-					case TagId.IMAGEDESCRIPTION:
-					case TagId.MAKE:
-					case TagId.MODEL:
-					case TagId.PREDICTOR:
-					case TagId.CELLWIDTH:
-					case TagId.CELLLENGTH:
-					case TagId.FILLORDER:
-					case TagId.WHITEPOINT:
-					case TagId.PRIMARYCHROMATICITIES:
-					case TagId.MINSAMPLEVALUE:
-					case TagId.MAXSAMPLEVALUE:
-					case TagId.SOFTWARE:
-					case TagId.ARTIST:
-					case TagId.HOSTCOMPUTER:
-					case TagId.HALFTONEHINTS:
+					case TagType.DOCUMENTNAME:
+					case TagType.IMAGEDESCRIPTION:
+					case TagType.MAKE:
+					case TagType.MODEL:
+					case TagType.PREDICTOR:
+					case TagType.CELLWIDTH:
+					case TagType.CELLLENGTH:
+					case TagType.FILLORDER:
+					case TagType.WHITEPOINT:
+					case TagType.PRIMARYCHROMATICITIES:
+					case TagType.MINSAMPLEVALUE:
+					case TagType.MAXSAMPLEVALUE:
+					case TagType.SOFTWARE:
+					case TagType.ARTIST:
+					case TagType.HOSTCOMPUTER:
+					case TagType.HALFTONEHINTS:
 						break;
 
-					case TagId.TILEWIDTH:
+					case TagType.TILEWIDTH:
 						checkTileWidth(tag);
 						break;
-					case TagId.TILELENGTH:
+					case TagType.TILELENGTH:
 						checkTileHeight(tag);
 						break;
-					case TagId.STRIPOFFSETS:
+					case TagType.STRIPOFFSETS:
 						checkStripOffsets(tag);
 						break;
-					case TagId.GROUP3OPTIONS:
+					case TagType.GROUP3OPTIONS:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for T4 Options.");
 						}
 						break;
-					case TagId.GROUP4OPTIONS:
+					case TagType.GROUP4OPTIONS:
 						if(tag.Count != 1 || !tag.isInt()) {
 							throw new InvalidFileStructureException("Expected single byte/short/long value for T6 Options.");
 						}
 						break;
-					case TagId.COLORMAP:
+					case TagType.COLORMAP:
 						prepareColorMap(tag);
 						break;
 				}
@@ -194,7 +197,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 		/// <summary>
 		/// Requires exactly requiredCount items. A tag with more or fewer items throws.
 		/// </summary>
-		internal void checkTagParams(Tag tag, int requiredCount)
+		internal void checkTagParams(TagBase tag, int requiredCount)
 		{
 			if(tag.Count != requiredCount) {
 				throw new InvalidFileStructureException("Tag " + tag.Id.ToString() + "has invalid count of data items (count=" + tag.Count + ", should be " + requiredCount.ToString() + ").");
@@ -204,7 +207,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 		/// <summary>
 		/// Count is checked before type, so a tag wrong in both reports the count error first.
 		/// </summary>
-		internal void checkTagParams(Tag tag, TagDataType requiredType, int requiredCount)
+		internal void checkTagParams(TagBase tag, TagDataType requiredType, int requiredCount)
 		{
 			checkTagParams(tag, requiredCount);
 			if(tag.Type != requiredType) {
@@ -226,7 +229,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void prepareColorMap(Tag tag)
+		internal void prepareColorMap(TagBase tag)
 		{
 			// The palette holds three equal runs of values, so the count must be a multiple of
 			// three. For example, 8 bits per sample gives 3 × 256 = 768 values, which is the upper
@@ -242,11 +245,11 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void checkCompression(Tag tag)
+		internal void checkCompression(TagBase tag)
 		{
 			// Returns without checking when given any tag other than COMPRESSION, so a misrouted
 			// call cannot reject a valid tag.
-			if(tag.Id != TagId.COMPRESSION) {
+			if(tag.Id != TagType.COMPRESSION) {
 				return;
 			}
 			if(tag.Count != 1 || !tag.isInt()) {
@@ -265,16 +268,16 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void preparePhotometric(Tag tag)
+		internal void preparePhotometric(TagBase tag)
 		{
 			byte[] lpixscale = new byte[8];
 			int InteringraphOffset = 0;
 			byte[] temp;
-			Tag intergraph;
+			TagBase intergraph;
 
 			// Depends on all tags already being in _tags; without the INTERGRAPH_MAINIMAGE tag,
 			// photometric needs no further work.
-			if(!_tags.TryGetValue(TagId.INTERGRAPH_MAINIMAGE, out intergraph) || intergraph == null) {
+			if(!_tags.TryGetValue(TagType.INTERGRAPH_MAINIMAGE, out intergraph) || intergraph == null) {
 				return;
 			}
 
@@ -297,7 +300,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void checkStripOffsets(Tag tag)
+		internal void checkStripOffsets(TagBase tag)
 		{
 			// An empty offset list is rejected. When there are several entries, their type is not
 			// checked here.
@@ -309,7 +312,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void checkStripByteCounts(Tag tag)
+		internal void checkStripByteCounts(TagBase tag)
 		{
 			// Follows the same rules as strip offsets: at least one count, and an integer type
 			// when there is only one.
@@ -321,7 +324,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void checkTileOffsets(Tag tag)
+		internal void checkTileOffsets(TagBase tag)
 		{
 			// A tiled image needs at least one offset. A single offset must be an integer type.
 			if(tag.Count < 1) {
@@ -332,7 +335,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 			}
 		}
 
-		internal void checkTileHeight(Tag tag)
+		internal void checkTileHeight(TagBase tag)
 		{
 			if(tag.Count != 1 || !tag.isInt()) {
 				throw new InvalidFileStructureException("Expected single byte/short/long value for image height (count=" + tag.Count + ", type=" + tag.Type + ").");
@@ -340,7 +343,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 
 		}
 
-		internal void checkTileWidth(Tag tag)
+		internal void checkTileWidth(TagBase tag)
 		{
 			if(tag.Count != 1 || !tag.isInt()) {
 				throw new InvalidFileStructureException("Expected single byte/short/long value for image height (count=" + tag.Count + ", type=" + tag.Type + ").");

@@ -5,20 +5,17 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 
-namespace Tordaria.Gis.Geometry.Image.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
-    public class TiffCompressionJpeg : TiffCompression
+    public class CompressionJpeg : Compression
     {
         JpegBitmapDecoder _jpegdecoder;
+        PixelFormat _blockPixelFormat;
 
-        public TiffCompressionJpeg() { }
-        public TiffCompressionJpeg(BlockBitmapFrame currImage) : base(currImage) { }
+        public CompressionJpeg() { }
 
         public override byte[] DecompressBlock(BitmapBlock block, byte[] comprData, int srcBitsPerSample)
         {
-            if (_image == null)
-                throw new InvalidOperationException("no image presents to decompress");
-
             if (srcBitsPerSample == 8)
                 _blockPixelFormat = PixelFormats.Gray8;
             else if (srcBitsPerSample == 24)

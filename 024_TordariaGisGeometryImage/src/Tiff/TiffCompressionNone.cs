@@ -1,17 +1,13 @@
 using System;
 
-namespace Tordaria.Gis.Geometry.Image.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     /// <summary>
     /// Decoder for uncompressed blocks. The data is only padded to the row stride, never decoded.
     /// </summary>
-    public class TiffCompressionNone : TiffCompression
+    public class CompressionNone : Compression
     {
-        public TiffCompressionNone() : base()
-        {
-        }
-        public TiffCompressionNone(BlockBitmapFrame currImage)
-            : base(currImage)
+        public CompressionNone() : base()
         {
         }
 
@@ -28,16 +24,11 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
         override public byte[] DecompressBlock(BitmapBlock block, byte[] comprData, int srcBitsPerSample)
         {
 
-            // The frame is required even though this decoder reads nothing from it.
-            if (_image == null)
+            if (BitmapBlock.GetStrideLenght(block.PaddingWidth, srcBitsPerSample) !=
+                (block.PaddingWidth * srcBitsPerSample + 7) / 8) // out row width in bytes = pixelwidth times numof bytes in pixel. 
             {
-                throw new InvalidOperationException("no image presents to decompress");
-            }
-
-            if (BitmapBlock.GetStrideLenght(block.Bounds.Width, srcBitsPerSample) !=
-                (block.Bounds.Width * srcBitsPerSample)) // out row width in bytes = pixelwidth times numof bytes in pixel. 
-            {
-                return alignDataToStride(block.Bounds, comprData, srcBitsPerSample);
+                // rows stored: the block's full width, as many rows as lie in the image
+                return alignDataToStride(block.PaddingWidth, block.Bounds.Height, comprData, srcBitsPerSample);
             }
             else
             {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Tordaria.Gis.Geometry.Image.Tiff
+namespace Tordaria.Gis.Imaging.Tiff
 {
     /// <summary>
     /// Thrown when an unsupported <see cref="FieldType"/> value is used. Generally, they are 

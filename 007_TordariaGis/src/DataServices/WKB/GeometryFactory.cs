@@ -258,10 +258,9 @@ namespace Tordaria.Gis.DataServices.WKB
         private  static GeometryBase binaryToPoint(BinaryReader mBReader, Type parentGeomType)
         {
             ByteOrder dataEndian = (ByteOrder)mBReader.ReadByte();
-            // A point has no count field, yet this uses the same list reader as the line types;
-            // the point layout depends on how ToCoordinateList reads with dim2D.
+            // A point has no count field: its one coordinate follows the type code.
             mBReader.BaseStream.Position += 4;
-            CoordinateList crdList = CoordinateListConverter.ToCoordinateList(mBReader, Dimension.dim2D, dataEndian);
+            CoordinateList crdList = CoordinateListConverter.ToCoordinateList(mBReader, 1, Dimension.dim2D, dataEndian);
 
             Point point = new Point();
             point.Origin = crdList;
@@ -469,11 +468,10 @@ namespace Tordaria.Gis.DataServices.WKB
             GeometryBase geometry = null;
 
             ByteOrder dataEndian = (ByteOrder)mBReader.ReadByte();
-            // Reads only the low byte of the four-byte type code, so codes of 256 or more are not
-            // told apart. Position then steps back 2 bytes so the chosen reader starts at the
-            // byte-order byte.
-            WKBGeometryTypes geomType = (WKBGeometryTypes)mBReader.ReadByte();
-            mBReader.BaseStream.Position -= 2;
+            // Reads the four-byte type code in the data's byte order. Position then steps back 5
+            // bytes so the chosen reader starts at the byte-order byte.
+            WKBGeometryTypes geomType = (WKBGeometryTypes)EndianConverter.ToInt32(mBReader.ReadInt32(), dataEndian);
+            mBReader.BaseStream.Position -= 5;
 
             // A parent is passed only for collection items; any collection type found inside one
             // is rejected.

@@ -20,7 +20,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 		protected System.Drawing.Graphics _outGraphic;
 
 		public 
-		GridRenderer ( MemGridMap map,  System.Drawing.Graphics g, DisplayTransformMatrix m, RenderStyle s) : 
+		GridRenderer ( MemGridMap map,  System.Drawing.Graphics g, RenderingServices.PlanarBase.DisplayTransformMatrix m, RenderStyle s) : 
 																												base( map, m, s)
 		{
 			_outGraphic = g;

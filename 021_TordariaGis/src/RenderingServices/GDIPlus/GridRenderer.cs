@@ -9,8 +9,6 @@ using Tordaria.Gis.Geometry.Support;
 using Tordaria.Gis.Geometry.GridSupport;
 using System.Drawing.Imaging;
 using Tordaria.Gis.Geometry.Utils;
-using Tordaria.Gis.Geometry.GeometryCollection;
-using Tordaria.Gis.RenderingServices.PlanarOrthogonalBase;
 using Tordaria.Gis.RenderingServices.PlanarBase;
 using PixelFormatGDI = System.Drawing.Imaging.PixelFormat;
 using PixelFormatWPF = System.Windows.Media.PixelFormat;
@@ -49,7 +47,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
             // Size of one output pixel in metres on the ground: inch length over DPI, times the
             // scale denominator.
-            double renderPixelSizeMeters = MapPaperUnit.inch.MetersPerUnit
+            double renderPixelSizeMeters = MapPaperUnits.inch.MetersPerUnit
                                                 / (1.0 * _map.Resolution)
                                                 * _map.Scale;
 
@@ -84,7 +82,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             {
                 // Tile size in pixels; only pixel paper units support it.
                 int tileMapSize;
-                if (_map.DisplayPaperUnits == MapPaperUnit.px)
+                if (_map.DisplayPaperUnits == MapPaperUnits.px)
                     tileMapSize = 40;
                 else
                     throw new NotSupportedException("only pixel paper units are supported");

@@ -1,14 +1,11 @@
 namespace Tordaria.Gis.Imaging.Tiff {
     using System;
-    using System.Windows.Media;
 
     /// <summary>
     /// Abstract Decompressor Class
     /// </summary>
     public abstract class Compression {
         protected byte _bitsPerPixel;
-        protected PixelFormat _blockPixelFormat;
-        protected PixelFormat _outPixelFormat;
         protected byte[] _uncompressedDataBuff;
 
         public abstract byte[] DecompressBlock(BitmapBlock block, byte[] comprData, int srcBitsPerSample);
@@ -18,15 +15,13 @@ namespace Tordaria.Gis.Imaging.Tiff {
         }
 
         protected byte[] alignDataToStride(int paddingWidth, int paddingHeight, byte[] rawDecompressedData, int dataBitsPerSample) {
-            // When rows already fill the stride exactly, the member buffer is returned as it is
-            // and the data argument is ignored.
-            if (BitmapBlock.GetStrideLenght(paddingWidth, dataBitsPerSample) == paddingWidth * (dataBitsPerSample / 8))
-                return _uncompressedDataBuff;
+            // When rows already fill the stride exactly, the data is returned as it is.
+            if (BitmapBlock.GetStrideLenght(paddingWidth, dataBitsPerSample) == (paddingWidth * dataBitsPerSample + 7) / 8)
+                return rawDecompressedData;
             else {
                 int srcFrom = 0, dstFrom = 0;
                 int strideLenght = BitmapBlock.GetStrideLenght(paddingWidth, dataBitsPerSample);
-                int bytesPerSample = dataBitsPerSample / 8;
-                int lineLenght = paddingWidth * bytesPerSample;
+                int lineLenght = (paddingWidth * dataBitsPerSample + 7) / 8;
                 // Bytes between the end of each row and the end of its stride stay zero.
                 byte[] outputData = new byte[strideLenght * paddingHeight];
                 for (int line = 0; line < paddingHeight; line++) {

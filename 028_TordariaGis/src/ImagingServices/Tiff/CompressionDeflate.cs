@@ -41,14 +41,8 @@ namespace Tordaria.Gis.Imaging.Tiff
             int dstLen = block.PaddingWidth * block.PaddingHeight
                 * (srcBitsPerSample / 8);
 
-            if (_uncompressedDataBuff == null)
-            {
-                _uncompressedDataBuff = new byte[dstLen];
-            }
-            else if (_uncompressedDataBuff.Length != dstLen)
-            {
-                Array.Resize<byte>(ref _uncompressedDataBuff, dstLen);
-            }
+            // a new buffer for each block: the planes of a separated block are kept side by side
+            _uncompressedDataBuff = new byte[dstLen];
 
             _inflater.Reset();
             try

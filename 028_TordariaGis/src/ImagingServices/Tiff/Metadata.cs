@@ -74,7 +74,7 @@ namespace Tordaria.Gis.Imaging.Tiff
         }
         public int BitsPerBand
         {
-            get { return (int)_ifd.GetTag(TagType.BITSPERSAMPLE).TagData[0]; }
+            get { return Convert.ToInt32(_ifd.GetTag(TagType.BITSPERSAMPLE).TagData[0]); }
         }
         public int[] BitsPerSamples
         {

@@ -257,12 +257,16 @@ namespace Tordaria.Gis.Imaging.Tiff
             {
                 tagType = TagType.UNKNOWN;
             }
+            // the tag constructors read the entry from its start
+            tiffReader.BaseStream.Seek(-2, System.IO.SeekOrigin.Current);
 
             switch (tagType)
             {
+                case TagType.COLORMAP:
+                    return new UShortArrayTag(tiffReader);
+
                 case TagType.STRIPOFFSETS:
                 case TagType.TILEOFFSETS:
-                    return new UShortArrayTag(tiffReader);
 
                 case TagType.STRIPBYTECOUNTS:
                 case TagType.TILEBYTECOUNTS:
@@ -363,11 +367,19 @@ namespace Tordaria.Gis.Imaging.Tiff
             {
                 /* No offset, data is inside the IFD.
                  * Add the offset to the tag data.
-                 * byte[4], short[2] may use the offset.
+                 * byte[4], short[2] are read from the entry in the file's byte order.
                  */
                 if (_type == TagDataType.ASCII)
                 {
                     this._tagData.Add(System.Text.Encoding.ASCII.GetString(BitConverter.GetBytes(_offset)));
+                }
+                else if (_type == TagDataType.SHORT || _type == TagDataType.SSHORT || _type == TagDataType.BYTE || _type == TagDataType.SBYTE)
+                {
+                    tiffReader.BaseStream.Seek(-4, System.IO.SeekOrigin.Current);
+                    for (int i = 0; i < _count; i++)
+                    {
+                        this._tagData.Add(_type == TagDataType.SHORT ? tiffReader.ReadUInt16() : _type == TagDataType.SSHORT ? tiffReader.ReadInt16() : (int)tiffReader.ReadByte());
+                    }
                 }
                 else
                 {

@@ -13,7 +13,8 @@ namespace Tordaria.Gis.Imaging.Tiff
                                                                                    byte[] comprData,
                                                                                    int srcBitsPerSample)
         {
-            return decodePackbits(block.Bounds,comprData,srcBitsPerSample);
+            // blocks are stored at their full width and height (tiles past the image edge too)
+            return decodePackbits(new Int32Rect(0, 0, block.PaddingWidth, block.PaddingHeight),comprData,srcBitsPerSample);
         }
 
         private byte[] decodePackbits( Int32Rect bounds, byte[] compData, int dstBmpPixelByteSize)
@@ -28,19 +29,10 @@ namespace Tordaria.Gis.Imaging.Tiff
             sbyte key;
             int stride = BitmapBlock.GetStrideLenght(bounds.Width, dstBmpPixelByteSize);
             int bufferSize = stride * bounds.Height; //blockSize * blockCount
-            if  (_uncompressedDataBuff == null)
-            {
-                //load only once
-                _uncompressedDataBuff = new Byte[bufferSize];
-            }
+            // a new buffer for each block: the planes of a separated block are kept side by side
+            _uncompressedDataBuff = new Byte[bufferSize];
 
-            //input buffer size checking, resize if necessary
-            if (_uncompressedDataBuff.Length != bufferSize)
-            {
-                Array.Resize<byte>(ref _uncompressedDataBuff, bufferSize);
-            }
-
-            int bytesInRow = bounds.Width * dstBmpPixelByteSize; //each row has decompressed byte count equal or less
+            int bytesInRow = (bounds.Width * dstBmpPixelByteSize + 7) / 8; //each row has decompressed byte count equal or less
             int padding = stride - bytesInRow; // padding will be added at end of each row
 
             try
@@ -78,6 +70,7 @@ namespace Tordaria.Gis.Imaging.Tiff
                     if (realBytesInRow == bytesInRow)
                     {
                         current += padding;
+                        realBytesInRow = 0;
                     }
                 }//while
             }
