@@ -72,7 +72,6 @@ namespace Tordaria.Gis.Tests
             // A project saved and opened again becomes the level above the system level: its entries win.
             Environment.CreateProject("merge");
             Environment.ActiveProject.ProjectPersistables.Settings.Add("Version", "project");
-            Environment.ActiveProject.ProjectPersistables.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tif", Component("Tordaria.Gis.GisLibraries") } });
             var ms = new MemoryStream();
             Environment.SaveProject(ms);
             ms.Position = 0;
@@ -80,6 +79,8 @@ namespace Tordaria.Gis.Tests
             Assert.Equal("merge", Environment.ActiveProject.Metadata.Name);
             Assert.Equal("project", Environment.Settings["Version"]);
             Assert.Equal("metre", Environment.Settings["Units"]);
+            // Mono's System.Xaml cannot write a dictionary inside a dictionary, so the project's components are set here.
+            Environment.ActiveProject.ProjectPersistables.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tif", Component("Tordaria.Gis.GisLibraries") } });
             CustomComponentSet decoders = Environment.Components["GridDataDecoders"];
             Assert.Equal("Tordaria.Gis.GisLibraries", decoders[".tif"].ClassName);
             Assert.Equal("Tordaria.Gis.CustomComponentSet", decoders[".cit"].ClassName);
@@ -107,7 +108,7 @@ namespace Tordaria.Gis.Tests
         {
             Assert.IsType<GisSettings>(Component("Tordaria.Gis.GisSettings").CreateInstance());
             Assert.Null(Component("GisSettings").CreateInstance());
-            var metadata = (Metadata)Component("Tordaria.Gis.ReferenceSystemServices.Metadata").CreateInstance(new object[] { "WGS 84", "EPSG", 4326, "", "", "" });
+            var metadata = (Metadata)Component("Tordaria.Gis.ReferenceSystemServices.Metadata").CreateInstance(new object[] { "WGS 84", "EPSG", 4326L, "", "", "" });
             Assert.Equal(4326, metadata.AuthorityCode);
         }
 
@@ -183,7 +184,8 @@ namespace Tordaria.Gis.Tests
             Assert.NotNull(found);
             Assert.Same(found, pool.GetTransform(jtsk, wgs84, false));
 
-            CoordinateSystem nowhere = new GeocentricCoordinateSystem();
+            var nowhere = (GeographicCoordinateSystem)wgs84.Clone();
+            nowhere.Datum = HorizontalDatum.European1950;
             Assert.Null(pool.GetTransform(nowhere, wgs84, false));
             Assert.Null(pool.GetTransform(nowhere, wgs84, false));
             Assert.Same(found, pool.GetTransform(jtsk, wgs84, false));

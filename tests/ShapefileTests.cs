@@ -143,7 +143,31 @@ namespace Tordaria.Gis.Tests
         #endregion
 
         [Fact]
-        public void Job037_ReadsEveryRecordOfAPolygonShapefile()
+        public void Job037_testGDO_OpensTheFolderAndReadsTwoRecords()
+        {
+            // the program's working folder holds a folder literally named as the path in 037
+            string dir = NewFolder();
+            string geofond = Path.Combine(dir, @"C:\temp\GRDS_LCR\geofond");
+            Directory.CreateDirectory(geofond);
+            WriteShapefile(geofond, "lonbpolcr", ShapeGeometryTypes.Polygon,
+                new[] { Parts(ShapeGeometryTypes.Polygon, Square(-778000, -978000, 100)),
+                        Parts(ShapeGeometryTypes.Polygon, Square(-777500, -977500, 50)) },
+                new[] { "ID:N:6" }, new[] { new[] { "1" }, new[] { "2" } });
+
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testGDO.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            var start = new System.Diagnostics.ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "")
+            { UseShellExecute = false, WorkingDirectory = dir, RedirectStandardError = true };
+            using (var p = System.Diagnostics.Process.Start(start))
+            {
+                string error = p.StandardError.ReadToEnd();
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 0, error);
+            }
+        }
+
+        [Fact]
+        public void Reader_GivesGeometryAndAttributesOfEveryRecord()
         {
             string dir = NewFolder();
             WriteShapefile(dir, "lonbpolcr", ShapeGeometryTypes.Polygon,

@@ -137,7 +137,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
             tq.Name = match.Groups["tablename"].Captures[0].Value;
 
             if (match.Groups["alias"].Captures.Count > 0) { // check for conflicts
-               string word = match.Groups["tablename"].Captures[0].Value.Trim().ToLower();
+               string word = match.Groups["alias"].Captures[0].Value.Trim().ToLower();
                if (!(word == "where" || word == "group" || word == "left" || word == "right" || word == "inner" || word == "outer" || word == "join"))
                   tq.Alias = word;
             }

@@ -6,8 +6,7 @@ using Tordaria.Gis.Imaging.Tiff;
 namespace Tordaria.Gis.DataServices
 {
     /// <summary>
-    /// Wraps one frame decoded by the project's TIFF decoder as a grid frame, so it exposes the
-    /// decoder's own metadata-derived pixel format instead of a WPF one.
+    /// Wraps one frame decoded by the project's TIFF decoder as a grid frame.
     /// </summary>
     public class TiffFrame : GridFrame
     {
@@ -34,9 +33,9 @@ namespace Tordaria.Gis.DataServices
 
         public override PixelFormat PixelFormat
         {
-            // Pixel format is mapped from the TIFF metadata on every read, not cached at
-            // construction.
-            get { return _frame.TiffMetadata.MapPixelFormat(); }
+            // The frame's format: a bilevel page decoded as 8 bits is Indexed8, not the
+            // metadata's BlackWhite.
+            get { return _frame.Format; }
         }
 
         public override BoundingBox Bounds

@@ -21,7 +21,7 @@ namespace Tordaria.Gis.DataServices
         {
       _bounds = bounds;
       _dataLocation = filename;
-      Decoder decTiff = new Decoder(filename);
+      Tordaria.Gis.Imaging.Tiff.Decoder decTiff = new Tordaria.Gis.Imaging.Tiff.Decoder(filename);
       // Frames are added in decoder order; the first one is taken to be the base image.
       foreach (BlockBitmapSource frame in decTiff.Frames)
         _frames.Add(new TiffFrame(frame, bounds));

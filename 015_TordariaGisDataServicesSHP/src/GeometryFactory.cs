@@ -370,6 +370,7 @@ namespace Tordaria.Gis.DataServices.SHP
                 file.ReadDouble();  // Eat the stuff we don't use
 
             Int32 iPointCount = file.ReadInt32();
+            // no parts; checks the point count against the record size
             readPartIndexes(file, 0, iPointCount);
 
             MultiPoint mtpt = new MultiPoint();

@@ -60,7 +60,7 @@ namespace Tordaria.Gis
                 return cs;
             }
 
-            MeasureUnit measureUnit = MeasureUnit.Parse(inputStorageUnitName);
+            MeasureUnit measureUnit = SearchCoordinateSystem.parseUnit(inputStorageUnitName);
             if (measureUnit == null)
             {
                 return null;

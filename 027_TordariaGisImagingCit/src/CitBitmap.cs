@@ -461,15 +461,15 @@ namespace Tordaria.Gis.Imaging.Cit
         }
 
         /// <summary>
-        /// Everything from byte 1024 to the end of the stream is handed to the decoder as
-        /// compressed data. The result is built with 600 dpi and a stride padded to 32 bits,
-        /// matching the constructor's size check.
+        /// Everything after the header (2 + 2 + 2 * WordsToFollow bytes, usually 1024) to the end
+        /// of the stream is handed to the decoder as compressed data. The result is built with 600
+        /// dpi and a stride padded to 32 bits, matching the constructor's size check.
         /// </summary>
         protected BitmapSource loadAllData()
         {
-            //*** read the data  The whole File after 1024 bytes is Data
+            //*** read the data  The whole File after the header is Data
             // **/
-            _citReader.BaseStream.Seek(1024, System.IO.SeekOrigin.Begin);
+            _citReader.BaseStream.Seek(4 + 2 * (long)h1.WordsToFollow, System.IO.SeekOrigin.Begin);
             //put the Data in a array
             var data = _citReader.ReadBytes((int)(_citReader.BaseStream.Length - _citReader.BaseStream.Position));
 
@@ -518,14 +518,13 @@ namespace Tordaria.Gis.Imaging.Cit
             h1.RotationAngle = citReader.ReadDouble();
             h1.SkewAngle = citReader.ReadDouble();
             h1.DataTypeModifier = citReader.ReadUInt16();
-            // ReadChars counts characters in the reader's encoding (UTF-8 by default), not raw
-            // bytes.
-            h1.DesignFileName = citReader.ReadChars(66);
-            h1.DataBaseFileName = citReader.ReadChars(66);
-            h1.ParentGridFileName = citReader.ReadChars(66);
-            h1.FileDescription = citReader.ReadChars(80);
+            // The name fields are fixed byte counts, one character a byte.
+            h1.DesignFileName = System.Text.Encoding.ASCII.GetChars(citReader.ReadBytes(66));
+            h1.DataBaseFileName = System.Text.Encoding.ASCII.GetChars(citReader.ReadBytes(66));
+            h1.ParentGridFileName = System.Text.Encoding.ASCII.GetChars(citReader.ReadBytes(66));
+            h1.FileDescription = System.Text.Encoding.ASCII.GetChars(citReader.ReadBytes(80));
             citReader.ReadBytes(16); //d not read something reserved
-            h1.Reserved = citReader.ReadChars(3);
+            h1.Reserved = System.Text.Encoding.ASCII.GetChars(citReader.ReadBytes(3));
             h1.GridFileVersion = citReader.ReadByte();
             return h1;
         }

@@ -1,13 +1,10 @@
 using System.Windows;
-using System.Windows.Media;
 
 namespace Tordaria.Gis.Imaging.Cit
 {
     public abstract class Compression
     {
         protected byte _bitsPerPixel;
-        protected PixelFormat _blockPixelFormat;	// Pixel format expected in the compressed image
-        protected PixelFormat _outPixelFormat;	// Pixel format that will be used to decompress the image
 
         #region Private Methods
 

@@ -31,9 +31,8 @@ namespace Tordaria.Gis.ReferenceSystemServices
             asm = System.Reflection.Assembly.GetAssembly(t);
             System.IO.FileInfo fi = new System.IO.FileInfo(asm.Location);
             // The file must sit in the same directory as the library assembly and be named exactly
-            // CoordinateSystemCache.xcs. The path is built with a backslash, so it assumes a
-            // Windows-style path.
-            pathString = fi.Directory + @"\CoordinateSystemCache.xcs";
+            // CoordinateSystemCache.xcs.
+            pathString = System.IO.Path.Combine(fi.DirectoryName, "CoordinateSystemCache.xcs");
             // Opened read-only, and FileMode.Open does not create the file. The stream is not
             // wrapped in using, so if XamlReader.Load throws, the stream stays open until it is
             // finalized.
@@ -128,10 +127,15 @@ namespace Tordaria.Gis.ReferenceSystemServices
         /// <returns></returns>
         private static CoordinateSystem resolveNamedCsStorageUnits(CoordinateSystem cs, string inputStorageUnitName)
         {
-            // Parse compares names, not aliases, ignoring case, so "metre" matches but "m" or
-            // "meters" does not unless that exact name is listed. A name that is not found gives
-            // null, and the GetType call below then throws NullReferenceException.
-            SpatialUnit inputUnits = SpatialUnit.Parse(inputStorageUnitName);
+            // An empty name keeps the system's own unit.
+            if (String.IsNullOrEmpty(inputStorageUnitName))
+                return cs;
+
+            // The name is compared with the names of the common units, ignoring case, so "metre"
+            // matches but "m" or "meters" does not. A name that is not found gives null.
+            MeasureUnit inputUnits = parseUnit(inputStorageUnitName);
+            if ((object)inputUnits == null)
+                return null;
 
             // An angular unit cannot replace a distance unit, or the other way round; the result
             // for such a request is null, not the unchanged system.
@@ -149,12 +153,28 @@ namespace Tordaria.Gis.ReferenceSystemServices
             }
             else
             {
-                // adjust distance unit and return result
-                cs.Unit = inputUnits;
-                // The system is changed in place and not copied, so the object in the shared list
-                // or transformation keeps the new unit for every later caller.
-                return cs;
+                // adjust distance unit on a copy and return it, so the cached system keeps its unit
+                CoordinateSystem output = cs.Clone();
+                output.Unit = inputUnits;
+                return output;
             }
+        }
+
+        /// <summary>
+        /// Finds the common unit (a static field of DistanceUnit or AngularUnit) by its name.
+        /// </summary>
+        internal static MeasureUnit parseUnit(string unitName)
+        {
+            foreach (Type unitType in new Type[] { typeof(DistanceUnit), typeof(AngularUnit) })
+            {
+                foreach (System.Reflection.FieldInfo field in unitType.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                {
+                    MeasureUnit unit = field.GetValue(null) as MeasureUnit;
+                    if ((object)unit != null && String.Equals(unit.Metadata.Name, unitName, StringComparison.OrdinalIgnoreCase))
+                        return unit;
+                }
+            }
+            return null;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Tordaria.Gis.ReferenceSystemServices.Conversion;
 
 namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 {
@@ -20,7 +19,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         }
 
         protected MathTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS, TransformParameters parameters, DistanceUnit distanceParamUnit, AngularUnit angularParamUnit)
-            :base(sourceCS, targetCS, true)
+            :base(sourceCS, targetCS)
         {
             // Only the first value per key is copied, and the caller's dictionary is never held,
             // so later changes to it do not reach this transform.
@@ -37,7 +36,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         }
 
         protected MathTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS, DistanceUnit distanceParamUnit, AngularUnit angularParamUnit, params XParam[] parameters)
-            : base(sourceCS, targetCS, true)
+            : base(sourceCS, targetCS)
         {
            // Duplicate keys in the array make Add throw ArgumentException.
            _parameters = new TransformParameters(parameters.Length);

@@ -1,7 +1,6 @@
 namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 {
   using System.Runtime.Serialization;
-  using Tordaria.Gis.ReferenceSystemsServices;
 
   /// <summary>
   /// Transformation paramétrique mathématique (classe abstraite)
@@ -28,7 +27,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
       CoordinateSystem sourceCS, CoordinateSystem targetCS,
       TransformParameters parameters,
       DistanceUnit distanceParamUnit, AngularUnit angularParamUnit)
-      : base(sourceCS, targetCS, parameters, distanceParamUnit, angularParamUnit)
+      : base(sourceCS, targetCS, distanceParamUnit, angularParamUnit, parameters)
     { }
 
     /// <summary>
@@ -43,7 +42,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
       CoordinateSystem sourceCS, CoordinateSystem targetCS,
       DistanceUnit distanceParamUnit, AngularUnit angularParamUnit,
       params XParam[] parameters)
-      : base(sourceCS, targetCS, distanceParamUnit, angularParamUnit, parameters)
+      : base(sourceCS, targetCS, distanceParamUnit, angularParamUnit, new TransformParameters(parameters))
     { }
     #endregion Constructors
 

@@ -35,7 +35,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
 		/// </summary>
 		public virtual bool EqualParams(object obj)
 		{
-			if (!(obj is Spheroid))
+			if (!(obj is Datum))
 				return false;
 
 			// The == comparison is ordinal and case-sensitive, so "WGS84" and "wgs84" differ. A

@@ -18,7 +18,7 @@ namespace testTiff
             string f1 = "I300.tif";
 
             string path = dir + f1;
-            var decoder = new Decoder(path
+            var decoder = new Tordaria.Gis.Imaging.Tiff.Decoder(path
                , BitmapCreateOptions.None
                , BitmapCacheOption.Default);
             var format = ((BitmapSource)decoder.Frames[4]).Format;

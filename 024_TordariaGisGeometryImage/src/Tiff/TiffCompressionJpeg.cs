@@ -10,7 +10,6 @@ namespace Tordaria.Gis.Imaging.Tiff
     public class CompressionJpeg : Compression
     {
         JpegBitmapDecoder _jpegdecoder;
-        PixelFormat _blockPixelFormat;
 
         public CompressionJpeg() { }
 

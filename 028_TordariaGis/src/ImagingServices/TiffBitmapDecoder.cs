@@ -65,6 +65,16 @@ namespace Tordaria.Gis.Imaging.Tiff {
                 }
             }
 
+        public Decoder(string path)
+            : this(path, BitmapCreateOptions.None, BitmapCacheOption.Default)
+            {
+            }
+
+        public Decoder(string path, BitmapCreateOptions createOptions, BitmapCacheOption cacheOption)
+            : this(new FileStream(path, FileMode.Open, FileAccess.Read), createOptions, cacheOption)
+            {
+            }
+
         /// <summary>Initializes new instance of class extended from TIFF baseclass for reading existing stream. </summary>
         /// <param name="FileUri"> Uri to source file. </param>
         /// <param name="createOptions">Load on demand or cache on demand the TIFF file. </param>
@@ -97,6 +107,9 @@ namespace Tordaria.Gis.Imaging.Tiff {
         /// <returns>Decoder supporting requested compression type.</returns>
         internal static Compression GetCompression(CompressionType reqCompressType) {
             try {
+                if (!_compressions.ContainsKey(reqCompressType)) {
+                    throw new KeyNotFoundException();
+                    }
                 return (Compression)_compressions[reqCompressType];
                 }
             catch {
@@ -196,7 +209,7 @@ namespace Tordaria.Gis.Imaging.Tiff {
             _tiffReader.BaseStream.Seek(_firstIfdOffset, SeekOrigin.Begin);
             // read entries of IFD -> create holder for data
             BlockBitmapSource tiffSyntax = BlockBitmapSource.Create(_tiffReader, _createOptions, _cacheOption);
-            tempFrames.Add(BitmapFrame.Create(tiffSyntax));
+            tempFrames.Add(tiffSyntax);
 
             while (tiffSyntax.TiffMetadata.Ifd.NextTableOffset > 0) {
                 // an IFD that was already read ends the chain
@@ -205,7 +218,7 @@ namespace Tordaria.Gis.Imaging.Tiff {
                     }
                     _tiffReader.BaseStream.Seek(tiffSyntax.TiffMetadata.Ifd.NextTableOffset, SeekOrigin.Begin);
                 tiffSyntax = BlockBitmapSource.Create(_tiffReader, _createOptions, _cacheOption);
-                tempFrames.Add(BitmapFrame.Create(tiffSyntax));
+                tempFrames.Add(tiffSyntax);
                 }
 
             _frames = new ReadOnlyCollection<BitmapFrame>(tempFrames);

@@ -62,8 +62,9 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             // Points outside the widened clip window are skipped.
             if (getPointIntesectMask(pt) == 0)
             {
-                // A zero-size ellipse draws a dot whose size comes from the pen width.
-                _outGraphic.DrawEllipse(_outpen, pt.X, pt.Y, 0, 0);
+                // A dot as wide as the pen, centred on the point (a zero-size ellipse draws nothing
+                // under libgdiplus).
+                _outGraphic.FillEllipse(_outpen.Brush, pt.X - _outpen.Width / 2, pt.Y - _outpen.Width / 2, _outpen.Width, _outpen.Width);
             }
         }
 

@@ -19,7 +19,8 @@ namespace Tordaria.Gis.Imaging.Tiff
 		}
 
 		internal BitmapBlocks(BlockBitmapSource parent, BitmapSource image)
-			: this(parent.TiffMetadata.NumBlocks)
+			: this(parent.TiffMetadata.PlanarConfiguration == PlanarConfigurationType.Separate
+				? parent.TiffMetadata.NumBlocks / parent.TiffMetadata.SamplesPerPixel : parent.TiffMetadata.NumBlocks)
 		{
 			_parent = parent;
 			_image = image;

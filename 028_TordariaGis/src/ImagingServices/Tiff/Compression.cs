@@ -1,11 +1,14 @@
 namespace Tordaria.Gis.Imaging.Tiff {
     using System;
+    using System.Windows.Media;
 
     /// <summary>
     /// Abstract Decompressor Class
     /// </summary>
     public abstract class Compression {
         protected byte _bitsPerPixel;
+        protected PixelFormat _blockPixelFormat;
+        protected PixelFormat _outPixelFormat;
         protected byte[] _uncompressedDataBuff;
 
         public abstract byte[] DecompressBlock(BitmapBlock block, byte[] comprData, int srcBitsPerSample);

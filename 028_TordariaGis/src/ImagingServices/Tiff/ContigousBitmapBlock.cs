@@ -38,7 +38,7 @@ namespace Tordaria.Gis.Imaging.Tiff
 
             byte[] sourceData = _parent.Compression.DecompressBlock(this,
                                                                                        _parent.DataReader.ReadBytes((int)_parent.TiffMetadata.BlockLengths[_blockId]),
-                                                                                       _parent.TiffMetadata.BitsPerSamples[0]
+                                                                                       _parent.TiffMetadata.PixelFormat.BitsPerPixel
                                                                                        );
 
 
@@ -85,10 +85,22 @@ namespace Tordaria.Gis.Imaging.Tiff
                     BitmapBlock.GetStrideLenght(PaddingWidth, 8)
                     );
             }
+            else if (_parent.TiffMetadata.PixelFormat == TiffPixelFormats.Gray8bpp)
+            {
+                bmpSrc = BitmapSource.Create(
+                    _bounds.Width, //pixel width
+                    _bounds.Height, //pixel height
+                    600, 600,
+                    PixelFormats.Gray8,
+                    null,
+                    sourceData,
+                    BitmapBlock.GetStrideLenght(PaddingWidth, 8)
+                    );
+            }
             else
             {
                 //here is need to convert TIFF PixelFormat to WPF PixelFormat
-                byte[] convertedData = ColorSpaceConverter.Convert(this, _parent.TiffMetadata.PixelFormat, PixelFormats.Rgb24);
+                byte[] convertedData = ColorSpaceConverter.Convert(this, sourceData, _parent.TiffMetadata.PixelFormat, PixelFormats.Rgb24);
 
                 bmpSrc = BitmapSource.Create(
                     _bounds.Width, //pixel width

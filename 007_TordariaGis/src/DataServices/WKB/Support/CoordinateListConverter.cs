@@ -36,14 +36,17 @@ namespace Tordaria.Gis.DataServices.WKB.Support
                 byte[] bytes = _convertCoordArrayEndian(mBReader, numOfCoords, Dimension.dim2D, dataEndian);
                 coordlist = new CoordinateList(bytes, 0, numOfCoords, Dimension.dim2D);
             }
-            else coordlist = new CoordinateList(((WKBMemoryStream)mBReader.BaseStream).GetBuffer(), 
+            else
+            {
+                coordlist = new CoordinateList(((WKBMemoryStream)mBReader.BaseStream).GetBuffer(), 
                                                 (int)mBReader.BaseStream.Position, 
                                                 numOfCoords, 
                                                 Dimension.dim2D);
 
-            // The stream is advanced past the coordinates ourselves, because the native-order
-            // branch never reads them through the reader.
-            mBReader.BaseStream.Position += (numOfCoords * (int)coordlist.dimension * 8);
+                // The stream is advanced past the coordinates ourselves, because the native-order
+                // branch never reads them through the reader.
+                mBReader.BaseStream.Position += (numOfCoords * (int)coordlist.dimension * 8);
+            }
 
  
             return coordlist;
