@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Tordaria.Gis.DataServices;
@@ -248,8 +247,8 @@ namespace Tordaria.Gis.Tests
             Assert.Equal(new[] { "DS_LHPO_WORK", "dbo", "F_A_PSK" }, conn.FeatureFilter.Take(3));
             Assert.Equal(new[] { "forest", "stand" }, metadata.KeyWords);
             SpatialFieldMetadata[] fields = metadata.GeometryFieldsMetadata;
-            Assert.Equal(new[] { DomainGeometryType.Surface, DomainGeometryType.Point }, fields.Select(f => f.DomainType));
-            Assert.Equal(new[] { "INGR:49", "EPSG:32662" }, fields.Select(f => f.SRS.Metadata.Authority + ":" + f.SRS.Metadata.AuthorityCode));
+            Assert.Equal(new[] { DomainGeometryType.Surface, DomainGeometryType.Point }, fields.Select(f => f.DomainType).ToArray());
+            Assert.Equal(new[] { "INGR:49", "EPSG:32662" }, fields.Select(f => f.SRS.Metadata.Authority + ":" + f.SRS.Metadata.AuthorityCode).ToArray());
             Assert.Throws<ArgumentException>(() => Call(cmd, typeof(SpatialDbCommand), "parseCoordinateSystemInfo", "Code=49"));
 
             DbParameter p = ((DbCommand)cmd).CreateParameter();
@@ -260,7 +259,7 @@ namespace Tordaria.Gis.Tests
             Assert.EndsWith("[F_A_PSK] p where p.Geometry_xlo < @CoarseSpatialFilter_xhi and p.Geometry_ylo < @CoarseSpatialFilter_yhi and " +
                             "p.Geometry_xhi > @CoarseSpatialFilter_xlo and p.Geometry_yhi > @CoarseSpatialFilter_ylo ", cmd.CommandText);
             var sql = (System.Data.SqlClient.SqlCommand)typeof(GdoSqlCommand).GetField("_sqlCmd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cmd);
-            Assert.Equal(new object[] { 1.0, 2.0, 3.0, 4.0 }, new[] { "xlo", "ylo", "xhi", "yhi" }.Select(n => sql.Parameters["@CoarseSpatialFilter_" + n].Value));
+            Assert.Equal(new object[] { 1.0, 2.0, 3.0, 4.0 }, new[] { "xlo", "ylo", "xhi", "yhi" }.Select(n => sql.Parameters["@CoarseSpatialFilter_" + n].Value).ToArray());
         }
     }
 }
