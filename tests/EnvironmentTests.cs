@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.Serialization.Json;
 using Tordaria.Gis.DataServices;
+using Tordaria.Gis.DataServices.GDO.Sqlserver;
 using Tordaria.Gis.ReferenceSystemServices;
 using Tordaria.Gis.ReferenceSystemServices.Transformations;
 using Tordaria.Gis.Support;
@@ -50,7 +51,7 @@ namespace Tordaria.Gis.Tests
             var system = new SystemEnvironmentPersistables();
             system.Settings.Add("Version", "system");
             system.Settings.Add("Units", "metre");
-            system.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tif", Component("Tordaria.Gis.GisSettings") }, { ".cit", Component("Tordaria.Gis.CustomComponentSet") } });
+            system.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tst", Component("Tordaria.Gis.GisSettings") }, { ".tsu", Component("Tordaria.Gis.CustomComponentSet") } });
             system.Components.Add("ProjectionTransforms", null);
             system.Libraries.SRSLibrary.CoordinateSystems.Add(SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", ""));
             system.Libraries.SRSTransformLibrary.Transformations.Add(SearchTransform.Transforms[0]);
@@ -64,7 +65,7 @@ namespace Tordaria.Gis.Tests
         {
             Assert.Equal(SystemFile, Environment.GetSystemPath());
             Assert.Equal("system", Environment.Settings["Version"]);
-            Assert.IsType<GisSettings>(Environment.Components["GridDataDecoders"][".tif"].CreateInstance());
+            Assert.IsType<GisSettings>(Environment.Components["GridDataDecoders"][".tst"].CreateInstance());
             Assert.Empty(Environment.Components["ProjectionTransforms"]);
             Assert.Single(Environment.Libraries.SRSTransformLibrary.Transformations);
             Assert.Equal(4326, Environment.SearchSrsBy("EPSG", "4326", "").Metadata.AuthorityCode);
@@ -80,10 +81,10 @@ namespace Tordaria.Gis.Tests
             Assert.Equal("project", Environment.Settings["Version"]);
             Assert.Equal("metre", Environment.Settings["Units"]);
             // Mono's System.Xaml cannot write a dictionary inside a dictionary, so the project's components are set here.
-            Environment.ActiveProject.ProjectPersistables.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tif", Component("Tordaria.Gis.GisLibraries") } });
+            Environment.ActiveProject.ProjectPersistables.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tst", Component("Tordaria.Gis.GisLibraries") } });
             CustomComponentSet decoders = Environment.Components["GridDataDecoders"];
-            Assert.Equal("Tordaria.Gis.GisLibraries", decoders[".tif"].ClassName);
-            Assert.Equal("Tordaria.Gis.CustomComponentSet", decoders[".cit"].ClassName);
+            Assert.Equal("Tordaria.Gis.GisLibraries", decoders[".tst"].ClassName);
+            Assert.Equal("Tordaria.Gis.CustomComponentSet", decoders[".tsu"].ClassName);
             Assert.Single(Environment.ActiveProject.ProjectPersistables.Components["GridDataDecoders"]);
             Assert.Equal(3, Environment.Components.Count);
         }
@@ -123,12 +124,16 @@ namespace Tordaria.Gis.Tests
             string file = Path.GetTempFileName();
             try
             {
+                const string connection = "Data Source=localhost;Initial Catalog=gis;Integrated Security=True";
                 Document saved = DocumentService.Document;
+                saved.DbConnections.Add("gis", new GdoSqlConnection(connection) { Name = "gis" });
                 DocumentService.SaveDocument(file);
                 using (FileStream fs = File.OpenRead(file))
                     Assert.True(DocumentService.LoadDocument(fs));
                 Assert.NotSame(saved, DocumentService.Document);
-                Assert.Empty(DocumentService.Document.DbConnections);
+                SpatialDbConnection loaded = DocumentService.Document.DbConnections["gis"];
+                Assert.Equal(connection, loaded.ConnectionString);
+                Assert.True(loaded.EqualParams(saved.DbConnections["gis"]));
                 Assert.NotNull(DocumentService.Document.Transforms);
             }
             finally { File.Delete(file); }
@@ -155,6 +160,15 @@ namespace Tordaria.Gis.Tests
             protected override DataTable getSpatialIndexInfo(string[] tableRowFilter) { return null; }
             protected override DataTable getTileSpatialIndexInfo(string[] tableRowFilter) { return null; }
             protected override DataTable getQtreeSpatialIndexInfo(string[] tableRowFilter) { return null; }
+        }
+
+        [Fact]
+        public void CommandPoolFindsAnEqualCommandNotTheSameOne()
+        {
+            var connection = new GdoSqlConnection("Data Source=localhost;Initial Catalog=gis;Integrated Security=True") { Name = "gis" };
+            var commands = new DbCommandPool { new GdoSqlCommand("roads", connection) };
+            Assert.Equal(0, commands.IndexOf(new GdoSqlCommand("roads", connection)));
+            Assert.Equal(-1, commands.IndexOf(new GdoSqlCommand("rivers", connection)));
         }
 
         [Fact]
