@@ -297,7 +297,7 @@ namespace Tordaria.Gis
         /// <summary>
         /// Get full file- and pathname for JSON appdata file
         /// </summary>
-        /// <returns>'null' if file may not be created or found</returns>
+        /// <returns>path beside the library, whether the file exists or not</returns>
         public static String GetSystemPath()
         {
             SystemEnvironmentPersistables sep = new SystemEnvironmentPersistables();
