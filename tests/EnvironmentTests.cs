@@ -68,7 +68,7 @@ namespace Tordaria.Gis.Tests
             Assert.IsType<GisSettings>(Environment.Components["GridDataDecoders"][".tst"].CreateInstance());
             Assert.Empty(Environment.Components["ProjectionTransforms"]);
             Assert.Single(Environment.Libraries.SRSTransformLibrary.Transformations);
-            Assert.Equal(4326, Environment.SearchSrsBy("EPSG", "4326", "").Metadata.AuthorityCode);
+            Assert.Equal(4326, Environment.SearchSrsBy("EPSG", "4326", "degree").Metadata.AuthorityCode);
 
             // A project saved and opened again becomes the level above the system level: its entries win.
             Environment.CreateProject("merge");

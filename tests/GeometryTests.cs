@@ -33,8 +33,8 @@ namespace Tordaria.Gis.Tests
         [Fact]
         public void DmsSecondsAreRoundedBeforeSplitting()
         {
-            var c = new Coordinate(14.0 + 25 / 60.0 + 54.9999999 / 3600.0, -(50.0 + 5 / 60.0), 0);
-            Assert.Equal("50:5:0S, 14:25:55E", c.ToString("deg->ddd:mm:ss|NE"));
+            var c = new Coordinate(14.0 + 25 / 60.0 + 59.9999999 / 3600.0, -(50.0 + 5 / 60.0), 0);
+            Assert.Equal("50:5:0S, 14:26:0E", c.ToString("deg->ddd:mm:ss|NE"));
             Coordinate plain = Coordinate.Parse("14.5; -50.25; 300");
             Assert.Equal(new double[] { 14.5, -50.25, 300 }, new[] { plain.X, plain.Y, plain.Z });
         }

@@ -112,6 +112,7 @@ namespace Tordaria.Gis.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "shp-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => Directory.Delete(dir, true);
             return dir;
         }
 

@@ -175,8 +175,7 @@ namespace Tordaria.Gis.DataServices.SHP
             int partLength = 0;
             for (int i = 0; i < iPartCount; i++)
             {
-                // With one part the whole point count belongs to it, so the single part index is
-                // not used.
+                // With one part the whole point count belongs to it.
                 if (iPartCount == 1)
                 {
                     partLength = iPointCount;

@@ -120,7 +120,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
         /// <summary>
         /// Sets distance unit to coordinate system input object
         /// resolved from distance unit storage name
-        /// Distance unit must be resolved from SpatialUnits.cs file list.
+        /// The unit is resolved by name from the common units of DistanceUnit and AngularUnit.
         /// </summary>
         /// <param name="cs">output coordinate system after new distance was set</param>
         /// <param name="inputStorageUnitName">string name of distance unit, for example feet, meters</param>

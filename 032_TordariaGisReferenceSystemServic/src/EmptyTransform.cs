@@ -18,7 +18,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 throw new ArgumentException("invalid operation, source and target Coordinate systems are not of same type");
 
             // The false flag makes the comparison strict. Coordinate systems that differ only in
-            // storage units are rejected here and go to StorageUnitsTransform instead.
+            // storage units are rejected here and go to MeasureUnitTransform instead.
             if (!sourceCS.EqualParams(targetCS, CsCompareType.CompareAllParams))
                 throw new ArgumentException("invalid operation, source and target Coordinate systems are not exactly same");
 

@@ -13,7 +13,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
     [DataContract(Name = "TRANSFORM")]
     public class EquirectangularProjection : ProjectionTransform
     {
-        public static string[] ProjectionNames { get { return new[] { "equirectangular", "plate carree", "platecarree" }; } }
+        public static string[] ProjectionNames { get { return new[] { "equirectangular" }; } }
 
         public EquirectangularProjection()
         {

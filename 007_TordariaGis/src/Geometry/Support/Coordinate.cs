@@ -133,11 +133,6 @@ namespace Tordaria.Gis.Geometry.Support
 					hemisphere = text[text.Length - 1];
 					text = text.Substring(0, text.Length - 1);
 				}
-				else if (text.Length > 0 && "NSEW".IndexOf(text[0]) >= 0)
-				{
-					hemisphere = text[0];
-					text = text.Substring(1);
-				}
 				string[] fields = text.Split(new char[] { '°', '′', '″', '\'', '"', ':', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				if (fields.Length == 0 || fields.Length > 3)
 					throw new FormatException("invalid coordinate part '" + part + "'");
@@ -159,7 +154,7 @@ namespace Tordaria.Gis.Geometry.Support
 
 		/// <summary>
 		/// Writes the coordinate in degrees: "deg->ddd:mm:ss|NE" gives degrees:minutes:seconds,
-		/// latitude with N/S first, then longitude with E/W; without "|NE" X then Y, signed.
+		/// latitude with N/S first, then longitude with E/W.
 		/// </summary>
 		public string ToString(string format)
 		{
@@ -167,16 +162,14 @@ namespace Tordaria.Gis.Geometry.Support
 				return ToString();
 			string[] spec = format.Substring(5).Split('|');
 			int fields = spec[0].Split(':').Length;
-			if (spec.Length > 1 && spec[1] == "NE")
-				return formatDegrees(Y, fields, Y < 0 ? "S" : "N") + ", " + formatDegrees(X, fields, X < 0 ? "W" : "E");
-			return formatDegrees(X, fields, X < 0 ? "-" : "") + ", " + formatDegrees(Y, fields, Y < 0 ? "-" : "");
+			return formatDegrees(Y, fields, Y < 0 ? "S" : "N") + ", " + formatDegrees(X, fields, X < 0 ? "W" : "E");
 		}
 
 		private static string formatDegrees(double value, int fields, string sign)
 		{
 			System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
-			// The value is rounded in its smallest unit before it is split, so 54.9999999″ is
-			// written as 55″ and not as 54″.
+			// The value is rounded in its smallest unit before it is split, so 25′59.9999999″ is
+			// written as 26′0″ and not as 25′60″.
 			double scale = Math.Pow(60, fields - 1);
 			double total = Math.Round(Math.Abs(value) * scale, 6);
 			string text = "";
@@ -188,7 +181,7 @@ namespace Tordaria.Gis.Geometry.Support
 				total -= whole * unit;
 			}
 			text += Math.Round(total, 6).ToString("0.######", inv);
-			return sign == "-" ? sign + text : text + sign;
+			return text + sign;
 		}
 	}
 }

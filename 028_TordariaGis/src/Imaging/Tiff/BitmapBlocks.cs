@@ -85,19 +85,19 @@ namespace Tordaria.Gis.Imaging.Tiff
 			roi.Height = roi.Y + blockHeight > imageHeight ? imageHeight - roi.Y : blockHeight;
 
 			if (_parent != null) {
-				// For per-channel layout, the index passed on is the tile index times
-				// SamplesPerPixel.
+				// For per-channel layout, the index passed on is the block's index in the first
+				// plane; the offsets of each further plane follow those of the plane before.
 				if (_metadata.PlanarConfiguration == PlanarConfigurationType.Contignous)
 					return new ContigousBitmapBlock(_parent, roi, blockId);
 				else
-					return new SeparatedBitmapBlock(_parent, roi, blockId * _metadata.SamplesPerPixel);
+					return new SeparatedBitmapBlock(_parent, roi, blockId);
 			} else if (_image != null) {
 				throw new ApplicationException("sorry create separate block from image unsupported now");
 			} else {
 				if (_metadata.PlanarConfiguration == PlanarConfigurationType.Contignous)
 					return new ContigousBitmapBlock(_parent, roi, blockId);
 				else
-					return new SeparatedBitmapBlock(_parent, roi, blockId * _metadata.SamplesPerPixel);
+					return new SeparatedBitmapBlock(_parent, roi, blockId);
 			}
 		}
 

@@ -170,8 +170,7 @@ namespace Tordaria.Gis.Imaging.Tiff
             if (parent == null || blockId < 0)
                 throw new System.ArgumentException("null bounds or parent null, or blockId out of range");
 
-            // a separated block's id is the index of its first plane's offset
-            if (blockId > parent.TiffMetadata.NumBlocks - 1) 
+            if (blockId > parent.Blocks.Length - 1) 
                 throw new System.ArgumentException("blockId out of parent range");
                 
             _parent = parent;

@@ -116,12 +116,12 @@ namespace Tordaria.Gis.Imaging.Tiff
             for (int curPlane = 0; curPlane < _numOfPlanes; curPlane++)
             {
                 _sourceData.BaseStream.Seek(
-                    _parent.TiffMetadata.BlockOffsets[_blockId + curPlane],
+                    _parent.TiffMetadata.BlockOffsets[_blockId + curPlane * (_parent.TiffMetadata.NumBlocks / _numOfPlanes)],
                     SeekOrigin.Begin);                
 
                 _samples.Add(_parent.Compression.DecompressBlock(
                     this,
-                    _sourceData.ReadBytes((int)_parent.TiffMetadata.BlockLengths[_blockId + curPlane])
+                    _sourceData.ReadBytes((int)_parent.TiffMetadata.BlockLengths[_blockId + curPlane * (_parent.TiffMetadata.NumBlocks / _numOfPlanes)])
                     , _parent.TiffMetadata.BitsPerSamples[0]));
             }
 
