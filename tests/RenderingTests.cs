@@ -198,7 +198,7 @@ namespace Tordaria.Gis.Tests
             ls.Components.Add("Color", Color.Red.ToArgb());
             ls.Components.Add("LineWidth", 3);
             Ready(new LinearGridRenderer(map, ls), map)
-                .RenderGeometry(new LineString { coordList = new CoordinateList(Dimension.dim2D, 20, 50, 180, 50) });
+                .RenderGeometry(new LineString { coordList = new CoordinateList(Dimension.dim2D, 20, 50, 300, 50) });
             var ps = new Style();
             ps.Components.Add("Color", Color.Blue);
             ps.Components.Add("PointSize", 6);
@@ -217,6 +217,8 @@ namespace Tordaria.Gis.Tests
         [InlineData(new double[] { -50, -50, 300, 0, 100, 90 }, 100, 1)]     // left to right, above the view
         [InlineData(new double[] { 190, -50, 400, 200, 100, 50 }, 195, 5)]   // top to bottom, right of the view
         [InlineData(new double[] { -50, 20, 100, 20, 100, 90 }, 95, 25)]     // back into the view at a vertex
+        [InlineData(new double[] { 100, 50, -50, -50, -50, 150 }, 3, 10)]    // down the left side, outside the view
+        [InlineData(new double[] { 100, 50, -50, 450, 450, -50 }, 197, 97)]  // corner to opposite corner, past the third
         public void SurfaceClipping_FillsWhatLiesInTheView(double[] pixels, int x, int y)
         {
             MemGridMap map = NewMap();

@@ -122,12 +122,11 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                         if (clipEdge2d(startPtMask, startPoint.X, startPoint.Y, endPoint.X, endPoint.Y))
                         {
                             // clipEdge2d has already appended the clipped points. If it finds no
-                            // crossing, corner points may be added instead, and an unlisted mask
-                            // combination throws NotImplementedException.
+                            // crossing, the corner points passed are added instead.
                             hasOutput = true;
                         }
                         else
-                            computeCrossCornerPoints(startPtMask, endPtMask);
+                            computeCrossCornerPoints(startPtMask, endPtMask, startPoint, endPoint);
                     }
                 }
                 startPoint = endPoint;
@@ -159,13 +158,12 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                     {
                         if (cliptest(Dy, ytop - y1, ref u1, ref u2))
                         {
-                            // u1>0 means the segment enters the window partway. The start is
-                            // emitted only when it lies inside and nothing has been output yet.
+                            // The start is emitted only when it lies inside and nothing has been
+                            // output yet. u1>0 means the segment enters the window partway.
+                            if (startPtMask == 0 && _PointIndex == 0)
+                                addPointToArray(x1, y1);
                             if (u1 > 0)
                             {
-                                if (startPtMask == 0 && _PointIndex == 0)
-                                    addPointToArray(x1, y1);
-
                                 // The int cast truncates toward zero, so a clipped point can sit
                                 // up to one pixel short of the exact crossing.
                                 addPointToArray(x1 + (int)(u1 * Dx), y1 + (int)(u1 * Dy));
@@ -248,21 +246,22 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                     case 9:
                         addPointToArray(xright, ybottom);
                         break;
+                    // Two corners: the one on the start's side comes first.
                     case 13:
-                        addPointToArray(xright, ybottom);
-                        addPointToArray(xright, ytop);
+                        if ((ims & 8) != 0) { addPointToArray(xright, ybottom); addPointToArray(xright, ytop); }
+                        else { addPointToArray(xright, ytop); addPointToArray(xright, ybottom); }
                         break;
                     case 14:
-                        addPointToArray(xleft, ytop);
-                        addPointToArray(xleft, ybottom);
+                        if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
+                        else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
                         break;
                     case 11:
-                        addPointToArray(xleft, ybottom);
-                        addPointToArray(xright, ybottom);
+                        if ((ims & 2) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xright, ybottom); }
+                        else { addPointToArray(xright, ybottom); addPointToArray(xleft, ybottom); }
                         break;
                     case 7:
-                        addPointToArray(xleft, ytop);
-                        addPointToArray(xright, ytop);
+                        if ((ims & 2) != 0) { addPointToArray(xleft, ytop); addPointToArray(xright, ytop); }
+                        else { addPointToArray(xright, ytop); addPointToArray(xleft, ytop); }
                         break;
 
                     default:
@@ -271,7 +270,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             }
         }
 
-        protected void computeCrossCornerPoints(int ims, int ime)
+        protected void computeCrossCornerPoints(int ims, int ime, Point s, Point e)
         {
             // Used when both ends lie outside on different sides and no crossing was found: the
             // corners the segment passes outside the window are added.
@@ -307,6 +306,14 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                     case 14:
                         if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
                         else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
+                        break;
+                    // From corner to opposite corner: past the corner on the side where the line
+                    // meets the right edge.
+                    case 15:
+                        double yr = s.Y + (xright - s.X) * (double)(e.Y - s.Y) / (e.X - s.X);
+                        bool downRight = ((((ims & 1) != 0) ? ims : ime) & 8) != 0;
+                        if (yr > ytop) addPointToArray(downRight ? xright : xleft, ytop);
+                        else addPointToArray(downRight ? xleft : xright, ybottom);
                         break;
 
                     default:
