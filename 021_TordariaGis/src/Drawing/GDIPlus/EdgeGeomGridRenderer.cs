@@ -229,45 +229,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
         protected void computeEdgePoints(int ims, int ime)
         {
             if ((ims & ime) != 0)
-            {
-                // Only the combined mask values listed are handled. Any other value throws
-                // NotImplementedException.
-                switch ((ims | ime))
-                { 
-                    case 10:
-                        addPointToArray(xleft, ybottom);
-                        break;
-                    case 6:
-                        addPointToArray(xleft, ytop);
-                        break;
-                    case 5:
-                        addPointToArray(xright, ytop);
-                        break;
-                    case 9:
-                        addPointToArray(xright, ybottom);
-                        break;
-                    // Two corners: the one on the start's side comes first.
-                    case 13:
-                        if ((ims & 8) != 0) { addPointToArray(xright, ybottom); addPointToArray(xright, ytop); }
-                        else { addPointToArray(xright, ytop); addPointToArray(xright, ybottom); }
-                        break;
-                    case 14:
-                        if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
-                        else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
-                        break;
-                    case 11:
-                        if ((ims & 2) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xright, ybottom); }
-                        else { addPointToArray(xright, ybottom); addPointToArray(xleft, ybottom); }
-                        break;
-                    case 7:
-                        if ((ims & 2) != 0) { addPointToArray(xleft, ytop); addPointToArray(xright, ytop); }
-                        else { addPointToArray(xright, ytop); addPointToArray(xleft, ytop); }
-                        break;
-
-                    default:
-                       throw new NotImplementedException();
-                }
-            }
+                addCornerPoints(ims, ims | ime);
         }
 
         protected void computeCrossCornerPoints(int ims, int ime, Point s, Point e)
@@ -276,49 +238,59 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             // corners the segment passes outside the window are added.
             if (ims != ime && (ims & ime) == 0)
             {
-                switch ((ims | ime))
+                // From corner to opposite corner: past the corner on the side where the line
+                // meets the right edge.
+                if ((ims | ime) == 15)
                 {
-                    case 5:
-                        addPointToArray(xright, ytop);
-                        break;
-                    case 9:
-                        addPointToArray(xright, ybottom);
-                        break;
-                    case 6:
-                        addPointToArray(xleft, ytop);
-                        break;
-                    case 10:
-                        addPointToArray(xleft, ybottom);
-                        break;
-                    // Past two corners: the one on the start's side comes first.
-                    case 7:
-                        if ((ims & 2) != 0) { addPointToArray(xleft, ytop); addPointToArray(xright, ytop); }
-                        else { addPointToArray(xright, ytop); addPointToArray(xleft, ytop); }
-                        break;
-                    case 11:
-                        if ((ims & 2) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xright, ybottom); }
-                        else { addPointToArray(xright, ybottom); addPointToArray(xleft, ybottom); }
-                        break;
-                    case 13:
-                        if ((ims & 8) != 0) { addPointToArray(xright, ybottom); addPointToArray(xright, ytop); }
-                        else { addPointToArray(xright, ytop); addPointToArray(xright, ybottom); }
-                        break;
-                    case 14:
-                        if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
-                        else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
-                        break;
-                    // From corner to opposite corner: past the corner on the side where the line
-                    // meets the right edge.
-                    case 15:
-                        double yr = s.Y + (xright - s.X) * (double)(e.Y - s.Y) / (e.X - s.X);
-                        bool downRight = ((((ims & 1) != 0) ? ims : ime) & 8) != 0;
-                        if (yr > ytop) addPointToArray(downRight ? xright : xleft, ytop);
-                        else addPointToArray(downRight ? xleft : xright, ybottom);
-                        break;
-
-                    default:
-                       throw new NotImplementedException();
+                    double yr = s.Y + (xright - s.X) * (double)(e.Y - s.Y) / (e.X - s.X);
+                    bool downRight = ((((ims & 1) != 0) ? ims : ime) & 8) != 0;
+                    if (yr > ytop) addPointToArray(downRight ? xright : xleft, ytop);
+                    else addPointToArray(downRight ? xleft : xright, ybottom);
                 }
+                else
+                    addCornerPoints(ims, ims | ime);
+            }
+        }
+
+        // Adds the corners for the combined mask of a segment starting in region ims.
+        protected void addCornerPoints(int ims, int mask)
+        {
+            // Only the combined mask values listed are handled. Any other value throws
+            // NotImplementedException.
+            switch (mask)
+            { 
+                case 10:
+                    addPointToArray(xleft, ybottom);
+                    break;
+                case 6:
+                    addPointToArray(xleft, ytop);
+                    break;
+                case 5:
+                    addPointToArray(xright, ytop);
+                    break;
+                case 9:
+                    addPointToArray(xright, ybottom);
+                    break;
+                // Two corners: the one on the start's side comes first.
+                case 13:
+                    if ((ims & 8) != 0) { addPointToArray(xright, ybottom); addPointToArray(xright, ytop); }
+                    else { addPointToArray(xright, ytop); addPointToArray(xright, ybottom); }
+                    break;
+                case 14:
+                    if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
+                    else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
+                    break;
+                case 11:
+                    if ((ims & 2) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xright, ybottom); }
+                    else { addPointToArray(xright, ybottom); addPointToArray(xleft, ybottom); }
+                    break;
+                case 7:
+                    if ((ims & 2) != 0) { addPointToArray(xleft, ytop); addPointToArray(xright, ytop); }
+                    else { addPointToArray(xright, ytop); addPointToArray(xleft, ytop); }
+                    break;
+
+                default:
+                   throw new NotImplementedException();
             }
         }
 
