@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Tordaria.Gis.Imaging.Tiff;
 using Xunit;
@@ -188,6 +189,9 @@ namespace Tordaria.Gis.Tests
                 g4 = new byte[(int)r.RawStripSize(0)];
                 r.ReadRawStrip(0, g4, 0, g4.Length);
             }
+            // a CIT file stores each byte's bits in reverse order
+            for (int i = 0; i < g4.Length; i++)
+                g4[i] = (byte)Enumerable.Range(0, 8).Sum(bit => ((g4[i] >> bit) & 1) << (7 - bit));
 
             byte[] as8bpp = new Tordaria.Gis.Imaging.Cit.CompressionCCITT().DecompressBlock(width, height, g4, true);
             Assert.Equal(40 * height, as8bpp.Length);

@@ -13,11 +13,11 @@ namespace Tordaria.Gis.Imaging.Cit
     public class CompressionCCITT : Compression
     {
         /// <summary>
-        /// Decompresses a CIT raster: Group 4, most significant bit first.
+        /// Decompresses a CIT raster: Group 4, least significant bit first (fill order 2).
         /// </summary>
         public byte[] DecompressBlock(int width, int height, byte[] data, bool as8bpp)
         {
-            return DecompressBlock(width, height, data, as8bpp, 4, 1, 0);
+            return DecompressBlock(width, height, data, as8bpp, 4, 2, 0);
         }
 
         /// <summary>
