@@ -18,7 +18,7 @@ namespace Tordaria.Gis.Tests
         static readonly string SystemFile = Path.Combine(Path.GetDirectoryName(typeof(GisSettings).Assembly.Location), "Tordaria.Gis.Environment.json");
 
         // Environment and DocumentService are static and load once, so each case runs in a new application domain.
-        static void InNewDomain(CrossAppDomainDelegate body)
+        internal static void InNewDomain(CrossAppDomainDelegate body)
         {
             var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile };
             AppDomain domain = AppDomain.CreateDomain("environment", null, setup);

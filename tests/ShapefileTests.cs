@@ -200,6 +200,36 @@ namespace Tordaria.Gis.Tests
         }
 
         [Fact]
+        public void Document_WithAConnectionAndACommandOnIt_IsSavedLoadedAndReads()
+        {
+            EnvironmentTests.InNewDomain(SaveAndLoadDocument);
+        }
+
+        static void SaveAndLoadDocument()
+        {
+            string dir = NewFolder();
+            WriteShapefile(dir, "parcels", ShapeGeometryTypes.Polygon, new[] { Parts(ShapeGeometryTypes.Polygon, Square(0, 0, 10)) },
+                new[] { "ID:N:3" }, new[] { new[] { "7" } });
+            ShpConnection conn = Open(dir);
+            DocumentService.Document.DbConnections.Add("parcels", conn);
+            DocumentService.Document.DbCommands.Add(Command(conn, "parcels"));
+            string file = Path.Combine(dir, "document.xaml");
+            DocumentService.SaveDocument(file);
+            using (FileStream fs = File.OpenRead(file))
+                Assert.True(DocumentService.LoadDocument(fs));
+
+            var cmd = Assert.IsType<ShpSelectCommand>(Assert.Single(DocumentService.Document.DbCommands));
+            Assert.Equal("parcels", cmd.CommandText);
+            Assert.Equal(conn.ConnectionString, cmd.Connection.ConnectionString);
+            using (ShpDbReader r = cmd.ExecuteReader())
+            {
+                Assert.True(r.Read());
+                Assert.Equal(Square(0, 0, 10), Coords(((Polygon)r.GetValue(0))[0]));
+                Assert.Equal(7.0, r["ID"]);
+            }
+        }
+
+        [Fact]
         public void MultiPartShapes_EachPartItsOwnPoints_ClockwiseRingsStartPolygons()
         {
             var f = new Tordaria.Gis.DataServices.SHP.GeometryFactory();

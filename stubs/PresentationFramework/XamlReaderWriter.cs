@@ -4,8 +4,10 @@
 // System.Xaml. Mono's XamlServices.Parse cannot read its own output when a simple property is
 // written as an element after an element-form property, so Save writes every simple value as an
 // attribute, complex values as property elements, leaves null members out and writes a shared
-// instance again in full where System.Xaml would write x:Reference. On Windows the real
-// assembly is used.
+// instance again in full, with its x:Key, where System.Xaml would write x:Reference. The items
+// of a read-only collection property go inside that property's element. A member hidden with
+// `new` comes twice from the reader, the most derived one first: only that one is written. On
+// Windows the real assembly is used.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -55,9 +57,15 @@ namespace System.Windows.Markup
             Stack<XamlMember> members = new Stack<XamlMember>();
             Stack<XElement> memberElements = new Stack<XElement>();
             XElement root = null;
+            int skipped = 0; // depth inside a member left out
 
             while (reader.Read())
             {
+                if (skipped > 0)
+                {
+                    skipped += reader.NodeType == XamlNodeType.StartMember ? 1 : reader.NodeType == XamlNodeType.EndMember ? -1 : 0;
+                    continue;
+                }
                 switch (reader.NodeType)
                 {
                     case XamlNodeType.NamespaceDeclaration:
@@ -72,9 +80,18 @@ namespace System.Windows.Markup
                                 namespaces.Where(ns => ns.Value == t.PreferredXamlNamespace).Select(ns => ns.Name == "xmlns" ? "" : ns.Name.LocalName + ":").First() + t.Name))));
                         break;
                     case XamlNodeType.GetObject:
-                        objects.Push(null);
+                        {
+                            XElement memberElement = new XElement(memberName(objects.Peek(), members.Peek()));
+                            objects.Peek().Add(memberElement);
+                            objects.Push(memberElement);
+                        }
                         break;
                     case XamlNodeType.StartMember:
+                        if (!reader.Member.IsDirective && (objects.Peek().Attribute(reader.Member.Name) != null || objects.Peek().Element(memberName(objects.Peek(), reader.Member)) != null))
+                        {
+                            skipped = 1;
+                            break;
+                        }
                         members.Push(reader.Member);
                         memberElements.Push(null);
                         break;
@@ -96,8 +113,15 @@ namespace System.Windows.Markup
                     case XamlNodeType.EndObject:
                         {
                             XElement element = objects.Pop();
+                            if (element.Parent != null) // the property element of a GetObject
+                                break;
                             if (element.Name == xamlNs + "Reference")
-                                element = new XElement(named[element.Value]);
+                            {
+                                XElement copy = new XElement(named[element.Value]);
+                                foreach (XAttribute key in element.Attributes())
+                                    copy.SetAttributeValue(key.Name, key.Value);
+                                element = copy;
+                            }
                             if (objects.Count == 0)
                             {
                                 root = element;
@@ -114,9 +138,8 @@ namespace System.Windows.Markup
                             {
                                 if (memberElements.Peek() == null)
                                 {
-                                    XElement owner = objects.Peek();
-                                    XElement memberElement = new XElement(owner.Name.Namespace + (owner.Name.LocalName + "." + member.Name));
-                                    owner.Add(memberElement);
+                                    XElement memberElement = new XElement(memberName(objects.Peek(), member));
+                                    objects.Peek().Add(memberElement);
                                     memberElements.Pop();
                                     memberElements.Push(memberElement);
                                 }
@@ -134,6 +157,11 @@ namespace System.Windows.Markup
             foreach (XAttribute ns in namespaces)
                 root.Add(ns);
             return root;
+        }
+
+        private static XName memberName(XElement owner, XamlMember member)
+        {
+            return owner.Name.Namespace + (owner.Name.LocalName + "." + member.Name);
         }
     }
 }
