@@ -20,7 +20,7 @@ namespace Tordaria.Gis.DataServices
 
         protected int _size;
 
-        protected DataRowVersion _sourceVersion = DataRowVersion.Original;
+        protected DataRowVersion _sourceVersion = DataRowVersion.Current;
 
         protected bool _sourceColumnNullMapping;
         #endregion implementing fields for internal use
