@@ -340,13 +340,13 @@ namespace GeometryFactory.Ingr
 						{
 							oGeom.rotation = 90; 
 
-							if(*doublePtr++ == 0) // 90 if starting angle or 0 if no angle
+							if(*(doublePtr + 1) == 0) // 90 if starting angle or 0 if no angle
 								oGeom.rotation = 0;
 						}
 						else
 						{
 							// atan(opposite/adjacent) for rotation
-							oGeom.rotation = Math.Atan(*doublePtr++ / *doublePtr--) * 180 / Math.PI; 
+							oGeom.rotation = Math.Atan(*(doublePtr + 1) / *doublePtr) * 180 / Math.PI; 
 
 							// pi radians or 180 degrees counter clockwise if opposite (x cordinate) is -
 							if(*doublePtr-- < 0)
