@@ -29,8 +29,8 @@ namespace Tordaria.Gis.DataServices.GDO
 
 
 		/// <summary>
-		/// Reads from fixed positions counted from the start of the array, not from arrayOffset, so
-		/// an arc only decodes right as a top-level blob. The layout is a GUID (16), two 3D points
+		/// Reads from fixed positions counted from arrayOffset, so an arc decodes right both as a
+		/// top-level blob and nested. The layout is a GUID (16), two 3D points
 		/// (48), a normal vector (24) and a radius at byte 88.
 		/// </summary>
 		private unsafe static GeometryBase binaryToArc(byte[] vData, int arrayOffset, Type parentGeomType)
@@ -39,10 +39,10 @@ namespace Tordaria.Gis.DataServices.GDO
 
 			// Checks the last field first, so one range check covers the whole 96-byte arc before
 			// any read.
-			checkBlobRange(vData, 88, sizeof(double));
-			geom.coordList = new CoordinateList(vData, 16, 2, Dimension.dim3D);
-			geom.normalVector = new NormalVector(ref vData, 64);
-			fixed (byte* ptr = &(vData[88]))
+			checkBlobRange(vData, (long)arrayOffset + 88, sizeof(double));
+			geom.coordList = new CoordinateList(vData, arrayOffset + 16, 2, Dimension.dim3D);
+			geom.normalVector = new NormalVector(ref vData, arrayOffset + 64);
+			fixed (byte* ptr = &(vData[arrayOffset + 88]))
 			{
 				geom.radius = *(double*)ptr;
 			}
@@ -419,16 +419,18 @@ namespace Tordaria.Gis.DataServices.GDO
 						fixed (byte* ptr = &(vData[arrayOffset + 40]))
 						{
 							double* dblVal = (double*)ptr;
-							// Rotation in degrees is taken from i and j. For i = 0, j != 0 it
+							// Rotation in degrees is taken from i and j. For i = 0, j > 0 it
 							// gives 90; a zero vector gives 0. Otherwise atan(j/i) is used and 180
 							// is added when i < 0, so i = -1, j = 1 gives -45 + 180 = 135. Note
-							// that i = 0, j < 0 also gives 90.
+							// that i = 0, j < 0 gives 270.
 							if (*dblVal == 0.0)
 							{
 								geom.Rotation = 90.0;
 								dblVal++;
 								if (*dblVal == 0.0)
 									geom.Rotation = 0.0;
+								else if (*dblVal < 0.0)
+									geom.Rotation = 270.0;
 							}
 							else
 							{
