@@ -26,22 +26,22 @@ namespace Tordaria.Gis.DataServices.WKB.Support
             // The size check rejects negative counts and counts longer than the remaining stream
             // before any buffer is sized. A 2D point takes 16 bytes, so 10 points need 160 bytes.
             if (numOfCoords < 0 ||
-                (long)numOfCoords * (int)Dimension.dim2D * 8 > mBReader.BaseStream.Length - mBReader.BaseStream.Position)
+                (long)numOfCoords * (int)dim * 8 > mBReader.BaseStream.Length - mBReader.BaseStream.Position)
                 throw new InvalidDataException("coordinate count exceeds available data");
 
             if (EndianConverter.NeedEndianConversion(dataEndian))
             {
                 // Foreign byte order needs a converted copy. In native order the list wraps the
                 // stream's own buffer at the current position without copying.
-                byte[] bytes = _convertCoordArrayEndian(mBReader, numOfCoords, Dimension.dim2D, dataEndian);
-                coordlist = new CoordinateList(bytes, 0, numOfCoords, Dimension.dim2D);
+                byte[] bytes = _convertCoordArrayEndian(mBReader, numOfCoords, dim, dataEndian);
+                coordlist = new CoordinateList(bytes, 0, numOfCoords, dim);
             }
             else
             {
                 coordlist = new CoordinateList(((WKBMemoryStream)mBReader.BaseStream).GetBuffer(), 
                                                 (int)mBReader.BaseStream.Position, 
                                                 numOfCoords, 
-                                                Dimension.dim2D);
+                                                dim);
 
                 // The stream is advanced past the coordinates ourselves, because the native-order
                 // branch never reads them through the reader.
