@@ -71,8 +71,8 @@ namespace Tordaria.Gis.DataServices.WKT
         {
             this._parent = parent;
 
-            // If there are no captures at this nesting level, the node is a coordinate list;
-            // otherwise it is a collection.
+            // If there are no captures of the next nesting level inside this node, it is a
+            // coordinate list; otherwise it is a collection.
             int num = this.getTotalNumOfGeometries(currentCollectionLevel);
 
             if (num == 0)
@@ -236,7 +236,10 @@ namespace Tordaria.Gis.DataServices.WKT
                 // A group name that the pattern does not define is counted as zero captures, so
                 // the node becomes a leaf.
                 CaptureCollection cc = this._rgp.regexMatch.Groups["geometry" + currentCollectionLevel.ToString()].Captures;
-                ret = cc.Count;
+                CaptureCollection bounds = this._rgp.regexMatch.Groups[this._groupName].Captures;
+                ret = 0;
+                foreach (Capture c in cc)
+                    if (c.Index > bounds[this._startIndex].Index && c.Index < bounds[this._endIndex].Index) ret++;
             }
             catch
             {

@@ -102,7 +102,7 @@ namespace Tordaria.Gis.DataServices.WKT
                 @"(?<geometry>\s*\()" +
                 @"((?<gseparator>\s*|\s*\,{1}\s*|\s+)(?<geometryname>\s*" + GeometryFactory.getWktName[WKTGeometryType.Point] +
                     @"|\s*" + GeometryFactory.getWktName[WKTGeometryType.LineString] + @")(?<geometry1>\s*\()((?<separator>\s*|\s*\,{1}\s*|\s+)(?<coordlist>(\-?\d*\.?\d+|\d+\.?\d*)([eE][+-]?\d+)?))+(?<geometry1>\s*\))" +
-                    @"|(?<geometryname>\s*" + GeometryFactory.getWktName[WKTGeometryType.Polygon] + @")(?<geometry1>\s*\()((?<rseparator>\s*|\s*\,{1}\s*|\s+)(?<geometry2>\()((?<separator>\s*|\s*\,{1}\s*|\s+)(?<coordlist>(\-?\d*\.?\d+|\d+\.?\d*)([eE][+-]?\d+)?))+(?<geometry2>\s*\)))+(?<geometry1>\s*\)))+" +
+                    @"|(?<gseparator>\s*|\s*\,{1}\s*|\s+)(?<geometryname>\s*" + GeometryFactory.getWktName[WKTGeometryType.Polygon] + @")(?<geometry1>\s*\()((?<rseparator>\s*|\s*\,{1}\s*|\s+)(?<geometry2>\()((?<separator>\s*|\s*\,{1}\s*|\s+)(?<coordlist>(\-?\d*\.?\d+|\d+\.?\d*)([eE][+-]?\d+)?))+(?<geometry2>\s*\)))+(?<geometry1>\s*\)))+" +
                 @"(?<geometry>\s*\))";
             getRegex.Add(WKTGeometryType.GeometryCollection, regex);
             #endregion
@@ -342,10 +342,10 @@ namespace Tordaria.Gis.DataServices.WKT
             foreach (var item in mg)
             {
                 l = (LineString)item;
-                // The comma is written inside the opening bracket of the next member, which
+                // The comma is written before the opening bracket of the next member, which
                 // produces "((a),(b))".
-                result.Write("(");
                 result.Write(separator);
+                result.Write("(");
                 result.Write(CoordinateListConverter.ToString(l.coordList, Dimension.dim2D));
                 result.Write(")");
 
@@ -447,7 +447,7 @@ namespace Tordaria.Gis.DataServices.WKT
 
 
         /// <summary>
-        /// Builds one member per geometryname capture, starting at capture 0.
+        /// Builds one member per geometryname capture, starting at capture 1.
         /// </summary>
         private static GeometryBase ToGeometryCollection(ref string inputStr, System.Type parentGeomType)
         {
@@ -458,23 +458,25 @@ namespace Tordaria.Gis.DataServices.WKT
             string name;
             GeometryBase x = null;
 
-            // Capture 0 is the outer GEOMETRYCOLLECTION keyword. _getGeometryName can match it by
-            // its leading "GEOMETRY" text.
-            for (int i = 0; i < g.parser.regexMatch.Groups["geometryname"].Captures.Count; i++)
+            // Capture 0 is the outer GEOMETRYCOLLECTION keyword, so members start at capture 1.
+            var members = g.GetEnumerator();
+            for (int i = 1; i < g.parser.regexMatch.Groups["geometryname"].Captures.Count; i++)
             {
                 x = null;
+                members.MoveNext();
+                RegexGeometry member = (RegexGeometry)members.Current;
                 // Trim is needed because the member name captures include the whitespace before
                 // the name.
                 name = g.parser.regexMatch.Groups["geometryname"].Captures[i].ToString().Trim();
                 // simple geom
                 if (_getGeometryName(ref name) == WKTGeometryType.Point)
-                    x = ToPoint(g, 0, WKTGeometryType.GeometryCollection);
+                    x = ToPoint(member, member.startIndex, WKTGeometryType.GeometryCollection);
                 // These are separate ifs, not else-ifs. If more than one matched, the last one to
                 // match would win.
                 if (_getGeometryName(ref name) == WKTGeometryType.LineString)
-                    x = ToLineString(g, WKTGeometryType.GeometryCollection);
+                    x = ToLineString(member, WKTGeometryType.GeometryCollection);
                 if (_getGeometryName(ref name) == WKTGeometryType.Polygon)
-                    x = ToPolygon(g, WKTGeometryType.GeometryCollection);
+                    x = ToPolygon(member, WKTGeometryType.GeometryCollection);
                 // A name that matches none of the three supported members throws here.
                 if (x == null)
                     throw new System.ArgumentException("invalid invalid invalid ;-)", "ble ble");
@@ -485,15 +487,18 @@ namespace Tordaria.Gis.DataServices.WKT
         }
         private static string GeometryCollectionToString(GeometryBase geometry)
         {
-            // A GeometryCollection is registered under this writer, yet it is cast to MultiPoint.
-            MultiPoint mp = (MultiPoint)geometry;
+            // Each member is written by the writer registered for its own type.
+            GeometryCollection gc = (GeometryCollection)geometry;
             System.IO.StringWriter result = new System.IO.StringWriter();
-            Point p;
+            string separator = "";
 
-            foreach (var item in mp)
+            result.Write(getWktName[WKTGeometryType.GeometryCollection]);
+            result.Write("(");
+            foreach (var item in gc)
             {
-                p = (Point)item;
-                result.Write(CoordinateListConverter.ToString(p.Origin, Dimension.dim2D));
+                result.Write(separator);
+                result.Write(_saveGeometryBlob((GeometryBase)item));
+                separator = ",";
             }
             result.Write(")");
             return result.ToString();
