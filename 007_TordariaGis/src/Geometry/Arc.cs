@@ -32,8 +32,8 @@ namespace Tordaria.Gis.Geometry
         {
             get
             {
-                // The center is computed lazily and cached. Later changes to radius, normal or
-                // coordinates do not refresh it.
+                // The center is computed lazily and cached. Setting the radius, normal or
+                // coordinate list clears the cache so it is computed again.
                 if (_centerPoint == null)
                 {
                     Coordinate c = ArcMath.GetCircleCenter(coordList.startPoint, coordList.endPoint, _radius, normalVector);
@@ -60,6 +60,7 @@ namespace Tordaria.Gis.Geometry
 				throw new System.ArgumentException("coordList for arc must have exactly 2 points");
 				
 				_coordinateList = value;
+				_centerPoint = null;
 			}
 		}
 
@@ -72,6 +73,7 @@ namespace Tordaria.Gis.Geometry
             set
             {
                 _radius = value;
+                _centerPoint = null;
             }
         }
 
@@ -87,6 +89,7 @@ namespace Tordaria.Gis.Geometry
             set
             {
                 _normalVector = value;
+                _centerPoint = null;
             }
         }
 
