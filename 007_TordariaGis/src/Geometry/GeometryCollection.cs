@@ -53,9 +53,8 @@ namespace Tordaria.Gis.Geometry
 
         public int IndexOf(GeometryBase oGeom)
         {
-            // The index returned here is 1-based, but the indexer is 0-based; convert before using
-            // one with the other.
-            int index = 1;
+            // The index returned here is 0-based, matching the indexer.
+            int index = 0;
             component currComponent = firstItem;
             while (currComponent != null)
             {
