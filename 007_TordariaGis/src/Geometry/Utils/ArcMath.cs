@@ -33,8 +33,8 @@ namespace Tordaria.Gis.Geometry.Utils
 
         /// <summary>
         /// Centre of a circle of the given radius through both points, placed at distance h from
-        /// the midpoint on the chord's perpendicular; NormalVector is not used, so the side is
-        /// always the same.
+        /// the midpoint on the chord's perpendicular; a negative K on NormalVector puts it on the
+        /// other side of the chord.
         /// </summary>
         public static Coordinate GetCircleCenter(ICoordinate StartPoint, ICoordinate EndPoint, double radius, IVector NormalVector)
         {
@@ -47,6 +47,7 @@ namespace Tordaria.Gis.Geometry.Utils
             // Radius below half the chord gives NaN; coincident points give d = 0 and division by
             // zero.
             h = Math.Sqrt(Math.Pow(radius, 2) - Math.Pow(d / 2, 2));
+            if (NormalVector.K < 0) h = -h;
             sin = dx / d;
             cos = dy / d;
 
@@ -73,10 +74,10 @@ namespace Tordaria.Gis.Geometry.Utils
 
             //Winkelwert korrigieren, wenn die Berechnung nicht im
             //ersten Quadrat erfolgt ist (Für MAPTITUDE oder den JavaScript.Math.atan2 Wert)
-            if (x > 0 && y > 0)
+            if (x >= 0 && y >= 0)
             { //1 Quadrant => Wert Aendern sich nicht
             }
-            else if (x < 0 && y > 0)
+            else if (x < 0 && y >= 0)
             { //2 Quadrant =>
             //Antikehrwert von Dwinkel, da im 2. Quadrat
             //Anstieg gegen negativ Unendlich geht
@@ -90,8 +91,7 @@ namespace Tordaria.Gis.Geometry.Utils
             }
             else
             { //4 Quadrant
-                // Points on an axis land here too, so (0, 1) gives 270 rather than 90, and (-1, 0)
-                // gives 360.
+                // The negative y axis lands here too, so (0, -1) gives 270.
                 dWinkel = 2 * Math.PI - dWinkel; 
             }
 
@@ -173,16 +173,17 @@ namespace Tordaria.Gis.Geometry.Utils
             int nEnd = GetAngleIndex(sinPhi, cosPhi);
 
             int NumberCoordsToStroke;
-            // A start index past the end means the arc passes 0 degrees, so the count runs through
-            // index 71 and then from 0.
-            if (nStart > nEnd)
+            // A start index past the end (one past it only when the end is not counter-clockwise
+            // of the start) means the arc passes 0 degrees, so the count runs through index 71 and
+            // then from 0.
+            if (nStart > nEnd + 1 || (nStart == nEnd + 1 && (oStr.X - CenterPoint.X) * (oEnd.Y - CenterPoint.Y) - (oStr.Y - CenterPoint.Y) * (oEnd.X - CenterPoint.X) <= 0))
             {
                 // Example: nStart 70 and nEnd 2 gives 71 - 70 + 3 + 2 = 6, then 7 after the added
                 // slot.
                 NumberCoordsToStroke = 71 - nStart + 3;
                 NumberCoordsToStroke += nEnd;
             } else
-                NumberCoordsToStroke = nEnd - nStart + 3;
+                NumberCoordsToStroke = nEnd - nStart + 2;
               
 
             NumberCoordsToStroke += 1; // start and endpoints are added later
@@ -252,7 +253,7 @@ namespace Tordaria.Gis.Geometry.Utils
             if (X > -AngleTolerance && Y >= -AngleTolerance)
             {
                 //get angle 0
-                for ( i = 0; i <= TopCircleIndex; i++)
+                for ( i = 0; i <= TopCircleIndex + 1; i++)
                     if (X - AngleTolerance / 2 > oStrokeArray[i].X) return i - 1;
             }
 
@@ -260,7 +261,7 @@ namespace Tordaria.Gis.Geometry.Utils
             if (X <= -AngleTolerance && Y > -AngleTolerance)
             { 
                 //Holt Winkel 90
-                for (i = (int)TopCircleIndex; i<= HalfCircleIndex; i++)
+                for (i = (int)TopCircleIndex; i<= HalfCircleIndex + 1; i++)
                     if (Y - AngleTolerance / 2 > oStrokeArray[i].Y) return i - 1;
             }
 
