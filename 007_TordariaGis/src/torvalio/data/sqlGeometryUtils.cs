@@ -44,8 +44,8 @@ namespace torvalio.data
             byte[] dataBuffer = gdoBlob.Value;
             GeometryBase geom = _ingrF.createGeometry(dataBuffer);
             string typeName = geom.GetType().ToString();
-            // The result keeps the leading dot, e.g. ".Point".
-            return typeName.Substring(typeName.LastIndexOf("."));
+            // The result is the bare type name, e.g. "Point".
+            return typeName.Substring(typeName.LastIndexOf(".") + 1);
         }
 
         #endregion //GetGeomType
@@ -103,8 +103,9 @@ namespace torvalio.data
         [SqlFunction(DataAccess = DataAccessKind.Read, IsDeterministic = true, IsPrecise = true)]        
         public static string GdoBlob2Wkt(SqlBytes gdoBlob)
         {
-            // No IsNull check here, so a NULL argument throws from Value instead of returning
-            // null.
+            // A NULL argument gives null.
+            if (gdoBlob.IsNull)
+                return null;
             byte[] dataBuffer = gdoBlob.Value;
             GeometryBase geom = _ingrF.createGeometry(dataBuffer);
             if (_ogcFT.canSave(geom))
@@ -166,6 +167,8 @@ namespace torvalio.data
         public static double GetGdoBlobEnvelopeCoord(SqlBytes gdoBlob, string sCoordName)
         {
             double result = 0.0;
+            if (gdoBlob.IsNull)
+                return result;
             byte[] _dataBuffer = gdoBlob.Value;
             GeometryBase geom = _ingrF.createGeometry(_dataBuffer);
 
@@ -192,6 +195,8 @@ namespace torvalio.data
         [SqlFunction(DataAccess = DataAccessKind.Read, IsDeterministic = true, IsPrecise = true)]
         public static SqlBytes GdoBlob2Wkb(SqlBytes gdoBlob)
         {
+            if (gdoBlob.IsNull)
+                return null;
             byte[] dataBuffer = gdoBlob.Value;
             GeometryBase geom = _ingrF.createGeometry(dataBuffer);
             // null is returned when the WKB writer has no entry for the geometry's runtime type.
@@ -206,6 +211,8 @@ namespace torvalio.data
         [SqlFunction(DataAccess = DataAccessKind.Read, IsDeterministic = true, IsPrecise = true)]
         public static SqlBytes Wkb2GdoBlob(SqlBytes wkbBlob)
         {
+            if (wkbBlob.IsNull)
+                return null;
             byte[] dataBuffer = wkbBlob.Value;
             // Throws InvalidDataException for counts that exceed the data, or ArgumentException
             // for nested collections.
