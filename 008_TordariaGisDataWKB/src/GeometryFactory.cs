@@ -50,7 +50,7 @@ namespace Tordaria.Gis.Data.WKB
         {
             #region procedure
             CoordinateList coordList = CoordinateListConverter.ToCoordinateList(
-                vData, arrayOffset + 5, Dimension.Dimension2, (ByteOrder)vData[arrayOffset]);
+                vData, arrayOffset + 5, 1, Dimension.Dimension2, (ByteOrder)vData[arrayOffset]);
                         Point vNOPoint = new Point();
             vNOPoint.origin = coordList;
             return vNOPoint;
@@ -149,7 +149,7 @@ namespace Tordaria.Gis.Data.WKB
                 LineRing vGisLinearRing = (LineRing)binaryToLineRing(vData, arrayOffset + currentPos, typeof(Polygon), byteOrder);
                 vGeomPolygon.Add(vGisLinearRing);
                 long coordinateSize =  4 + vGisLinearRing.coordList.Count * 16;
-                currentPos += 4 + (int)coordinateSize;
+                currentPos += (int)coordinateSize;
             }
             #endregion
             return vGeomPolygon;
@@ -174,7 +174,7 @@ namespace Tordaria.Gis.Data.WKB
             binwritter.Write((int)WKBGeometryTypes.Polygon);
             Byte[] itemsBytes = collectionItemsToBinary(vPolygon, 0);
             binwritter.Write(itemsBytes);
-            return stream.GetBuffer();
+            return stream.ToArray();
             #endregion
         }
 
@@ -207,10 +207,10 @@ namespace Tordaria.Gis.Data.WKB
                 currentPos += 4;
                 for (int cnt = 0; cnt < numGeometries; cnt++)
                 {
-                    ngobject = createGeometry(vData, arrayOffset + currentPos + 4, typeof(GeometryCollection));
+                    ngobject = createGeometry(vData, arrayOffset + currentPos, typeof(GeometryCollection));
                     byte[] temp = saveGeometryBlob(ngobject);
                     geometryCollection.Add(ngobject);
-                    currentPos += (4 + temp.Length);
+                    currentPos += temp.Length;
                 } 
             }
 
@@ -272,7 +272,7 @@ namespace Tordaria.Gis.Data.WKB
             binwritter.Write((byte)EndianConverter.GetCurrentPlatformEndian());
             binwritter.Write((int)WKBGeometryTypes.GeometryCollection);
             binwritter.Write(collectionItemsToBinary(geometryCollection, 0));
-            return steam.GetBuffer();
+            return steam.ToArray();
         }
 
         /// <summary>
@@ -292,7 +292,7 @@ namespace Tordaria.Gis.Data.WKB
                 byte[] itemBytes = saveGeometryBlob(items[cnt]);
                 binWriter.Write(itemBytes);
             }
-            return memStream.GetBuffer();
+            return memStream.ToArray();
         }
 
 
@@ -337,7 +337,8 @@ namespace Tordaria.Gis.Data.WKB
         private static GeometryBase createGeometry(byte[] vData, int arrayOffset, Type parentGeomType)
         {
             CreateGeometryFn createFn;
-            WKBGeometryTypes geomType = (WKBGeometryTypes)vData[arrayOffset + 1];
+            WKBGeometryTypes geomType = (WKBGeometryTypes)EndianConverter.ToInt32(
+                BitConverter.ToInt32(vData, arrayOffset + 1), (ByteOrder)vData[arrayOffset]);
             createFn = storageToGeometry[geomType];
             GeometryBase vGeom = createFn(vData, arrayOffset, parentGeomType);
             return vGeom;
@@ -413,7 +414,7 @@ namespace Tordaria.Gis.Data.WKB
             binwritter.Write((byte)EndianConverter.GetCurrentPlatformEndian());
             binwritter.Write((int)WKBGeometryTypes.MultiPoint);
             binwritter.Write(collectionItemsToBinary(geometryCollection, 0));
-            return steam.GetBuffer();
+            return steam.ToArray();
         }
         
         /// <summary>
@@ -431,7 +432,7 @@ namespace Tordaria.Gis.Data.WKB
             binwritter.Write((byte)EndianConverter.GetCurrentPlatformEndian());
             binwritter.Write((int)WKBGeometryTypes.MultiLineString);
             binwritter.Write(collectionItemsToBinary(geometryCollection, 0));
-            return steam.GetBuffer();
+            return steam.ToArray();
         }
 
         /// <summary>
@@ -449,7 +450,7 @@ namespace Tordaria.Gis.Data.WKB
             binwritter.Write((byte)EndianConverter.GetCurrentPlatformEndian());
             binwritter.Write((int)WKBGeometryTypes.MultiPolygon);
             binwritter.Write(collectionItemsToBinary(geometryCollection, 0));
-            return steam.GetBuffer();
+            return steam.ToArray();
         }
         #endregion
 
