@@ -49,15 +49,15 @@ namespace Tordaria.Gis.Data.WKB.Support
             {
                 throw new ArgumentOutOfRangeException("numOfCoords");
             }
-            CheckRange(vData, arrayOffset, (long)numOfCoords * (int)Dimension.Dimension2 * sizeof(double));
+            CheckRange(vData, arrayOffset, (long)numOfCoords * (int)dim * sizeof(double));
             if (EndianConverter.NeedEndianConversion(dataEndian))
             {
-                Byte[] coordsArray = ConvertCoordArrayEndian(vData, arrayOffset, numOfCoords, Dimension.Dimension2, dataEndian);
-                coordList = new CoordinateList(ref coordsArray, 0, numOfCoords, Dimension.Dimension2);
+                Byte[] coordsArray = ConvertCoordArrayEndian(vData, arrayOffset, numOfCoords, dim, dataEndian);
+                coordList = new CoordinateList(ref coordsArray, 0, numOfCoords, dim);
             }
             else
             {
-                coordList = new CoordinateList(ref vData, arrayOffset, numOfCoords, Dimension.Dimension2);
+                coordList = new CoordinateList(ref vData, arrayOffset, numOfCoords, dim);
             }
 
             return coordList;
