@@ -43,7 +43,7 @@ namespace Tordaria.Gis.DataProvider.GDO4sqlserver
             _sqlCmd = new SqlCommand();
             _sqlCmd.CommandText = cmdText;
             _sqlCmd.Connection = connection;
-            _trans = txn;
+            this.Transaction = txn;
         }
         #endregion
         
@@ -51,6 +51,7 @@ namespace Tordaria.Gis.DataProvider.GDO4sqlserver
         private void prepareCommand()
         {
             SqlCommand cmd = _sqlCmd.Connection.CreateCommand();
+            cmd.Transaction = _trans;
             cmd.CommandText = gdosqlCommand.sqlGetGeometryFieldNames;
             SqlDataReader dr = cmd.ExecuteReader();
 
@@ -59,6 +60,7 @@ namespace Tordaria.Gis.DataProvider.GDO4sqlserver
             {
                 _gFieldNames.Add(dr.GetString(0));
             }
+            dr.Close();
         }
         private void validateBeforeRun()
         {
@@ -143,6 +145,7 @@ namespace Tordaria.Gis.DataProvider.GDO4sqlserver
             {
                 // The cast requires a SqlTransaction; null is accepted and clears it.
                 _trans = (SqlTransaction)value;
+                _sqlCmd.Transaction = _trans;
             }
         }
         protected override DbTransaction DbTransaction
@@ -193,11 +196,13 @@ namespace Tordaria.Gis.DataProvider.GDO4sqlserver
         {
             validateBeforeRun();
             // Validation runs before execution, so no reader is opened on an invalid command.
+            prepareCommand();
             return getgdosqlDataReader(_sqlCmd.ExecuteReader());
         }
         public new DbDataReader ExecuteReader(CommandBehavior behavior)
         {
             validateBeforeRun();
+            prepareCommand();
             return getgdosqlDataReader(_sqlCmd.ExecuteReader(behavior));
         }
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
