@@ -42,7 +42,7 @@ namespace Tordaria.Gis.DataServices
             }
             set
             {
-                if (_metadata == null)
+                if (value == null)
                 {
                     throw new ArgumentException("invalid null metadata");
                 }
