@@ -14,7 +14,7 @@ namespace Tordaria.Gis.DataServices
         protected object _value;
         protected string _sourceColumn;
 
-        protected DataRowVersion _sourceVersion = DataRowVersion.Original;
+        protected DataRowVersion _sourceVersion = DataRowVersion.Current;
         protected int _size;
         protected bool _sourceColumnNullMapping;
 
