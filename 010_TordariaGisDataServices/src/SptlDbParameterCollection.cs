@@ -69,7 +69,7 @@ namespace Tordaria.Gis.DataServices
         }
         public override System.Collections.IEnumerator GetEnumerator()
         {
-            return xparams.GetEnumerator();
+            return xparams.Values.GetEnumerator();
         }
 
         protected override DbParameter GetParameter(int index)
