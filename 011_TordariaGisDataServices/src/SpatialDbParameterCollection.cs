@@ -121,7 +121,7 @@ namespace Tordaria.Gis.DataServices
         /// </returns>
         public override IEnumerator GetEnumerator()
         {
-            return xparams.GetEnumerator();
+            return xparams.Values.GetEnumerator();
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace Tordaria.Gis.DataServices
             {
                 throw new ArgumentException("parameterName != value.ParameterName");
             }
-            xparams.Add(parameterName, value);
+            xparams[parameterName] = value;
         }
 
         public override void RemoveAt(string parameterName)
