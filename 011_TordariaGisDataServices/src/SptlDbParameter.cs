@@ -23,7 +23,7 @@ namespace Tordaria.Gis.DataServices
 
         protected bool _sourceColumnNullMapping = false;
 
-        protected DataRowVersion _sourceVersion = DataRowVersion.Original;
+        protected DataRowVersion _sourceVersion = DataRowVersion.Current;
 
 
 
