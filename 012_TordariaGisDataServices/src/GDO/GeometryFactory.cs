@@ -440,7 +440,7 @@ namespace Tordaria.Gis.DataServices.GDO
 
             foreach (double a in sourcePoints) bwGeometry.Write(a);
 
-            bwGeometry.Write(oGrid.DataLocation.Length * 2);
+            bwGeometry.Write(oGrid.DataLocation.Length);
             bwGeometry.Write(System.Text.Encoding.Unicode.GetBytes(oGrid.DataLocation));
 
             return bwMemStream.ToArray();
