@@ -84,7 +84,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
 
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
-            return BeginTransaction();
+            return _sqlConnection.BeginTransaction(isolationLevel);
         }
 
         public SqlTransaction BeginTransaction()
@@ -266,25 +266,25 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
                 "\r\nTABLE_NAME as FEATURE_NAME," +
                 "\r\nCOLUMN_NAME," +
                 "\r\ncase" +
+                "\r\nwhen " +
+                "\r\nexists(select * from GTileIndexes where TABLE_SCHEMA = t.TABLE_SCHEMA and TABLE_NAME = t.TABLE_NAME) and" +
+                "\r\n4 = (select count(*) from INFORMATION_SCHEMA.COLUMNS where TABLE_SCHEMA = t.TABLE_SCHEMA and" +
+                "\r\n   TABLE_NAME = t.TABLE_NAME and" +
+                "\r\n   COLUMN_NAME in (t.COLUMN_NAME + '_xlo'," +
+                "\r\n   t.COLUMN_NAME + '_xhi'," +
+                "\r\n   t.COLUMN_NAME + '_ylo'," +
+                "\r\n   t.COLUMN_NAME + '_yhi')" +
+                "\r\n   )" +
+                "\r\nthen 'TileAndBoundsIndex'" +
                 "\r\nwhen exists(select * from GTileIndexes where TABLE_SCHEMA = t.TABLE_SCHEMA and TABLE_NAME = t.TABLE_NAME)" +
                 "\r\nthen 'TileIndex'" +
                 "\r\nwhen " +
-                "\r\nexists(select * from GTileIndexes where TABLE_SCHEMA = t.TABLE_SCHEMA and TABLE_NAME = t.TABLE_NAME) and" +
                 "\r\nexists(select * from INFORMATION_SCHEMA.COLUMNS where TABLE_SCHEMA = t.TABLE_SCHEMA and" +
-                "\r\n   TABLE_NAME = t.TABLE_NAME and" +
-                "\r\n   t.COLUMN_NAME + '_xlo' = COLUMN_NAME and" +
-                "\r\n   t.COLUMN_NAME + '_xhi' = COLUMN_NAME and" +
-                "\r\n   t.COLUMN_NAME + '_ylo' = COLUMN_NAME and" +
-                "\r\n   t.COLUMN_NAME + '_yhi' = COLUMN_NAME" +
-                "\r\n   )" +
-                "\r\nthen 'TileIndexPlusBounds'" +
-                "\r\nwhen " +
-                "\r\nexists(select * from INFORMATION_SCHEMA.COLUMNS where TABLE_SCHEMA = t.TABLE_SCHEMA and" +
-                "\r\n   TABLE_NAME = t.TABLE_NAME and" +
+                "\r\n   TABLE_NAME = t.TABLE_NAME and (" +
                 "\r\n   t.COLUMN_NAME + '_xlo' = COLUMN_NAME or" +
                 "\r\n   t.COLUMN_NAME + '_xhi' = COLUMN_NAME or" +
                 "\r\n   t.COLUMN_NAME + '_ylo' = COLUMN_NAME or" +
-                "\r\n   t.COLUMN_NAME + '_yhi' = COLUMN_NAME" +
+                "\r\n   t.COLUMN_NAME + '_yhi' = COLUMN_NAME)" +
                 "\r\n   )" +
                 "\r\nthen 'BoundsIndex'" +
                 "\r\nend" +
