@@ -18,7 +18,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
        public GdoSqlParameter(string parameterName, SqlDbType dbType, int size, string sourceColumn):this()
        {
            _parameterName = parameterName;
-            _dbType = (DbType)dbType;
+            _dbType = new SqlParameter(parameterName, dbType).DbType;
             _size = size;
             _sourceColumn = sourceColumn;
        }
@@ -46,7 +46,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
        public GdoSqlParameter(string parameterName, SqlDbType dbType):this()
        {
            _parameterName = parameterName;
-           _dbType = (DbType)dbType;
+           _dbType = new SqlParameter(parameterName, dbType).DbType;
        }
     }
 }
