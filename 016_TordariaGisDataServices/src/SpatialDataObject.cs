@@ -29,16 +29,14 @@ namespace Tordaria.Gis.DataServices
         /// </summary>
         public virtual FeatureMetadata Metadata
         {
-            // returns null until a derived class assigns _metadata
+            // returns null until metadata is assigned
             get { return _metadata; }
 
-            // metadata can only be replaced once some is present; the field must be set from a
-            // derived class first
+            // metadata may be assigned at any time; null metadata is rejected
             set
             {
-                // the check is on the current field, not on value, so a null value is stored when
-                // metadata already exists, and any assignment throws while the field is still null
-                if (_metadata == null)
+                // the check is on value, so a null value is never stored
+                if (value == null)
                     throw (new ArgumentException("invalid null metadata"));
 
                 _metadata = value;
