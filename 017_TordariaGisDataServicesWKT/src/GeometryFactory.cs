@@ -54,7 +54,7 @@ namespace Tordaria.Gis.DataServices.WKT
             storageToGeometry.Add(WKTGeometryType.GeometryCollection, ToGeometryCollection);
             storageToGeometry.Add(WKTGeometryType.MultiPoint, ToMultiPoint);
             storageToGeometry.Add(WKTGeometryType.MultiLineString, ToMultiLine);
-            storageToGeometry.Add(WKTGeometryType.MultiPolygon, ToGeometryCollection);
+            storageToGeometry.Add(WKTGeometryType.MultiPolygon, ToMultiPolygon);
 
             geometryToStorage = new Dictionary<Type, SaveGeometryFn>();
 
@@ -210,11 +210,14 @@ namespace Tordaria.Gis.DataServices.WKT
             sw.Write("(");
 
             LineRing lr;
+            string delim = "";
 
             foreach (GeometryBase g in poly)
             {
                 lr = (LineRing)g;
+                sw.Write(delim);
                 sw.Write(LineRingToString(lr, WKTGeometryType.Polygon));
+                delim = ",";
             }
 
             sw.Write(")");
@@ -236,10 +239,13 @@ namespace Tordaria.Gis.DataServices.WKT
             sw.Write("(");
 
             LineRing lr;
+            string delim = "";
             foreach (GeometryBase g in poly)
             {
                 lr = (LineRing)g;
+                sw.Write(delim);
                 sw.Write(LineRingToString(lr, WKTGeometryType.Polygon));
+                delim = ",";
             }
 
             sw.Write(")");
@@ -362,7 +368,7 @@ namespace Tordaria.Gis.DataServices.WKT
         }
 
         /// <summary>
-        /// Each polygon is wrapped in an extra pair of parentheses around its own output.
+        /// Each polygon supplies its own parentheses, and polygons are separated by commas.
         /// </summary>
         private static string MultiPolygonToString(GeometryBase geometry)
         {
@@ -374,14 +380,15 @@ namespace Tordaria.Gis.DataServices.WKT
             sw.Write("(");
 
             Polygon p;
+            string delim = "";
 
             foreach (GeometryBase g in area)
             {
                 p = (Polygon)g;
 
-                sw.Write("(");
+                sw.Write(delim);
                 sw.Write(PolygonToString(p, WKTGeometryType.MultiPolygon));
-                sw.Write(")");
+                delim = ",";
             }
 
             sw.Write(")");
