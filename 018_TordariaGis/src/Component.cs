@@ -37,7 +37,9 @@ namespace Tordaria.Gis
                 if (!string.IsNullOrEmpty(AssemblyName) && !string.IsNullOrEmpty(ClassName))
                 {
                     var l = System.Reflection.Assembly.Load(AssemblyName);
-                    return l.CreateInstance(ClassName);
+                    return l.CreateInstance(ClassName, false,
+                        System.Reflection.BindingFlags.CreateInstance,
+                        null, ctorParams, null, null);
                 }
                 else if (!string.IsNullOrEmpty(AssemblyFile) && !string.IsNullOrEmpty(ClassName))
                 {
