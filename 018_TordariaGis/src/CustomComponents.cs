@@ -16,7 +16,7 @@ namespace Tordaria.Gis
         {
             try
             {
-                if (AssemblyName != "" && ClassName != "")
+                if (!string.IsNullOrEmpty(AssemblyName) && ClassName != "")
                 {
                     var xass = Assembly.Load(AssemblyName);
                     return xass.CreateInstance(ClassName);
@@ -38,7 +38,7 @@ namespace Tordaria.Gis
         {
             try
             {
-                if (AssemblyName != "" && ClassName != "")
+                if (!string.IsNullOrEmpty(AssemblyName) && ClassName != "")
                 {
                     var xass = Assembly.Load(AssemblyName);
                     return xass.CreateInstance(ClassName,
