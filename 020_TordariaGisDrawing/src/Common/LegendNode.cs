@@ -107,7 +107,7 @@ namespace Tordaria.Gis.Drawing.Common
                 // then throws on a duplicate title, the node is left detached from its old parent.
                 newChild.parent.removeNode(newChild);
             }
-            _childNodes.Add(newChild.title, newChild);
+            _childNodes.Add(newChild.title ?? Guid.NewGuid().ToString(), newChild);
             newChild.parent = this;
 
             return newChild;
