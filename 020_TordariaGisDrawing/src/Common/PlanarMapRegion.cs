@@ -85,8 +85,7 @@ namespace Tordaria.Gis.Drawing.Common
             _Bbox[4] = worldTop;
             _transMatrix = transform;
 
-            // The screen corners are worked out once here; assigning Transform later does not
-            // update _ScrBbox.
+            // The screen corners are worked out here and again whenever Transform is assigned.
             Point pt = _transMatrix.transformPoint(worldLeft, worldBottom);
             _ScrBbox[2] = pt.X;
             _ScrBbox[8] = pt.Y;
@@ -148,6 +147,12 @@ namespace Tordaria.Gis.Drawing.Common
             set
             {
                 _transMatrix = value;
+                Point pt = _transMatrix.transformPoint(_Bbox[2], _Bbox[8]);
+                _ScrBbox[2] = pt.X;
+                _ScrBbox[8] = pt.Y;
+                pt = _transMatrix.transformPoint(_Bbox[1], _Bbox[4]);
+                _ScrBbox[1] = pt.X;
+                _ScrBbox[4] = pt.Y;
             }
         }
         protected bool isValid(double left, double bottom, double right, double top)
@@ -159,22 +164,19 @@ namespace Tordaria.Gis.Drawing.Common
             return false;
         }
         /// <summary>
-        /// Classifies a screen point against the world-unit _Bbox, so the result only makes sense
-        /// when screen and world coordinates agree.
+        /// Classifies a screen point against the screen box _ScrBbox.
         /// </summary>
         protected internal int getPointIntesectMask(Point pnt)
         {
 
-            int relativeToRefLine = pnt.X <= _Bbox[(int)EdgeName.left] ? (int)EdgeName.left : 0;
-            // X is at most left only if it is also at most right, since left < right, so this
-            // gives left when X <= left and right otherwise; an inside point still gets the right
-            // bit.
-            relativeToRefLine = pnt.X <= _Bbox[(int)EdgeName.right] && relativeToRefLine == (int)EdgeName.left ? (int)EdgeName.left : (int)EdgeName.right;
+            int relativeToRefLine = pnt.X < _ScrBbox[(int)EdgeName.left] ? (int)EdgeName.left : 0;
+            // This gives left when X < left, right when X > right, and no X bit for an inside X.
+            relativeToRefLine = pnt.X > _ScrBbox[(int)EdgeName.right] ? (int)EdgeName.right : relativeToRefLine;
 
-            int relativeToRefRow = pnt.Y <= _Bbox[(int)EdgeName.bottom] ? (int)EdgeName.bottom : 0;
-            // In the same way Y gets bottom when Y <= bottom and top otherwise, so every point
-            // carries one X bit and one Y bit.
-            relativeToRefRow = pnt.Y <= _Bbox[(int)EdgeName.top] && relativeToRefRow == (int)EdgeName.bottom ? (int)EdgeName.bottom : (int)EdgeName.top;
+            int relativeToRefRow = pnt.Y < _ScrBbox[(int)EdgeName.bottom] ? (int)EdgeName.bottom : 0;
+            // In the same way Y gets bottom when Y < bottom, top when Y > top, and no Y bit
+            // otherwise, so an inside point has mask 0.
+            relativeToRefRow = pnt.Y > _ScrBbox[(int)EdgeName.top] ? (int)EdgeName.top : relativeToRefRow;
             return relativeToRefLine | relativeToRefRow;
         }
 
@@ -208,7 +210,7 @@ namespace Tordaria.Gis.Drawing.Common
             }
             if ( (im | jm) != 0)
             {
-                // Exactly one end outside: the segment runs from the start point to the crossing
+                // Exactly one end outside: the segment runs between the inside end and the crossing
                 // on the edge in the outside end's mask.
                 if (im == 0 || jm == 0)
                 {
@@ -221,8 +223,8 @@ namespace Tordaria.Gis.Drawing.Common
                     {
                         intP = getIntersectionPoint(startPoint, endPoint, im);
                     }
-                    noIntersection[0] = startPoint;
-                    noIntersection[1] = intP;
+                    noIntersection[0] = im == 0 ? startPoint : intP;
+                    noIntersection[1] = im == 0 ? intP : endPoint;
                     return noIntersection;
 
                 }
@@ -230,6 +232,9 @@ namespace Tordaria.Gis.Drawing.Common
 
             if ( (im | jm) != 0 && im != 0 && jm != 0)
             {
+                // Both ends outside on a shared side: the segment misses the region.
+                if ((im & jm) != 0)
+                    return new Point[0];
                 // Both ends outside: the XOR keeps only edges set for one end, and those crossings
                 // are returned sorted outward from the start point.
                 List<Point> intPList = getOrderedIntersectionPoints(startPoint, endPoint, (im ^ jm));
@@ -289,9 +294,8 @@ namespace Tordaria.Gis.Drawing.Common
             if ((im & (int)EdgeName.right) != 0)
             {
                 tempPoint = getEdgeIntersectionPoint(startP, endP, EdgeName.right, false);
-                // With bottom < top every Y passes this test, so the right edge is returned
-                // whenever its bit is set.
-                if (bottom <= tempPoint.Y || tempPoint.Y <= top)
+                // The crossing is accepted only when it lies within the screen box's span.
+                if (_ScrBbox[(int)EdgeName.bottom] <= tempPoint.Y && tempPoint.Y <= _ScrBbox[(int)EdgeName.top])
                 {
                     return tempPoint;
                 }
@@ -299,7 +303,7 @@ namespace Tordaria.Gis.Drawing.Common
             if ((im & (int)EdgeName.top) != 0)
             {
                 tempPoint = getEdgeIntersectionPoint(startP, endP, EdgeName.top, false);
-                if (left <= tempPoint.X || tempPoint.X <= right)
+                if (_ScrBbox[(int)EdgeName.left] <= tempPoint.X && tempPoint.X <= _ScrBbox[(int)EdgeName.right])
                 {
                     return tempPoint;
                 }
@@ -307,7 +311,7 @@ namespace Tordaria.Gis.Drawing.Common
             if ((im & (int)EdgeName.left) != 0)
             {
                 tempPoint = getEdgeIntersectionPoint(startP, endP, EdgeName.left, false);
-                if (bottom <= tempPoint.Y || tempPoint.Y <= top)
+                if (_ScrBbox[(int)EdgeName.bottom] <= tempPoint.Y && tempPoint.Y <= _ScrBbox[(int)EdgeName.top])
                 {
                     return tempPoint;
                 }
@@ -315,7 +319,7 @@ namespace Tordaria.Gis.Drawing.Common
             if ((im & (int)EdgeName.bottom) != 0)
             {
                 tempPoint = getEdgeIntersectionPoint(startP, endP, EdgeName.bottom, false);
-                if (left <= tempPoint.X || tempPoint.X <= right)
+                if (_ScrBbox[(int)EdgeName.left] <= tempPoint.X && tempPoint.X <= _ScrBbox[(int)EdgeName.right])
                 {
                     return tempPoint;
                 }
