@@ -146,8 +146,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             PointD inPt = new PointD();
             int lastPoint = - 1 ;
             // Sizes the scratch buffer to numPoints. The extent clip can return more points than
-            // it was given, so this size only holds while lineIntersect yields no more new points
-            // than segments plus one.
+            // it was given, so the buffer grows when it fills.
             Array.Resize(ref outPts, numPoints );
 
             MemoryStream buffStream = new MemoryStream(buffer);
@@ -189,6 +188,8 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                                 // give A, B, C rather than A, B, B, C.
                                 if (tmp != outPts[lastPoint])
                                 {
+                                    if (lastPoint + 1 >= outPts.Length)
+                                        Array.Resize(ref outPts, outPts.Length * 2);
                                     outPts[++lastPoint] = tmp;
                                 }
                             }
@@ -217,9 +218,8 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             Point outPt2 = new Point();
             Point[] outLinePts;
             int lastPoint = - 1;
-            // The loop bound subtracts start. With start 0 it runs up to index numPoints-2, so it
-            // never transforms the last point.
-            int stop = numPoints - start - 1;
+            // The loop bound is start plus numPoints, so it transforms every point up to the last.
+            int stop = start + numPoints;
 
             Array.Resize(ref outPts, numPoints);
             outPt1 = _transfMatrix.transformPoint(points[start]);
@@ -240,6 +240,8 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                         {
                             if (tmp != outPts[lastPoint])
                             {
+                                if (lastPoint + 1 >= outPts.Length)
+                                    Array.Resize(ref outPts, outPts.Length * 2);
                                 outPts[++lastPoint] = tmp;
                             }
                         }
