@@ -183,13 +183,13 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
                         {
                             // u1 > 0 means the segment enters the window partway; the entry point
                             // is written at that parameter.
+                            if (startPtMask == 0 && _PointIndex == 0)
+                            {
+                                addPointToArray(x1, y1); 
+                            }
+
                             if (u1 > 0.0)
                             {
-                                if (startPtMask == 0 && _PointIndex == 0)
-                                {
-                                    addPointToArray(x1, y1); 
-                                }
-
                                 // Example: x1=-20, x2=20 with xleft=-10 gives u1=0.25 and entry x
                                 // = -20 + 10 = -10.
                                 addPointToArray(x1 + (Int32)(u1 * (x2 - x1)) , y1 + (Int32)(u1 * (y2 - y1)));
@@ -331,6 +331,14 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
 
                 case 9:
                     addPointToArray(xright , ybottom);
+                    break;
+
+                case 6:
+                    addPointToArray(xleft , ytop);
+                    break;
+
+                case 10:
+                    addPointToArray(xleft , ybottom);
                     break;
 
                 default:
