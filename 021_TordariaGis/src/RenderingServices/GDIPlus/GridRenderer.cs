@@ -77,6 +77,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                 Bitmap gridData = extractFrameDataByExtent(frame, rect, pf);
                 Rectangle destRect = new Rectangle(uprLeft.X, uprLeft.Y, lwRight.X - uprLeft.X, lwRight.Y - uprLeft.Y);
                 _outGraphic.DrawImage(gridData, destRect);
+                gridData.Dispose();
             }
             else
             {
@@ -135,6 +136,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
 
                                 Bitmap gridData = extractFrameDataByExtent(frame, rect, pf);
                                 _outGraphic.DrawImage(gridData, new System.Drawing.Point(0, 0));
+                                gridData.Dispose();
                             }
                         }
                     }
@@ -200,7 +202,11 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             detailData = frm.LockBits(new Rectangle(0, 0, frm.Width, frm.Height),
                               System.Drawing.Imaging.ImageLockMode.WriteOnly, p);
             int arrSize = detailData.Stride * detailData.Height;
-            ((BitmapSource)f.Data).CopyPixels(gfe.GridPlaneBounds, detailData.Scan0, arrSize, detailData.Stride);
+            BitmapSource src = (BitmapSource)f.Data;
+            // GDI+ 24-bit buffers are laid out B,G,R.
+            if (f.PixelFormat == PixelFormats.Rgb24)
+                src = new FormatConvertedBitmap(src, PixelFormats.Bgr24, null, 0);
+            src.CopyPixels(gfe.GridPlaneBounds, detailData.Scan0, arrSize, detailData.Stride);
             frm.UnlockBits(detailData);
 
             return frm;
