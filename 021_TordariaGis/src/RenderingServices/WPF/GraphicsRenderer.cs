@@ -66,13 +66,16 @@ namespace Tordaria.Gis.RenderingServices.WPF
 			float endAngle = (float)ArcMath.GetAngleByVector(((Coordinate)geom.coordList.endPoint).X - ((Coordinate)geom.centerPoint).X,
 				((Coordinate)geom.coordList.endPoint).Y - ((Coordinate)geom.centerPoint).Y);
 
-			// GDI+ sweeps from startAngle by a positive angle here, so the smaller angle is taken
-			// as the start; e.g. start 270, end 30 becomes start 30, sweep 240.
-			if (endAngle - startAngle < 0)
+			// AddArc sweeps counter-clockwise (map coordinates) by a positive angle and clockwise by a
+			// negative one; e.g. start 270, end 30 becomes end 390, sweep 120.
+			if (geom.normalVector.K < 0)
 			{
-				float tmpAngle = endAngle;
-				endAngle = startAngle;
-				startAngle = tmpAngle;
+				if (endAngle - startAngle > 0)
+					endAngle -= 360f;
+			}
+			else if (endAngle - startAngle < 0)
+			{
+				endAngle += 360f;
 			}
 			// AddArc takes the bounding square of the circle: its top-left corner is the center
 			// less the radius, and its side is the diameter.
@@ -156,9 +159,9 @@ namespace Tordaria.Gis.RenderingServices.WPF
 
 			int dif = -1;
 
-			// Grows or shrinks the shared scratch array to this geometry's point count, so it is
-			// reused across geometries.
-			System.Array.Resize<_GP.Point>(ref outPts, numPoints);
+			// Grows or shrinks the shared scratch array to twice this geometry's point count, as
+			// clipping may yield two points per segment, so it is reused across geometries.
+			System.Array.Resize<_GP.Point>(ref outPts, 2 * numPoints);
 
 			MemoryStream memoryStream = new MemoryStream(buffer);
 
@@ -227,7 +230,7 @@ namespace Tordaria.Gis.RenderingServices.WPF
 			// caller passes, this covers every point.
 			int endIndex = numPoints - start - 1;
 
-			System.Array.Resize<_GP.Point>(ref outPts, numPoints);
+			System.Array.Resize<_GP.Point>(ref outPts, 2 * numPoints);
 
 			prePoint = (_transfMatrix.transformPoint(points[start]));
 
