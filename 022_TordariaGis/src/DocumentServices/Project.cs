@@ -10,19 +10,23 @@ using Tordaria.Gis.DataServices;
 namespace Tordaria.Gis.DocumentServices
 {
    /// <summary>
-   /// Only members marked DataMember are written by the data contract serializer, and none of the
-   /// properties below carry it, so they are never saved with a project by that serializer.
+   /// Only members marked DataMember are written by the data contract serializer, so each of the
+   /// properties below carries it to be saved with a project by that serializer.
    /// </summary>
    [DataContract]
    public class Project 
    {
 
       #region PersistentVariables
+         [DataMember]
          public ProjectMetadata Metadata { get; set; }
+         [DataMember]
          public ProjectEnvironmentPersistables ProjectPersistables { get; set; }
          
          #region Collections
+            [DataMember]
             public DataConnectionPool DataConnections { get; set; }
+            [DataMember]
             public DataCommandPool DataCommands { get; set; }
          #endregion
       #endregion
