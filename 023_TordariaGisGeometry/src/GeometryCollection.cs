@@ -22,6 +22,7 @@ namespace Tordaria.Gis.Geometry
 
     protected component firstItem;
     protected static Type[] typeLimits = new Type[] { typeof(Point), typeof(Arc), typeof(LineString), typeof(Path), typeof(Polygon), typeof(Label) };
+    protected Type[] allowedTypes;
     protected int ItemCount;
 
     static GeometryCollection()
@@ -30,6 +31,7 @@ namespace Tordaria.Gis.Geometry
 
     public GeometryCollection()
     {
+      allowedTypes = typeLimits;
       Clear();
     }
 
@@ -71,7 +73,7 @@ namespace Tordaria.Gis.Geometry
     /// <returns></returns>
     public int IndexOf(GeometryBase oGeom)
     {
-      int i = 1;
+      int i = 0;
       component theIndex = firstItem;
       while (theIndex != null)
       {
@@ -88,7 +90,7 @@ namespace Tordaria.Gis.Geometry
     protected bool validateType(Type CurrType)
     {
       bool IsValid;
-      foreach (Type aType in typeLimits)
+      foreach (Type aType in allowedTypes)
       {
         // Types match by simple Name only, so a subclass of an allowed type does not match.
         if (CurrType.Name == aType.Name)
@@ -251,11 +253,11 @@ namespace Tordaria.Gis.Geometry
   {
     static MultiLine()
     {
-      typeLimits = new Type[] { typeof(Arc), typeof(LineString), typeof(Path) };
     }
 
     public MultiLine()
     {
+      allowedTypes = new Type[] { typeof(Arc), typeof(LineString), typeof(Path) };
     }
   }
 
@@ -263,11 +265,11 @@ namespace Tordaria.Gis.Geometry
   {
     static MultiArea()
     {
-      typeLimits = new Type[] { typeof(LineRing), typeof(PathRing), typeof(Polygon) };
     }
 
     public MultiArea()
     {
+      allowedTypes = new Type[] { typeof(LineRing), typeof(PathRing), typeof(Polygon) };
     }
   }
 
@@ -275,11 +277,11 @@ namespace Tordaria.Gis.Geometry
   {
     static MultiLabel()
     {
-      typeLimits = new Type[] { typeof(Label) };
     }
 
     public MultiLabel()
     {
+      allowedTypes = new Type[] { typeof(Label) };
     }
   }
 }
