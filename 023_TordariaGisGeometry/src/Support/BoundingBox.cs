@@ -29,8 +29,10 @@ namespace Tordaria.Gis.Geometry.Support
       _bound = new CoordinateList(2, Dimension.dim2D);
       if (geoms == null || geoms.Length == 0)
       {
-        _bound[0] = null;
-        _bound[1] = null;
+        _bound[0].X = 0;
+        _bound[0].Y = 0;
+        _bound[1].X = 0;
+        _bound[1].Y = 0;
         return;
       }
       _bound[0].X = geoms[0].BoundingBox.Min.X;
