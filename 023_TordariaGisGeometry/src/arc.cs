@@ -58,6 +58,7 @@ namespace Tordaria.Gis.Geometry {
 			get {
 				if (_centerPoint == null) {
 					Coordinate localCenter = ArcMath.GetCircleCenter(coordList.startPoint, coordList.endPoint, _radius, normalVector) ;
+					_centerPoint = new ReadonlyCoordinate(this) ;
 					_centerPoint.dX = localCenter.X ;
 					_centerPoint.dY = localCenter.Y ;
 					_centerPoint.dZ = localCenter.Z ;
