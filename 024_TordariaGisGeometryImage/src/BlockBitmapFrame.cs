@@ -1,6 +1,7 @@
 using System; 
 using System.Windows; 
 using System.Dynamic;
+using System.Reflection;
 using System.Windows.Media;
 using Tordaria.Gis.Geometry.Image.Tiff;
 
@@ -21,7 +22,7 @@ namespace Tordaria.Gis.Geometry.Image
 
         protected override Freezable CreateInstanceCore()
         {
-            return (Freezable)Activator.CreateInstance(GetType());
+            return (Freezable)Activator.CreateInstance(GetType(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { _decoder, _metadata }, null);
         }
         protected sealed override void CloneCore(Freezable source)
         {
@@ -87,16 +88,17 @@ namespace Tordaria.Gis.Geometry.Image
             _blocks = new BitmapBlock[blocksNo];
             Int32Rect area;
             int idx;
+            int horizontalBlocks = (_metadata.Width + _metadata.BlockWidth - 1) / _metadata.BlockWidth;
             for (int r = 0; r < _metadata.NumOfVerticalBlocks; r++)
             {
-                for (int c = 0; c < _metadata.NumOfVerticalBlocks; c++)
+                for (int c = 0; c < horizontalBlocks; c++)
                 {
-                    idx = r * c + c;
+                    idx = r * horizontalBlocks + c;
                     area = new Int32Rect();
                     area.X = c * _metadata.BlockWidth;
-                    area.Y = c * _metadata.BlockHeight;
-                    area.Width = (area.X + _metadata.BlockWidth) > _metadata.Width ? ((area.X + _metadata.BlockWidth) - _metadata.Width) : _metadata.BlockWidth;
-                    area.Height = (area.Y + _metadata.BlockWidth) > _metadata.Width ? ((area.Y + _metadata.BlockWidth) - _metadata.Width) : _metadata.BlockWidth;
+                    area.Y = r * _metadata.BlockHeight;
+                    area.Width = (area.X + _metadata.BlockWidth) > _metadata.Width ? (_metadata.Width - area.X) : _metadata.BlockWidth;
+                    area.Height = (area.Y + _metadata.BlockHeight) > _metadata.Height ? (_metadata.Height - area.Y) : _metadata.BlockHeight;
 
                     if (_metadata.PlanarConfiguration == PlanarConfigurationType.Contignous)
                         _blocks[idx] = new ContigousBitmapBlock(this, area, _tiffReader, _metadata, idx);
