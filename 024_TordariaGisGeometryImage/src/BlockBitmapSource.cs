@@ -516,11 +516,11 @@ namespace Tordaria.Gis.Geometry.Image
             
             for (int row = 0; row < _metadata.NumOfVerticalBlocks; row ++)
             {
-                for (int col = 0; col < _metadata.NumOfVerticalBlocks; col ++)
+                for (int col = 0; col < _metadata.NumOfHorizontalBlocks; col ++)
                 {
                     // The index must stay below numOfBlocks, or the store into _blocks throws
                     // IndexOutOfRangeException.
-                    int blockIndex =  row * _metadata.NumOfVerticalBlocks + col;
+                    int blockIndex =  row * _metadata.NumOfHorizontalBlocks + col;
                     
 
                     Int32Rect bounds = new Int32Rect();

@@ -582,7 +582,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
         }
         private int getNumHorizontalTiles()
         {
-            int tileWidth = (int)_ifd.GetTag(Tag.TagId.TILEWIDTH).TagData[0];
+            int tileWidth = BlockWidth;
             int imageWidth = (int)_ifd.GetTag(Tag.TagId.IMAGEWIDTH).TagData[0];
             if(tileWidth < 1 || imageWidth < 1)
             {
@@ -598,7 +598,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
         }
         private int getNumVerticalTiles()
         {
-            int tileHeight = (int)_ifd.GetTag(Tag.TagId.TILELENGTH).TagData[0];
+            int tileHeight = BlockHeight;
             int imageHeight = (int)_ifd.GetTag(Tag.TagId.IMAGELENGTH).TagData[0];
             if (tileHeight < 1 || imageHeight < 1)
             {
