@@ -103,7 +103,7 @@ namespace Tordaria.Gis.Geometry.Image
                     if (_metadata.PlanarConfiguration == PlanarConfigurationType.Contignous)
                         _blocks[idx] = new ContigousBitmapBlock(this, area, _tiffReader, _metadata, idx);
                     else
-                        _blocks[idx] = new SeparatedBitmapBlock(this, area, _tiffReader, _metadata, idx * _metadata.SamplesPerPixel);
+                        _blocks[idx] = new SeparatedBitmapBlock(this, area, _tiffReader, _metadata, idx);
                 }
             }
         }

@@ -545,11 +545,11 @@ namespace Tordaria.Gis.Geometry.Image
                         }
                         else
                         {
-                            // Separated blocks get the offset index of their first sample. For
-                            // example, block 2 with 3 samples gets 6.
+                            // Separated blocks get their offset index in the first plane; each
+                            // further plane's offsets follow those of the plane before.
                             _blocks[blockIndex] = new SeparatedBitmapBlock
                                 (this, bounds, _metadata, 
-                                blockIndex * _metadata.SamplesPerPixel);
+                                blockIndex);
                         }
                     }
                     else
@@ -566,7 +566,7 @@ namespace Tordaria.Gis.Geometry.Image
                         {
                             _blocks[blockIndex] = new SeparatedBitmapBlock
                                 (this, bounds, _metadata, 
-                                blockIndex * _metadata.SamplesPerPixel);
+                                blockIndex);
                         }
                     }
                 }

@@ -120,11 +120,9 @@ namespace Tordaria.Gis.Geometry.Image
         /// 
         /// </summary>
         /// <remarks>
-        /// the SeprateBitmapBlocks are represented by sequence of blocks so the b- d- e-
-        /// and s-FileOffsets must be included. The exact firstSampleBlockId * samplesPerPixel
-        /// offset count must be propagated to the constructor. Then the SeparteBitmapBlock(number) will find
-        /// corresponding samples for the bitmap (for index [blockId] and planes number
-        /// firstSampleBlockId .. firstSampleBlockId + number-1 in the buffers.
+        /// the offsets hold all blocks of the first plane, then all of the second, and so on.
+        /// firstSampleBlockId is the block's index in the first plane; plane p is found at
+        /// firstSampleBlockId + p * (number of offsets / number of planes).
         /// </remarks>
         /// <param name="parent"></param>
         /// <param name="bounds"></param>
@@ -178,7 +176,7 @@ namespace Tordaria.Gis.Geometry.Image
 
             for (int sample = 0; sample < _numOfPlanes; sample++)
             {
-                int blockId = _firstSampleBlockId + sample;
+                int blockId = _firstSampleBlockId + sample * (blockOffsets.Length / _numOfPlanes);
                 if (blockId < 0 || blockId >= blockOffsets.Length || blockId >= blockLengths.Length)
                 {
                     throw new InvalidFileStructureException("block index out of range in tiff");
