@@ -11,6 +11,8 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
     /// </summary>
     public class TIFFDecoderPackbits : TIFFDecoder
     {
+        private int _blockWidth; // pixel width of the block currently being decoded
+
         public TIFFDecoderPackbits()
         {
         }
@@ -62,6 +64,8 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
                     
                     scanPt0 = (byte*)(scanPt0 + (int)band.Key);            
 
+                    _blockWidth = currBlock.Width;
+
                     decodePackbits( compData, scanPt0, dstBmpPixelByteSize, interleaveByteDistance ,bd.Stride );
 
                     bmp.UnlockBits(bd);
@@ -78,6 +82,8 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 
             int pos = 0; // pointer to current inputArray position
             int cnt = 0; // samples in destBitmap, for proper interleave
+            int col = 0; // pixels written in the current row
+            byte* rowStart = destBitmap;
 
             try 
             {
@@ -90,6 +96,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
                         for( int i=0; i<c+1; i++ )
                         {
                             *destBitmap = compData[pos++];
+                            destBitmap++;
                             
                             cnt++;
                             
@@ -97,6 +104,12 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
                             {
                                 destBitmap += interleaveByteDistance;
                                 cnt = 0;
+                                if( ++col == _blockWidth )  // next row of the block
+                                {
+                                    rowStart += strideByteSize;
+                                    destBitmap = rowStart;
+                                    col = 0;
+                                }
                             }
                         }
                     }
@@ -108,19 +121,26 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
                             for( int i=0; i<-c+1; i++ )
                             {
                                 *destBitmap = val;
+                                destBitmap++;
                                 cnt++;
                                 
                                 if( cnt == dstBmpPixelByteSize )  // ensure interleave
                                 {
                                     destBitmap += interleaveByteDistance;
                                     cnt = 0;
+                                    if( ++col == _blockWidth )  // next row of the block
+                                    {
+                                        rowStart += strideByteSize;
+                                        destBitmap = rowStart;
+                                        col = 0;
+                                    }
                                 }
 
                             }
                         }
                         else 
                         { 
-                            pos++;
+                            // -128: no operation
                         }
                     if( _outPixelFormat == PixelFormat.Format1bppIndexed )
                         throw new System.NotImplementedException("sorry packbit not supported for bitonal images now");
