@@ -64,7 +64,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
             int dstOffset = 0;
             int targetStride = BitmapBlock.GetStrideLenght(bounds.Width, dataBitsPerSample);
             int numOfBytesToCopy = dataBitsPerSample / 8;
-            int srcStride = bounds.Width * numOfBytesToCopy;
+            int srcStride = (bounds.Width * dataBitsPerSample + 7) / 8;
             byte[] alignedData = new byte[targetStride * bounds.Height];
 
 
