@@ -12,7 +12,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
         #endregion
         #region constructors
 
-        public TiffCompressionDeflate() { }
+        public TiffCompressionDeflate() { _inflater = new ICSharpCode.SharpZipLib.Zip.Compression.Inflater(); }
         public TiffCompressionDeflate(BlockBitmapFrame currImage)
             : base(currImage)
         {
