@@ -14,8 +14,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
             if (_image == null)
                 throw new InvalidOperationException("no image presents to decompress");
 
-            // The sample bit size is passed on as the per-pixel byte count used to size output
-            // rows.
+            // The sample bit size is passed on; output rows are sized from it in bits.
             return decodePackbits(block.Bounds, comprData, srcBitsPerSample);
         }
 
@@ -38,7 +37,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 
             var outStride = BitmapBlock.GetStrideLenght(bounds.Width, dstBmpPixelByteSize);
             var decompData = new byte[outStride * bounds.Height];
-            var activeWidhtInByte = bounds.Width * dstBmpPixelByteSize;
+            var activeWidhtInByte = (bounds.Width * dstBmpPixelByteSize + 7) / 8;
             // Padding bytes at the end of each output row, skipped rather than written when a row
             // fills.
             var offsetInBuffer = outStride - activeWidhtInByte;
@@ -76,11 +75,12 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
                         }
                     }
 
-                    // The count is never reset, so the padding skip only happens once, when the
-                    // total first equals one row's width.
+                    // The count is reset after each row, so the padding skip happens at the end of
+                    // every row.
                     if (activeLength == activeWidhtInByte)
                     {
                         outOffset += offsetInBuffer;
+                        activeLength = 0;
                     }
 
                 }
