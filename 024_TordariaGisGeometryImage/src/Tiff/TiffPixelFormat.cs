@@ -39,12 +39,14 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
     public struct TiffPixelFormat
     {
         public readonly int BitsPerPixel;
-        public TiffPixelFormat(int bpp)
+        private readonly string _name;
+        public TiffPixelFormat(string name, int bpp)
         {
             if (bpp <= 0 && bpp >= 96)
                 throw new ArgumentException("invalid value for BitsPerPixel");
             else
                 BitsPerPixel = bpp;
+            _name = name;
         }
 
         public override int GetHashCode()
@@ -64,7 +66,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 
         public static bool operator ==(TiffPixelFormat left, TiffPixelFormat right)
         {
-            if (left.GetType() == right.GetType())
+            if (left.BitsPerPixel == right.BitsPerPixel && left._name == right._name)
                 return true;
             else
                 return false;
@@ -72,7 +74,7 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 
         public static bool operator !=(TiffPixelFormat left, TiffPixelFormat right)
         {
-            if (left.GetType() != right.GetType())
+            if (left.BitsPerPixel != right.BitsPerPixel || left._name != right._name)
                 return true;
             else
                 return false;
@@ -81,18 +83,18 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
 
     public static class TiffPixelFormats
     {
-        public static TiffPixelFormat Bilevel1bpp = new TiffPixelFormat(1);
-        public static TiffPixelFormat Gray4bpp = new TiffPixelFormat(4);
-        public static TiffPixelFormat Gray8bpp = new TiffPixelFormat(8);
-        public static TiffPixelFormat Gray16bpp = new TiffPixelFormat(16);
-        public static TiffPixelFormat Palette4bpp = new TiffPixelFormat(4);
-        public static TiffPixelFormat Palette8bpp = new TiffPixelFormat(8);
-        public static TiffPixelFormat InterleavedRgb24bpp = new TiffPixelFormat(24);
-        public static TiffPixelFormat InterleavedRgb48bpp = new TiffPixelFormat(48);
-        public static TiffPixelFormat InterleavedCMYK32bpp = new TiffPixelFormat(32);
-        public static TiffPixelFormat InterleavedLogLuv24bpp = new TiffPixelFormat(24);
-        public static TiffPixelFormat InterleavedLogLuv32bpp = new TiffPixelFormat(32);
-        public static TiffPixelFormat PlanarYCbCr24bpp = new TiffPixelFormat(24);
-        public static TiffPixelFormat PlanarCMYK32bpp = new TiffPixelFormat(32);
+        public static TiffPixelFormat Bilevel1bpp = new TiffPixelFormat("Bilevel1bpp", 1);
+        public static TiffPixelFormat Gray4bpp = new TiffPixelFormat("Gray4bpp", 4);
+        public static TiffPixelFormat Gray8bpp = new TiffPixelFormat("Gray8bpp", 8);
+        public static TiffPixelFormat Gray16bpp = new TiffPixelFormat("Gray16bpp", 16);
+        public static TiffPixelFormat Palette4bpp = new TiffPixelFormat("Palette4bpp", 4);
+        public static TiffPixelFormat Palette8bpp = new TiffPixelFormat("Palette8bpp", 8);
+        public static TiffPixelFormat InterleavedRgb24bpp = new TiffPixelFormat("InterleavedRgb24bpp", 24);
+        public static TiffPixelFormat InterleavedRgb48bpp = new TiffPixelFormat("InterleavedRgb48bpp", 48);
+        public static TiffPixelFormat InterleavedCMYK32bpp = new TiffPixelFormat("InterleavedCMYK32bpp", 32);
+        public static TiffPixelFormat InterleavedLogLuv24bpp = new TiffPixelFormat("InterleavedLogLuv24bpp", 24);
+        public static TiffPixelFormat InterleavedLogLuv32bpp = new TiffPixelFormat("InterleavedLogLuv32bpp", 32);
+        public static TiffPixelFormat PlanarYCbCr24bpp = new TiffPixelFormat("PlanarYCbCr24bpp", 24);
+        public static TiffPixelFormat PlanarCMYK32bpp = new TiffPixelFormat("PlanarCMYK32bpp", 32);
     }   
 }
