@@ -76,11 +76,11 @@ namespace Tordaria.Gis.Geometry.Utils
             if (dAngle < 0)
                 dAngle *= -1;
 
-            if (x > 0 && y > 0)
+            if (x >= 0 && y >= 0)
             {
                 //do nothing
             }
-            else if (x < 0 && y > 0)
+            else if (x < 0 && y >= 0)
             {
                 dAngle = Math.PI - dAngle;
             }
@@ -90,8 +90,7 @@ namespace Tordaria.Gis.Geometry.Utils
             }
             else
             {
-                // This branch also covers points on the axes. (0, 5) gives 270 rather than 90, and
-                // (1, 0) gives 360 rather than 0.
+                // This branch covers the fourth quarter and the negative Y axis, so (0, -5) gives 270.
                 dAngle = 2 * Math.PI - dAngle;
             }
 
@@ -173,10 +172,9 @@ namespace Tordaria.Gis.Geometry.Utils
                 n += iEndIndex;
             }
             else
-                n = iEndIndex - iStartIndex + 3;
+                n = iEndIndex - iStartIndex + 2;
             // n is the number of coordinates in the result. Example: start index 3 and end index 5
-            // give 5 - 3 + 3 + 1 = 6, which is the two ends plus table indexes 3 to 6. The walk
-            // therefore also emits the point one past iEndIndex.
+            // give 5 - 3 + 2 + 1 = 5, which is the two ends plus table indexes 3 to 5.
             n += 1;
 
             CoordinateList oList = new CoordinateList(n, Dimension.Dim2D);
@@ -234,7 +232,7 @@ namespace Tordaria.Gis.Geometry.Utils
             {
                 // In the first quarter X falls as the index grows, so the first entry clearly
                 // below X marks the point just passed.
-                for (int i = 0; i <= 18; i++)
+                for (int i = 0; i <= 19; i++)
                 {
                     if (X - 0.0019 > oStrokeArray[i].X)
                     {
@@ -246,7 +244,7 @@ namespace Tordaria.Gis.Geometry.Utils
             // In the second quarter Y falls as the index grows, so the scan tests Y instead.
             if (X <= -0.0038 && Y > -0.0038)
             {
-                for (int i = 18; i <= 36; i++)
+                for (int i = 18; i <= 37; i++)
                 {
                     if (Y - 0.0019 > oStrokeArray[i].Y)
                     {
@@ -261,10 +259,9 @@ namespace Tordaria.Gis.Geometry.Utils
                 {
                     if (X + 0.0019 < oStrokeArray[i].X)
                     {
-                        // At index 36 the entry just before is returned; at any later index the
-                        // scan returns that index itself.
+                        // The entry just before the first match is returned.
                         if (i <= 36) return i - 1;
-                        return (i);
+                        return (i - 1);
                     }
                 }
             }
