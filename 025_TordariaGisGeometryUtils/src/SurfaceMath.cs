@@ -110,11 +110,11 @@ namespace Tordaria.Gis.Geometry.Utils
         {
             bool isWithin = false;
             int next;
-            for (int i = 0; i < geom.coordList.Count; i++)
+            for (int i = 0; i < geom.coordList.Count - 1; i++)
             {
-                // Pairs every vertex with every later vertex, not only its neighbour, and stops
-                // before the closing duplicate.
-                for (next = i + 1; next < geom.coordList.Count - 1; next++)
+                // Pairs every vertex only with its neighbour; the last edge ends on the closing
+                // duplicate.
+                for (next = i + 1; next <= i + 1; next++)
                 {
                     // Half-open Y tests count a crossing at a shared vertex once; the X test asks
                     // whether the edge crosses the horizontal ray to the right of p.
