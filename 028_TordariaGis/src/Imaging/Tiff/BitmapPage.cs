@@ -95,9 +95,12 @@ namespace Tordaria.Gis.Imaging.Tiff
 
             _blocks = new BitmapBlock[numOfBlocks];
 
-            // The square is computed in long so it cannot overflow int. The check only applies
+            // Blocks per row, rounding up so a partial edge column counts as a block.
+            int horizontalBlocks = (int)(((long)_metadata.Width + _metadata.BlockWidth - 1) / _metadata.BlockWidth);
+
+            // The product is computed in long so it cannot overflow int. The check only applies
             // when the grid has at least one row.
-            long gridBlocks = (long)_metadata.NumOfVerticalBlocks * _metadata.NumOfVerticalBlocks;
+            long gridBlocks = (long)_metadata.NumOfVerticalBlocks * horizontalBlocks;
             if (_metadata.NumOfVerticalBlocks > 0 && gridBlocks > numOfBlocks)
             {
                 throw new ArgumentException("block grid exceeds number of blocks given in TiffMetadata");
@@ -105,10 +108,10 @@ namespace Tordaria.Gis.Imaging.Tiff
 
             for (int y = 0; y < _metadata.NumOfVerticalBlocks; ++y)
             {
-                for (int x = 0; x < _metadata.NumOfVerticalBlocks; ++x)
+                for (int x = 0; x < horizontalBlocks; ++x)
                 {
                     // Index is row-major: with 4 blocks per row, y=1 and x=2 gives 6.
-                    int counter = y * _metadata.NumOfVerticalBlocks + x;
+                    int counter = y * horizontalBlocks + x;
                     Int32Rect blockRect = new Int32Rect();
 
                     blockRect.X = x * _metadata.BlockWidth;
