@@ -58,8 +58,9 @@ namespace Tordaria.Gis.Imaging.Tiff
 
             _blocks = new BitmapBlock[numOfBlocks];
 
-            // Uses long so the square cannot overflow int before the comparison.
-            long gridBlocks = (long)_metadata.NumOfVerticalBlocks * _metadata.NumOfVerticalBlocks;
+            // Uses long so the product cannot overflow int before the comparison.
+            int numOfHorizontalBlocks = _metadata.BlockWidth > 0 ? (int)(((long)_metadata.Width + _metadata.BlockWidth - 1) / _metadata.BlockWidth) : 0;
+            long gridBlocks = (long)_metadata.NumOfVerticalBlocks * numOfHorizontalBlocks;
             if (_metadata.NumOfVerticalBlocks > 0 && gridBlocks > numOfBlocks)
             {
                 throw new ArgumentException("block grid exceeds number of blocks given in TiffMetadata");
@@ -67,9 +68,9 @@ namespace Tordaria.Gis.Imaging.Tiff
 
             for (int y = 0; y < _metadata.NumOfVerticalBlocks; ++y)
             {
-                for (int x = 0; x < _metadata.NumOfVerticalBlocks; ++x)
+                for (int x = 0; x < numOfHorizontalBlocks; ++x)
                 {
-                    int counter = y * _metadata.NumOfVerticalBlocks + x;
+                    int counter = y * numOfHorizontalBlocks + x;
                     Int32Rect blockRect = new Int32Rect();
 
                     blockRect.X = x * _metadata.BlockWidth;
