@@ -49,8 +49,8 @@ namespace Tordaria.Gis.Imaging.Tiff
 
         public IEnumerator<BitmapBlock> GetEnumerator()
         {
-            return ((IEnumerable<BitmapBlock>)
-                _blocks).GetEnumerator();
+            return Enumerable.Range(0, _blocks.Length)
+                .Select(i => this[i]).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
