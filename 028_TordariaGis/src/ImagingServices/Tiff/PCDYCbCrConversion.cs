@@ -81,13 +81,13 @@ namespace Tordaria.Gis.Imaging.Tiff
                 byte[] cr = block.Samples[2];
 
                 int strideYcc, strideRgb;
-                strideYcc = BitmapBlock.GetStrideLenght(block.Bounds.Width, 8);
+                strideYcc = BitmapBlock.GetStrideLenght(block.PaddingWidth, 8);
                 strideRgb = BitmapBlock.GetStrideLenght(block.Bounds.Width, System.Windows.Media.PixelFormats.Rgb24.BitsPerPixel);
 
                 int sampleCount = 0, rgbBufferCounter = 0, yccSampleCounter = 0;
-                int strideYccDiff = strideYcc - block.Bounds.Width * 8;
-                int strideRgbDiff = strideRgb - block.Bounds.Width * System.Windows.Media.PixelFormats.Rgb24.BitsPerPixel;
-                int num = strideYcc * block.Bounds.Height;
+                int strideYccDiff = strideYcc - block.Bounds.Width;
+                int strideRgbDiff = strideRgb - block.Bounds.Width * (System.Windows.Media.PixelFormats.Rgb24.BitsPerPixel / 8);
+                int num = block.Bounds.Width * block.Bounds.Height;
 
 
                 checkArray(y, yccSampleCounter, num);
@@ -107,11 +107,11 @@ namespace Tordaria.Gis.Imaging.Tiff
                     InterleavedRGB24bppBuffer[rgbBufferCounter++] = floatToByte((c31 * cc1) + (c32 * delta2) + (c33 * delta));
 
                     sampleCount++;
-                    if (sampleCount == strideYcc)
+                    if (sampleCount == block.Bounds.Width)
                         {
                         yccSampleCounter += strideYccDiff;
                         rgbBufferCounter += strideRgbDiff;
-                        sampleCount = 1;
+                        sampleCount = 0;
                         }
                     }
                 }
