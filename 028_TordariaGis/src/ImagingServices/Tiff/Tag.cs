@@ -153,6 +153,10 @@ namespace Tordaria.Gis.Imaging.Tiff
             {
                 return (Int32)o;
             }
+            else if (o.GetType() == typeof(UInt32))
+            {
+                return (int)(UInt32)o;
+            }
             else if (o.GetType() == typeof(Byte))
             {
                 return (Byte)o;
