@@ -5,6 +5,7 @@ using System.Windows.Media.Imaging;
 using System.IO;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Reflection;
 using Tordaria.Gis.ImagingServices.Cit;
 
 namespace Tordaria.Gis.ImagingServices.Cit 
@@ -107,7 +108,11 @@ namespace Tordaria.Gis.ImagingServices.Cit
 //---Freezable methods need override
             protected override Freezable CreateInstanceCore()
             {
-                return (Freezable)Activator.CreateInstance(this.GetType());
+                return (Freezable)Activator.CreateInstance(this.GetType(),
+                    BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
+                    new object[] { _citReader.BaseStream,
+                        _decodeAs8bpp ? BitmapCreateOptions.None : BitmapCreateOptions.PreservePixelFormat,
+                        _cacheOption }, null);
             }
 
             protected sealed override void CloneCore(Freezable source)
