@@ -31,7 +31,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
             new Metadata(
                 name: "minutes",
                 authority: "EPSG",
-                code: 9102,
+                code: 9103,
                 alias: "min",
                 description: "=2.9089402642989491058587154036923E-4 radians",
                 formula: string.Empty));
@@ -44,7 +44,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
                     new Metadata(
                         name: "seconds",
                         authority: "EPSG",
-                        code: 9102,
+                        code: 9104,
                         alias: "sec",
                         description: " = 1 / 3600 / 180 * PI radians",
                         formula: string.Empty));
