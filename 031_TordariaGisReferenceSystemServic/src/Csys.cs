@@ -193,6 +193,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
             }
             try
             {
+                ms.Position = 0;
                 var geogCsSerializer = new DataContractJsonSerializer(typeof(GeographicCoordinateSystem));
                 return (GeographicCoordinateSystem)geogCsSerializer.ReadObject(ms);
             }
@@ -201,6 +202,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
             }
             try
             {
+                ms.Position = 0;
                 var geocCsSerializer = new DataContractJsonSerializer(typeof(GeocentricCoordinateSystem));
                 return (GeocentricCoordinateSystem)geocCsSerializer.ReadObject(ms);
             }
@@ -251,11 +253,11 @@ namespace Tordaria.Gis.ReferenceSystemServices
     {
         public ProjectedCoordinateSystem() : base() { }
         /// <summary>
-        /// The base receives the geographic system's unit, not storageUnit, so a new projected
+        /// The base receives storageUnit, so a new projected
         /// system starts in that unit.
         /// </summary>
         public ProjectedCoordinateSystem(GeographicCoordinateSystem geographicCoordinateSystem, DistanceUnit storageUnit, Projection projection, AxisList axes, Metadata metadata) :
-            base(geographicCoordinateSystem.Unit, axes, metadata)
+            base(storageUnit, axes, metadata)
         {
             GeographicCoordinateSystem = geographicCoordinateSystem;
             Projection = projection;
@@ -376,6 +378,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
             }
             try
             {
+                ms.Position = 0;
                 var angUnit = new DataContractJsonSerializer(typeof(AngularUnit));
                 return (AngularUnit)angUnit.ReadObject(ms);
             }
@@ -736,7 +739,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
         [DataMember(Name = "INFO", Order = 4)]
         public Metadata Metadata { get; set; }
         // Calculated properties
-        public double InverseFlattening { get { return (SemiMajorAxis - SemiMinorAxis) / SemiMinorAxis; } }
+        public double InverseFlattening { get { return SemiMajorAxis / (SemiMajorAxis - SemiMinorAxis); } }
         public double Flattening { get { return (SemiMajorAxis - SemiMinorAxis) / SemiMajorAxis; } }
         public double Eccentricity { get { return Math.Sqrt(1.0 - Math.Pow(SemiMinorAxis / SemiMajorAxis, 2.0)); } }
         public double e2 { get { return 1.0 - Math.Pow(SemiMinorAxis / SemiMajorAxis, 2.0); } }
