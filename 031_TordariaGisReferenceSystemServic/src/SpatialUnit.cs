@@ -74,36 +74,36 @@ namespace Tordaria.Gis.ReferenceSystemServices
         }
 
         /// <summary>
-        /// Equality compares parameters through EqualParams, not references. Two nulls give false,
-        /// and a null on the left side alone throws NullReferenceException.
+        /// Equality compares parameters through EqualParams, not references. Two nulls give true,
+        /// and a null on the left side alone gives false.
         /// </summary>
         public static bool operator ==(SpatialUnit left, SpatialUnit right)
         {
             if (ReferenceEquals(left, null) && ReferenceEquals(right, null))
             {
-                // cannot compare two nulls. Return false.
-                return false;
+                // two nulls are equal. Return true.
+                return true;
             }
             else
             {
-                return left.EqualParams(right);
+                return !ReferenceEquals(left, null) && left.EqualParams(right);
             }        
         }
 
         /// <summary>
-        /// Two nulls give true, the opposite of ==. A null on the left side alone throws
-        /// NullReferenceException.
+        /// Two nulls give false, the opposite of ==. A null on the left side alone gives
+        /// true.
         /// </summary>
         public static bool operator !=(SpatialUnit left, SpatialUnit right)
         {
             if (ReferenceEquals(left, null) && ReferenceEquals(right, null))
             {
-                // cannot compare two nulls. Return false.
-                return true;
+                // two nulls are equal. Return false.
+                return false;
             }
             else
             {
-                return !left.EqualParams(right);
+                return ReferenceEquals(left, null) || !left.EqualParams(right);
             }
         }
 
