@@ -208,6 +208,9 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                     return new string[] { "alberts", 
                                             "alberts projection",
                                             "alberts_projection",
+                                            "albers",
+                                            "albers projection",
+                                            "albers_projection",
                       };
                 }
             }
