@@ -128,8 +128,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
             W = Math.Sqrt(1 - e2 * Math.Pow(Math.Sin(P.lat), 2));
             N = a / W;
-            in3D.X = (N + h) * Math.Cos(P.lat) * Math.Cos(P.lon);
-            in3D.Y = (N + h) * Math.Cos(P.lat) * Math.Sin(P.lon);
+            in3D.X = (N + (h != 0 ? h : P.Z)) * Math.Cos(P.lat) * Math.Cos(P.lon);
+            in3D.Y = (N + (h != 0 ? h : P.Z)) * Math.Cos(P.lat) * Math.Sin(P.lon);
             if(h!=0) in3D.Z = (N * (1 - e2) + h) * Math.Sin(P.lat);
             else in3D.Z = (N * (1 - e2) + P.Z) * Math.Sin(P.lat);
 
@@ -140,9 +140,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             out3D.Z = (1 + m) * (rot.J * in3D.X - rot.I * in3D.Y + in3D.Z) + pos.K;
 
             
-            // Atan without quadrant handling returns longitudes only within plus or minus 90
-            // degrees.
-            outP.lon = Math.Atan(out3D.Y / out3D.X);
+            // Atan2 resolves the quadrant so longitudes cover the full range.
+            outP.lon = Math.Atan2(out3D.Y, out3D.X);
             outP.lat = Math.Atan(out3D.Z * (1 + E22) / Math.Sqrt(out3D.X * out3D.X + out3D.Y * out3D.Y));
 
             W = Math.Sqrt(1 - E2 * Math.Pow(Math.Sin(outP.lat), 2));
@@ -157,9 +156,6 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 N = A / W;
             }
 
-            if (IsInverse) outP.lon += meridianDifference;
-            P.lon = outP.lon;
-            P.lat = outP.lat;
             
             // Height is recomputed only when the input carried a height or DefaultHeight is set;
             // otherwise P.Z is left unchanged.
@@ -169,11 +165,18 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 N = A / W;
                 in3D.X = (N + h) * Math.Cos(outP.lat) * Math.Cos(outP.lon);
                 in3D.Y = (N + h) * Math.Cos(outP.lat) * Math.Sin(outP.lon);
-                in3D.Z = N * (1 - e2) * Math.Sin(outP.lat);
-                outP.Z = Math.Sqrt(Math.Pow(in3D.X - out3D.X, 2) + Math.Pow(in3D.Y - out3D.Y, 2) +
+                in3D.Z = N * (1 - E2) * Math.Sin(outP.lat);
+                outP.Z = Math.Sign((out3D.X - in3D.X) * Math.Cos(outP.lat) * Math.Cos(outP.lon) +
+                    (out3D.Y - in3D.Y) * Math.Cos(outP.lat) * Math.Sin(outP.lon) +
+                    (out3D.Z - in3D.Z) * Math.Sin(outP.lat)) *
+                    Math.Sqrt(Math.Pow(in3D.X - out3D.X, 2) + Math.Pow(in3D.Y - out3D.Y, 2) +
                     Math.Pow(in3D.Z - out3D.Z, 2));
                 P.Z = outP.Z;
             }
+
+            if (IsInverse) outP.lon += meridianDifference;
+            P.lon = outP.lon;
+            P.lat = outP.lat;
         }
 
         protected override bool parametersValid() //only set of paramters will be available, no need to check its validity
