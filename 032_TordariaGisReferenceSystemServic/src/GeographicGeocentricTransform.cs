@@ -78,9 +78,9 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
 
             this.angularCsUnit = (AngularUnit)geoCs.Unit;
-            // The same Unit is cast to both angular and distance unit, so it must satisfy both
-            // casts or this throws.
-            this.distanceCsUnit = (DistanceUnit)geoCs.Unit;
+            // The angular unit comes from the geographic system and the distance unit from the
+            // geocentric one.
+            this.distanceCsUnit = (DistanceUnit)((GeocentricCoordinateSystem)((this.Source is GeocentricCoordinateSystem) ? this.Source : this.Target)).Unit;
 
             // Semi-major axis is held in metres so N and the outputs are in metres before unit
             // scaling.
@@ -96,7 +96,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         protected override void transform(ICoordinate P)
         {
 
-            if ((this.Source is GeographicCoordinateSystem) && !this.IsInverse)
+            if ((this.Source is GeographicCoordinateSystem) != this.IsInverse)
             {
                 //geodetical radians
                 P.lon *= this.angularCsUnit.RadiansPerUnit;
@@ -131,9 +131,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 P.Y *= this.distanceCsUnit.MetersPerUnit;
                 P.Z *= this.distanceCsUnit.MetersPerUnit;
 
-                // Atan of Y/X only spans -90 to 90 degrees, and X of 0 gives an infinite or NaN
-                // ratio.
-                outP.lat = System.Math.Atan(P.Y / P.X);
+                // Two-argument arctangent covers the full circle, including X of 0.
+                outP.lat = System.Math.Atan2(P.Y, P.X);
                 // Starting estimate from the second eccentricity, refined below.
                 outP.lon = System.Math.Atan((P.Z * (1.0d + this.e22)) / System.Math.Sqrt(P.X * P.X + P.Y * P.Y));
 				
@@ -151,9 +150,6 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 }
 
 
-                P.lon = outP.lon / this.angularCsUnit.RadiansPerUnit;
-                P.lat = outP.lat / this.angularCsUnit.RadiansPerUnit;
-
                 this.W = System.Math.Sqrt(1 - this.e2 * System.Math.Pow(System.Math.Sin(outP.lon),2d));
                 this.N = this.a / this.W; ;
 
@@ -165,7 +161,11 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
                 //normal height
                 outP.Z = System.Math.Sqrt(System.Math.Pow((P.X - this.tmpP.X), 2.0d) + System.Math.Pow((P.Y - this.tmpP.Y), 2.0d) + System.Math.Pow((P.Z - this.tmpP.Z), 2.0d));
+                if ((P.X - this.tmpP.X) * System.Math.Cos(outP.lon) * System.Math.Cos(outP.lat) + (P.Y - this.tmpP.Y) * System.Math.Cos(outP.lon) * System.Math.Sin(outP.lat) + (P.Z - this.tmpP.Z) * System.Math.Sin(outP.lon) < 0d)
+                    outP.Z = -outP.Z;
 
+                P.lon = outP.lon / this.angularCsUnit.RadiansPerUnit;
+                P.lat = outP.lat / this.angularCsUnit.RadiansPerUnit;
                 P.Z= outP.Z;
 
             }
