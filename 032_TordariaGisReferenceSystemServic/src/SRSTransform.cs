@@ -553,9 +553,10 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         protected InversibleParametricTransform(CoordinateSystem sourceCS, CoordinateSystem targetCS, DistanceUnit distanceParamUnit, AngularUnit angularParamUnit, bool createInverse, TransformParameters parameters)
             : base(sourceCS, targetCS, distanceParamUnit, angularParamUnit, parameters)
         {
-            // Preparation already ran in the base constructor before this flag was set, and it is
-            // not run again here.
+            // Preparation already ran in the base constructor before this flag was set, so it is
+            // run again here so that the preparation sees the flag.
             IsInverse = createInverse;
+            UpdateTransform();
         }
         #endregion
 
