@@ -63,7 +63,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             CSTPNode current = successes[0];
             list.Add(current.transform);
 
-            while (current.Parent != null)
+            while (current.Parent != root)
             {
                 list.Add(current.Parent.transform);
                 current = current.Parent;
@@ -85,9 +85,9 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         {
             if (currentCS != null)
             {
-                // The branch stops when it gets back to the instance the search started from. This
-                // check uses reference equality, not EqualParams.
-                if (currentCS == _sourceCS)
+                // The branch stops when it gets back to the system the search started from. This
+                // check uses EqualParams, not reference equality.
+                if (currentCS.EqualParams(_sourceCS, true))
                     return;
             }
             else
