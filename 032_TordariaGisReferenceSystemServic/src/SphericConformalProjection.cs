@@ -43,11 +43,10 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             if (!_parameters.ContainsKey("k")) throw new ArgumentException("Missing projection parameter 'k'");
             if (!_parameters.ContainsKey("standard_parallel_1")) throw new ArgumentException("Missing projection parameter 'standard_parallel_1'");
 
-            alpha = _parameters["alpha"] * AngularParameterUnit.RadiansPerUnit;
-            // R and k are scaled by the angular unit like the angles, so a radians-per-unit of 1
-            // leaves them unchanged and any other value rescales them.
-            R = _parameters["R"] * AngularParameterUnit.RadiansPerUnit;
-            k = _parameters["k"] * AngularParameterUnit.RadiansPerUnit;
+            alpha = _parameters["alpha"];
+            // alpha, R and k are not angles, so they are read without the angular unit.
+            R = _parameters["R"];
+            k = _parameters["k"];
             Phi0 = _parameters["standard_parallel_1"] * AngularParameterUnit.RadiansPerUnit;
             if (_parameters.ContainsKey("Uc")) Uc = _parameters["Uc"] * AngularParameterUnit.RadiansPerUnit;
             if (_parameters.ContainsKey("Vc")) Vc = _parameters["Vc"] * AngularParameterUnit.RadiansPerUnit;
@@ -59,8 +58,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
             dfy = lonlat.lat - Phi0;
 
-            // alpha is already in radians here and is multiplied by D2R again.
-            sphereY = D2R * (alpha * lonlat.lon);
+            // alpha is a plain ratio; lon is already in radians here.
+            sphereY = alpha * lonlat.lon;
         }
 
         public override SRSTransform Inverse()
