@@ -69,10 +69,12 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
             Phi0 = Parameters["oblique_standard_parallel"] * AngularParameterUnit.RadiansPerUnit;
 
-            // When the pole parameters are absent, Uc and Vc keep their earlier values, which
-            // start at zero.
+            // When the pole parameters are absent, the pole defaults to 90 degrees latitude and
+            // longitude zero.
             if (Parameters.ContainsKey("oblique_pole_latitude")) Uc = Parameters["oblique_pole_latitude"]*AngularParameterUnit.RadiansPerUnit;
+            else Uc = ProjMath.HALF_PI;
             if (Parameters.ContainsKey("oblique_pole_longitude")) Vc = Parameters["oblique_pole_longitude"]*AngularParameterUnit.RadiansPerUnit;
+            else Vc = 0;
 
             e = Target.Datum.Ellipsoid.Eccentricity;
             eHalf = e/2;
