@@ -139,6 +139,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
 
             if (!IsInverse)
             {
+                coord.lon -= centralMeridian;
                 // At the poles Tsfnz degenerates, so the pole branch uses the precomputed v_pole_n
                 // and v_pole_s instead.
                 if (Math.Abs(Math.Abs(coord.lat) - ProjMath.HALF_PI) > ProjMath.EPSLN6)
@@ -197,7 +198,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                     // Cphi2 iterates from the isometric value back to geodetic latitude.
                     coord.lat = Math.Pow(E/Math.Sqrt((1+ Up)/(1-Up)), 1/B);
                     coord.lat = ProjMath.Cphi2(coord.lat, e);
-                    coord.lon = -Math.Atan2((Sp*cosgamma0 - Vp*singamma0), Math.Cos(BrA*coord.lon))/B;
+                    coord.lon = centralMeridian - Math.Atan2((Sp*cosgamma0 - Vp*singamma0), Math.Cos(BrA*coord.lon))/B;
                 }
 
             }
