@@ -132,11 +132,11 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
       // The axis is scaled to meters so that da matches the translations, which are also converted
       // to meters.
       from_a = from.Datum.Ellipsoid.SemiMajorAxis * from.Datum.Ellipsoid.AxisUnit.MetersPerUnit;
-      from_f = from.Datum.Ellipsoid.InverseFlattening;
+      from_f = 1.0 / from.Datum.Ellipsoid.InverseFlattening;
       from_esq = Math.Pow(from.Datum.Ellipsoid.Eccentricity, 2.0);
       double to_a = to.Datum.Ellipsoid.SemiMajorAxis * to.Datum.Ellipsoid.AxisUnit.MetersPerUnit;
       da = to_a - from_a;
-      df = to.Datum.Ellipsoid.InverseFlattening - from.Datum.Ellipsoid.InverseFlattening;
+      df = 1.0 / to.Datum.Ellipsoid.InverseFlattening - from_f;
       adb = 1.0 / (1.0 - from_f);
 
       pos = new Vector();
