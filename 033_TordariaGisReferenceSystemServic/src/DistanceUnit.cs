@@ -47,19 +47,19 @@ namespace Tordaria.Gis.ReferenceSystemServices
 		#region [ common units ]
 
 		/// <summary> Milimeter </summary>
-		public static readonly DistanceUnit Milimeter = new DistanceUnit(0.001,new Metadata("milimetre","EPSG",9001,"mm","","Known as International milimetre. SI standard unit."));
+		public static readonly DistanceUnit Milimeter = new DistanceUnit(0.001,new Metadata("milimetre","unknown",-1,"mm","","Known as International milimetre. SI standard unit."));
 
 		/// <summary> Centimeter </summary>
-		public static readonly DistanceUnit Centimeter = new DistanceUnit(0.01, new Metadata("centimetre", "EPSG", 9001, "cm", "", "Known as International centimetre. SI standard unit."));
+		public static readonly DistanceUnit Centimeter = new DistanceUnit(0.01, new Metadata("centimetre", "unknown", -1, "cm", "", "Known as International centimetre. SI standard unit."));
 		
 		/// <summary> Decimeter </summary> 
-		public static readonly DistanceUnit Decimeter = new DistanceUnit(0.1, new Metadata("decimetre", "EPSG", 9001, "dm", "", "Known as International decimetre. SI standard unit."));
+		public static readonly DistanceUnit Decimeter = new DistanceUnit(0.1, new Metadata("decimetre", "unknown", -1, "dm", "", "Known as International decimetre. SI standard unit."));
 
 		/// <summary> Meter. Standard SI unit. </summary>
 		public static readonly DistanceUnit Meter = new DistanceUnit(1, new Metadata("metre", "EPSG", 9001, "m", "m", "Known as International metre. SI standard unit."));
 
 		/// <summary> Kilometer </summary> 
-		public static readonly DistanceUnit Kilometer = new DistanceUnit(1000, new Metadata("kilometre", "EPSG", 9001, "km", "", "Known as International kilometre. SI standard unit."));
+		public static readonly DistanceUnit Kilometer = new DistanceUnit(1000, new Metadata("kilometre", "unknown", -1, "km", "", "Known as International kilometre. SI standard unit."));
 
 		/// <summary> Inch. </summary>
 		public static readonly DistanceUnit Inch = new DistanceUnit(0.025400000000000002, new Metadata("inch", "unknown", -1, "in", "", ""));
