@@ -69,19 +69,19 @@ namespace Tordaria.Gis.ReferenceSystemServices {
         /// </summary>
         public static readonly PrimeMeridian Greenwich = new PrimeMeridian(0.0, AngularUnit.Degrees, new Metadata("Greenwich", "EPSG", 8901, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Lisbon = new PrimeMeridian(-9.0754862, AngularUnit.Degrees, new Metadata("Lisbon", "EPSG", 8902, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Lisbon = new PrimeMeridian(-9.131906111, AngularUnit.Degrees, new Metadata("Lisbon", "EPSG", 8902, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Paris = new PrimeMeridian(2.5969213, AngularUnit.Degrees, new Metadata("Paris", "EPSG", 8903, String.Empty, String.Empty, "Value adopted by IGN (Paris) in 1936. Equivalent to 2 deg 20min 14.025sec. Preferred by EPSG to earlier value of 2deg 20min 13.95sec (2.596898 grads) used by RGS London."));
+        public static readonly PrimeMeridian Paris = new PrimeMeridian(2.337229167, AngularUnit.Degrees, new Metadata("Paris", "EPSG", 8903, String.Empty, String.Empty, "Value adopted by IGN (Paris) in 1936. Equivalent to 2 deg 20min 14.025sec. Preferred by EPSG to earlier value of 2deg 20min 13.95sec (2.596898 grads) used by RGS London."));
 
-        public static readonly PrimeMeridian Bogota = new PrimeMeridian(-74.04513, AngularUnit.Degrees, new Metadata("Bogota", "EPSG", 8904, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Bogota = new PrimeMeridian(-74.080916667, AngularUnit.Degrees, new Metadata("Bogota", "EPSG", 8904, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Madrid = new PrimeMeridian(-3.411658, AngularUnit.Degrees, new Metadata("Madrid", "EPSG", 8905, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Madrid = new PrimeMeridian(-3.687938889, AngularUnit.Degrees, new Metadata("Madrid", "EPSG", 8905, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Rome = new PrimeMeridian(12.27084, AngularUnit.Degrees, new Metadata("Rome", "EPSG", 8906, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Rome = new PrimeMeridian(12.452333333, AngularUnit.Degrees, new Metadata("Rome", "EPSG", 8906, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Bern = new PrimeMeridian(7.26225, AngularUnit.Degrees, new Metadata("Bern", "EPSG", 8907, String.Empty, String.Empty, "1895 value. Newer value of 7 deg 26 min 22.335 sec E determined in 1938."));
+        public static readonly PrimeMeridian Bern = new PrimeMeridian(7.439583333, AngularUnit.Degrees, new Metadata("Bern", "EPSG", 8907, String.Empty, String.Empty, "1895 value. Newer value of 7 deg 26 min 22.335 sec E determined in 1938."));
 
-        public static readonly PrimeMeridian Jakarta = new PrimeMeridian(106.482779, AngularUnit.Degrees, new Metadata("Jakarta", "EPSG", 8908, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Jakarta = new PrimeMeridian(106.807719444, AngularUnit.Degrees, new Metadata("Jakarta", "EPSG", 8908, String.Empty, String.Empty, String.Empty));
 
         public static readonly PrimeMeridian Ferro = new PrimeMeridian(-17.666593, AngularUnit.Degrees, new Metadata("Ferro", "EPSG", 8909, String.Empty, String.Empty, "precise Ferro "));
 
@@ -91,12 +91,12 @@ namespace Tordaria.Gis.ReferenceSystemServices {
         /// </summary>
         public static readonly PrimeMeridian RoundedFerro = new PrimeMeridian(-17.666666666666668, AngularUnit.Degrees, new Metadata("RoundedFerro", "EPSG", 8909, String.Empty, String.Empty, "approximate Ferro, used in Austria and former Czechoslovakia."));
 
-        public static readonly PrimeMeridian Brussels = new PrimeMeridian(4.220471, AngularUnit.Degrees, new Metadata("Brussels", "EPSG", 8910, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Brussels = new PrimeMeridian(4.367975, AngularUnit.Degrees, new Metadata("Brussels", "EPSG", 8910, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Stockholm = new PrimeMeridian(18.03298, AngularUnit.Degrees, new Metadata("Stockholm", "EPSG", 8911, String.Empty, String.Empty, String.Empty));
+        public static readonly PrimeMeridian Stockholm = new PrimeMeridian(18.058277778, AngularUnit.Degrees, new Metadata("Stockholm", "EPSG", 8911, String.Empty, String.Empty, String.Empty));
 
-        public static readonly PrimeMeridian Athens = new PrimeMeridian(23.4258815, AngularUnit.Degrees, new Metadata("Athens", "EPSG", 8912, String.Empty, String.Empty, "Used in Greece for older mapping based on Hatt projection."));
+        public static readonly PrimeMeridian Athens = new PrimeMeridian(23.7163375, AngularUnit.Degrees, new Metadata("Athens", "EPSG", 8912, String.Empty, String.Empty, "Used in Greece for older mapping based on Hatt projection."));
 
-        public static readonly PrimeMeridian Oslo = new PrimeMeridian(10.43225, AngularUnit.Degrees, new Metadata("Oslo", "EPSG", 8913, String.Empty, String.Empty, "Formerly known as Kristiania or Christiania."));
+        public static readonly PrimeMeridian Oslo = new PrimeMeridian(10.722916667, AngularUnit.Degrees, new Metadata("Oslo", "EPSG", 8913, String.Empty, String.Empty, "Formerly known as Kristiania or Christiania."));
     }
 }
