@@ -14,10 +14,10 @@ namespace Tordaria.Gis.ReferenceSystemServices
 		public ProjectedCoordinateSystem() : base() { }
 
 		/// <summary>
-		/// The storage unit passed to the base comes from the geographic system's Unit. A null
-		/// geographicCoordinateSystem throws before this body runs.
+		/// The storage unit passed to the base is the given storageUnit. A null
+		/// geographicCoordinateSystem is stored as given.
 		/// </summary>
-		public ProjectedCoordinateSystem(GeographicCoordinateSystem geographicCoordinateSystem, DistanceUnit storageUnit,Projection projection, AxisList axes, Metadata metadata) : base (geographicCoordinateSystem.Unit, axes, metadata)
+		public ProjectedCoordinateSystem(GeographicCoordinateSystem geographicCoordinateSystem, DistanceUnit storageUnit,Projection projection, AxisList axes, Metadata metadata) : base (storageUnit, axes, metadata)
 		{
 			GeographicCoordinateSystem = geographicCoordinateSystem;
 			Projection = projection;
