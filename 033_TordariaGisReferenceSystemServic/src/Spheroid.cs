@@ -378,11 +378,11 @@ namespace Tordaria.Gis.ReferenceSystemServices
 		#region Inverse Flattening
 
 		/// <summary>Inverse Flattening.</summary>
-		/// <remarks>Computed as (a - b) / b</remarks>
+		/// <remarks>Computed as a / (a - b)</remarks>
 		///<returns>Inverse flattening (inverseFlattening)</returns>
 		public double InverseFlattening
 		{
-		  get { return (SemiMajorAxis - SemiMinorAxis) / SemiMinorAxis; }
+		  get { return SemiMajorAxis / (SemiMajorAxis - SemiMinorAxis); }
 		}
 		/// <summary>
 		/// For WGS 1984, (6378137 - 6356752.314245) / 6378137 is about 0.0033528, which is
@@ -420,7 +420,7 @@ namespace Tordaria.Gis.ReferenceSystemServices
 		  if (latitude == 0)
 			return SemiMajorAxis;
 		  if (latitude == (Math.PI / 4))
-			return SemiMajorAxis / Math.Sqrt(1 - e2);
+			return SemiMajorAxis / Math.Sqrt(1 - (e2 / 2));
 
 		  // N = a / sqrt(1 - e2 * sin^2 L). For WGS 1984 at the pole (L = pi/2) this is 6378137 /
 		  // sqrt(1 - 0.00669438), about 6399593.6 m, which equals a^2 / b.
@@ -458,9 +458,9 @@ namespace Tordaria.Gis.ReferenceSystemServices
 		  if (latitude == 0)
 			return SemiMajorAxis * (1 - e2);
 		  if (latitude == (Math.PI / 4))
-			return SemiMajorAxis / Math.Sqrt(1 - e2);
+			return SemiMajorAxis * (1 - e2) / Math.Pow(1 - (e2 / 2), 1.5);
 
-		  return SemiMajorAxis * (1 - e2) / Math.Pow((1 - (e2 * Math.Pow(Math.Sin(latitude), 2))), 0);
+		  return SemiMajorAxis * (1 - e2) / Math.Pow((1 - (e2 * Math.Pow(Math.Sin(latitude), 2))), 1.5);
 		}
 		#endregion Second Meridian Radius
 
