@@ -120,10 +120,10 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
                         {
                             //VISIBLE
                             //PARTIALLY VISIBLE [u1,u2]
+                            if (startPtMask == 0 && _PointIndex == 0) addPointToArray(x1, y1);
                             if (u1 > 0)
                             {
                                 // if u1 > 0, new first point is at "entering" clip boundary
-                                if (startPtMask == 0 && _PointIndex == 0) addPointToArray(x1, y1);
                                 addPointToArray(x1 + (int)(u1 * dx), y1 + (int)(u1 * dy));
                             }
                             if (u2 < 1)
@@ -220,8 +220,8 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
         }
 
         /// <summary>
-        /// Only handles right/top and right/bottom pairs of disjoint masks; other combinations
-        /// throw.
+        /// Handles disjoint masks passing one or two corners; a corner-to-corner (15) segment
+        /// throws.
         /// </summary>
         protected void computeCrossCornerPoints(int ims, int ime)
         {
@@ -234,6 +234,28 @@ namespace Tordaria.Gis.RenderingServices.GDIPlus
                     break;
                 case 9:
                     addPointToArray(xright, ybottom);
+                    break;
+                case 6:
+                    addPointToArray(xleft, ytop);
+                    break;
+                case 10:
+                    addPointToArray(xleft, ybottom);
+                    break;
+                case 7:
+                    if ((ims & 2) != 0) { addPointToArray(xleft, ytop); addPointToArray(xright, ytop); }
+                    else { addPointToArray(xright, ytop); addPointToArray(xleft, ytop); }
+                    break;
+                case 11:
+                    if ((ims & 2) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xright, ybottom); }
+                    else { addPointToArray(xright, ybottom); addPointToArray(xleft, ybottom); }
+                    break;
+                case 13:
+                    if ((ims & 8) != 0) { addPointToArray(xright, ybottom); addPointToArray(xright, ytop); }
+                    else { addPointToArray(xright, ytop); addPointToArray(xright, ybottom); }
+                    break;
+                case 14:
+                    if ((ims & 8) != 0) { addPointToArray(xleft, ybottom); addPointToArray(xleft, ytop); }
+                    else { addPointToArray(xleft, ytop); addPointToArray(xleft, ybottom); }
                     break;
                 default:
                     throw new NotImplementedException();
