@@ -55,7 +55,8 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                     _data.Parameters.Add(p);
                 }
             }
-            SpatialDbDataReader dbr = (SpatialDbDataReader)_data.ExecuteReader();
+            using (SpatialDbDataReader dbr = (SpatialDbDataReader)_data.ExecuteReader())
+            {
             // With no rows the method returns without rendering anything.
             if (!dbr.HasRows) return;
             
@@ -76,6 +77,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                     GeometryBase geom = (GeometryBase)dbr.GetValue(dbr.GetOrdinal(renderer.SpatialFieldName));
                     renderer.RenderGeometry(geom);
                 }
+            }
         }
         public SpatialDbCommand Data
         {
