@@ -78,8 +78,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                     {
                         foreach (Renderer renderer in this.Renderers)
                         {
-                            // A null value is not a Grid, so it goes down the vector branch and is
-                            // passed to Transform.
+                            // A null value is neither a Grid nor vector data, so it is skipped.
                             if (sdbdr.GetValue(sdbdr.GetOrdinal(srs.Key)) as GeometryBase is Tordaria.Gis.Geometry.Grid)
                             {
                                 //then handle the raster representation
@@ -101,7 +100,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                                 // row.
                                 renderer.RenderGeometry((Grid)sdbdr.GetValue(sdbdr.GetOrdinal(srs.Key)));
                             }
-                            else
+                            else if (sdbdr.GetValue(sdbdr.GetOrdinal(srs.Key)) is GeometryBase)
                             {
                                 //i.e. it is vector data
                                 renderer.RenderGeometry(
