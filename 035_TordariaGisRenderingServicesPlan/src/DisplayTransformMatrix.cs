@@ -166,12 +166,12 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
 
 
         /// <summary>
-        /// Scales by the Y factor in slot 4, not slot 0, and truncates toward zero, so 2.7 becomes
+        /// Scales by the X factor in slot 0 and truncates toward zero, so 2.7 becomes
         /// 2 and -2.7 becomes -2.
         /// </summary>
         public int TransformScalarX(double scalarValue)
         {
-            scalarValue *= _matrixArray[4];
+            scalarValue *= _matrixArray[0];
             return (int)(scalarValue);
         }
 
