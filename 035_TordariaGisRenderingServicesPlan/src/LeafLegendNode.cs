@@ -69,9 +69,8 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             set
             {
                 base.Parent = value;
-                // The cast throws if the new parent is not a LeafLegendNode, and a null value
-                // throws when its Legend is read.
-                _childNodes.Parent = (LeafLegendNode)value;
+                // A null value throws when its Legend is read.
+                _childNodes.Parent = this;
                 // Children follow the display order of the legend that owns the new parent.
                 _childNodes.DisplayOrder = value.Legend.DisplayOrder;
             }
