@@ -53,8 +53,11 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         {
             // A node owned by another parent is first detached from it with
             // RemoveNode(newChild,false) and is not pushed into the display order again. A node
-            // with no parent, or already under this parent, goes to index 0, the top. DisplayOrder
+            // with no parent, or under this parent but not yet in this list, goes to index 0, the top.
+            // A node already in this list is left as it is. DisplayOrder
             // must be set before such a node is added.
+            if (_childs.Contains(newChild))
+                return;
             if (newChild.ParentNode() != null && newChild.ParentNode() != _parent)
                 ((LeafLegendNode)newChild.ParentNode()).RemoveNode(newChild,false);
             else
@@ -81,9 +84,9 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         }
         public bool Remove(LegendNode item, bool removeFromDisplayOrder)
         {
-            // Returns true only when the node left both lists; the display order is touched only
-            // if the node was a child here.
-            return (_childs.Remove(item) && _displayOrder.Remove(item));
+            // Returns true only when the node left the child list and, if asked, the display order;
+            // the display order is touched only if the node was a child here.
+            return (_childs.Remove(item) && (!removeFromDisplayOrder || _displayOrder.Remove(item)));
         }
         public void RemoveAt(int index)
         {
