@@ -147,7 +147,7 @@ namespace Tordaria.Gis.Tests
             string dir = NewFolder();
             string geofond = Path.Combine(dir, @"C:\temp\GRDS_LCR\geofond");
             Directory.CreateDirectory(geofond);
-            // 1:150000 on 800 x 600 px: 31.75 km wide around (-777500, -977500), 0.0252 px a metre
+            // 1:150000 on 800 x 600 px at 120 ppi: 25.4 km wide around (-777500, -977500), 0.0315 px a metre
             WritePolygons(geofond, "lonbpolcr", new[] { Square(-780000, -980000, 5000), Square(-770000, -975000, 2000) }, 1, 2);
 
             string cwd = System.Environment.CurrentDirectory;
@@ -163,8 +163,8 @@ namespace Tordaria.Gis.Tests
             {
                 Color fill = Color.FromArgb(152, 255, 152);   // green at alpha 128 over white
                 AssertColor(fill, bm.GetPixel(400, 300));
-                AssertColor(fill, bm.GetPixel(614, 212));
-                AssertColor(Color.White, bm.GetPixel(400, 220));
+                AssertColor(fill, bm.GetPixel(668, 190));
+                AssertColor(Color.White, bm.GetPixel(400, 200));
                 AssertColor(Color.White, bm.GetPixel(100, 500));
             }
         }

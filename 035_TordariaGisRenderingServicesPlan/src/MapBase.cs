@@ -99,9 +99,10 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
       protected MapBase(float width, float height, ProjectedCoordinateSystem mapCrs,
           double nominalMapScale, MapPaperUnit paperOrDisplayUnit,
           BoundingBox bounds):this(width, height, mapCrs, nominalMapScale, paperOrDisplayUnit){
-          // The bounds are validated but not assigned to the extent.
+          // The bounds are validated and assigned to the extent.
           if (bounds == null)
               throw new ArgumentException("bounds null"); 
+          ProjectionExtent = bounds;
             }
       /// <summary>
       /// Creates a map with a specific size and projection
@@ -146,9 +147,8 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
                  _pixelPerInch = 96;
              }
              if (value == MapPaperUnits.px) {
-                 // A pixel is taken as 0.0254 m / 96 = 0.000264583 m, which is the value for 96
-                 // ppi regardless of Resolution.
-                 _metersPerDisplayPaperUnit = 0.00026455026455026457;
+                 // A pixel is taken as 0.0254 m divided by the current Resolution.
+                 _metersPerDisplayPaperUnit = 0.0254 / _pixelPerInch;
              }
              else _metersPerDisplayPaperUnit = value.MetersPerUnit;
 
@@ -168,6 +168,10 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
             if(value <= 60 || value >= 5000)
                throw new ArgumentException("invalid pixel Per Inch value, must be 60 - 5000");
             _pixelPerInch = value;
+            if (_paperOrDisplayUnit == MapPaperUnits.px) {
+               _metersPerDisplayPaperUnit = 0.0254 / _pixelPerInch;
+               adjustMap();
+            }
          }
       }
 
@@ -357,7 +361,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
          get {
             if(_scale == 0){
             try {
-               _scale = 1D / (this.Width * _metersPerDisplayPaperUnit /
+               _scale = (this.Width * _metersPerDisplayPaperUnit /
                            (ProjectionExtent.Width* _metersPerSrsStorageUnit));
             }
                 catch {
