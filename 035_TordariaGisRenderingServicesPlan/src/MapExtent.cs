@@ -77,12 +77,12 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             _transMatrix = new DisplayTransformMatrix(); //build unit parameters
 
             // Resize can change all four bounds, so the screen box below is worked out from the
-            // bounds as they were passed in, not the adjusted ones.
+            // adjusted bounds.
             Resize(parentMap.Width, parentMap.Height, 0.0);// on construction
 
             //transform two corners of the map
             System.Drawing.Point pnt =
-                _transMatrix.TransformPoint(worldLeft, worldBottom);
+                _transMatrix.TransformPoint(Left, Bottom);
             //screen bbox init
 
             _ScrBbox[(int)EdgeName.left] = pnt.X;
@@ -90,7 +90,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
 
             // Because the Y scale is negative, the top edge maps to a smaller screen Y than the
             // bottom edge.
-            pnt = _transMatrix.TransformPoint(worldRight, worldTop);
+            pnt = _transMatrix.TransformPoint(Right, Top);
 
             _ScrBbox[(int)EdgeName.right] = pnt.X;
             _ScrBbox[(int)EdgeName.top] = pnt.Y;
@@ -135,8 +135,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         {
             get
             {
-                // Math.Abs keeps the width positive, even though Resize can leave top below
-                // bottom.
+                // Math.Abs keeps the width positive.
                 return Math.Abs(this.Right - this.Left);
             }
         }
@@ -188,17 +187,16 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         /// </summary>
         protected internal int getPointIntesectMask(System.Drawing.Point pnt)
         {
-            // Compares a screen pixel against the ground-coordinate bounds in _Bbox, not against
-            // _ScrBbox.
-            int im = (pnt.X <= _Bbox[(int)EdgeName.left] ? (int)EdgeName.left : 0);
-            // Any X that is not on or left of the left edge gets the right bit, so an inside point
-            // still gets a nonzero code, and (im1 | im2) == 0 below cannot hold.
-            im = ((pnt.X <= _Bbox[(int)EdgeName.right]) && (im == (int)EdgeName.left) ?
-                (int)EdgeName.left : (int)EdgeName.right);
+            // Compares a screen pixel against the screen bounds in _ScrBbox, where screen Y grows
+            // downward.
+            int im = (pnt.X < _ScrBbox[(int)EdgeName.left] ? (int)EdgeName.left : 0);
+            // An X right of the right edge gets the right bit; an inside point keeps a zero code.
+            im = (pnt.X > _ScrBbox[(int)EdgeName.right] ?
+                (int)EdgeName.right : im);
 
-            int iy = (pnt.Y <= _Bbox[(int)EdgeName.bottom] ? (int)EdgeName.bottom : 0);
-            iy = (pnt.Y <= _Bbox[(int)EdgeName.top] && (iy == (int)EdgeName.bottom) ?
-                (int)EdgeName.bottom : (int)EdgeName.top);
+            int iy = (pnt.Y > _ScrBbox[(int)EdgeName.bottom] ? (int)EdgeName.bottom : 0);
+            iy = (pnt.Y < _ScrBbox[(int)EdgeName.top] ?
+                (int)EdgeName.top : iy);
 
             return (im | iy);
         }
@@ -251,9 +249,12 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                     }
                     else
                     {
-                        // The start point is kept even when it is the outside one, and the
-                        // intersection replaces the end point.
-                        ptIntersect = getIntersectionPoint(startPoint, endPoint, im1);
+                        // The end point is the inside one here, so the intersection replaces
+                        // the start point.
+                        ptIntersect = getIntersectionPoint(endPoint, startPoint, im1);
+                        noIntersection[0] = ptIntersect;
+                        noIntersection[1] = endPoint;
+                        return noIntersection;
                     }
                     noIntersection[0] = startPoint;
                     noIntersection[1] = ptIntersect;
@@ -271,6 +272,10 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                 if ((im1 != 0 && im2 != 0))
                 {
                     //either both are on the different "sides", or one is in and other is in
+                    if ((im1 & im2) != 0)
+                    {
+                        return new System.Drawing.Point[0];
+                    }
                     List<System.Drawing.Point> points = getOrderedIntersectionPoints(startPoint, endPoint, im1 ^ im2);
                     return points.ToArray();
                 }
@@ -334,9 +339,8 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             if ((im & (int)EdgeName.right) != 0)
             {
                 retP = getEdgeIntersectionPoint(startP, endP, EdgeName.right,false);
-                // The || makes this test true for every real Y, so the first edge flagged in the
-                // mask always wins.
-                if (Bottom <= retP.Y || retP.Y <= Top)
+                // The first flagged edge whose intersection lies on the box wins.
+                if (_ScrBbox[(int)EdgeName.top] <= retP.Y && retP.Y <= _ScrBbox[(int)EdgeName.bottom])
                 {
                     return retP;
                 }
@@ -347,7 +351,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             {
                 retP = getEdgeIntersectionPoint(startP, endP, EdgeName.top,false);
 
-                if (Left <= retP.X || retP.X <= Right)
+                if (_ScrBbox[(int)EdgeName.left] <= retP.X && retP.X <= _ScrBbox[(int)EdgeName.right])
                 {
                     return retP;
                 }
@@ -357,7 +361,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             if ((im & (int)EdgeName.left) != 0)
             {
                 retP = getEdgeIntersectionPoint(startP, endP, EdgeName.left,false);
-                if (Bottom <= retP.Y || retP.Y <= Top)
+                if (_ScrBbox[(int)EdgeName.top] <= retP.Y && retP.Y <= _ScrBbox[(int)EdgeName.bottom])
                 {
                     return retP;
                 }
@@ -367,12 +371,12 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             if ((im & (int)EdgeName.bottom) != 0)
             {
                 retP = getEdgeIntersectionPoint(startP, endP, EdgeName.bottom,false);
-                if (Left <= retP.X || retP.X <= Right)
+                if (_ScrBbox[(int)EdgeName.left] <= retP.X && retP.X <= _ScrBbox[(int)EdgeName.right])
                 {
                     return retP;
                 }
             }
-            // Reached only when the mask has none of the four edge bits.
+            // Reached when no flagged edge yields a point on the box.
             throw new InvalidOperationException();
         }
 
@@ -397,13 +401,13 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                     ret_P.Y = _ScrBbox[edge_axis];
             }
 
-            // The clamp assumes the screen bottom is below the screen top in value; with the
-            // flipped Y axis the two checks run against each other.
+            // With the flipped Y axis the screen bottom has the larger Y value, so Y is clamped
+            // between top and bottom.
             if (fitByEdge)
             {
-                if (ret_P.Y < _ScrBbox[(int)EdgeName.bottom])
+                if (ret_P.Y > _ScrBbox[(int)EdgeName.bottom])
                     ret_P.Y = _ScrBbox[(int)EdgeName.bottom];
-                if (ret_P.Y > _ScrBbox[(int)EdgeName.top])
+                if (ret_P.Y < _ScrBbox[(int)EdgeName.top])
                     ret_P.Y = _ScrBbox[(int)EdgeName.top];
                 if (ret_P.X < _ScrBbox[(int)EdgeName.left])
                     ret_P.X = _ScrBbox[(int)EdgeName.left];
@@ -449,15 +453,15 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
 
             // Adding half the change keeps the horizontal center of the box fixed.
             _Bbox[(int)EdgeName.left] += (oldwidth - wdth) / 2;
-            _Bbox[(int)EdgeName.bottom] -= (oldheight - hght) / 2;
+            _Bbox[(int)EdgeName.bottom] += (oldheight - hght) / 2;
             _Bbox[(int)EdgeName.right] = _Bbox[(int)EdgeName.left] + wdth;
-            // Top is set to bottom minus the height, so after this call top is below bottom.
-            _Bbox[(int)EdgeName.top] = _Bbox[(int)EdgeName.bottom] - hght;
+            // Top is set to bottom plus the height, so top stays above bottom.
+            _Bbox[(int)EdgeName.top] = _Bbox[(int)EdgeName.bottom] + hght;
 
 
 
             //Model To View Transform
-            _transMatrix.Translate(_Bbox[(int)EdgeName.left], _Bbox[(int)EdgeName.bottom]);
+            _transMatrix.Translate(_Bbox[(int)EdgeName.left], _Bbox[(int)EdgeName.top]);
 
             // Only pixel paper units are handled; anything else throws after the bounds have
             // already changed.
@@ -465,7 +469,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                 throw new System.ArgumentException("not implemented sorry");
 
             //? assuming square pixels
-            double ratioXtoY = (this.Right - this.Left) / this.Width;
+            double ratioXtoY = width / this.Width;
             _transMatrix.Scale(ratioXtoY, -1 * ratioXtoY);
 
         }
