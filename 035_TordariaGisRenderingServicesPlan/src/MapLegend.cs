@@ -63,15 +63,17 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                 if (!(o is Tordaria.Gis.Geometry.GeometryBase))
                     throw new System.ArgumentException("IEnumerable must return collection of GeometryBase in this case\r\n                                       otherwise use CreateLegendNode with IConverter parameter");
 
-            // The geometry renderers passed in are not attached to this node.
+            // The geometry renderers passed in are attached to this node.
             node = new ObjectLegendNode(null, data, metadata, metadata.Name);
+            ((ObjectLegendNode)node).Renderers = new RendererList(geomRenderers);
             return node;
         }
         public LegendNode CreateLegendNode(IEnumerable data, FeatureMetadata metadata, IGeometryConverter converter, params RendererBase[] geomRenderers)
         {
             if (metadata == null) throw new System.ArgumentException("null spatial metadata supplied, cand append to legend");
-            // The renderers passed in are not attached here either.
-            LegendNode node = new ObjectLegendNode(null, data, metadata, converter, metadata.Name);
+            // The renderers passed in are attached here as well.
+            ObjectLegendNode node = new ObjectLegendNode(null, data, metadata, converter, metadata.Name);
+            node.Renderers = new RendererList(geomRenderers);
             return node;
         }
         protected void prepareTransforms(FeatureMetadata m)
