@@ -17,13 +17,13 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         public static readonly MapPaperUnit inch = new MapPaperUnit(0.025400000000000002, "inch", "unknown");
         public static readonly MapPaperUnit ft = new MapPaperUnit(0.3048, "foot", "EPSG");
         /// <summary>
-        /// Dot and point carry a zero factor, so scaling by them always yields zero.
+        /// Dot carries a zero factor, so scaling by it always yields zero.
         /// </summary>
         public static readonly MapPaperUnit dt = new MapPaperUnit(0, "dot", "unknown");
         /// <summary>
         /// The pixel factor is 0.0254 / 96, one inch split into 96 pixels.
         /// </summary>
         public static readonly MapPaperUnit px = new MapPaperUnit(0.00026455026455026457, "pixel", "special unit, real size is depended on display device dpi definition");
-        public static readonly MapPaperUnit pt = new MapPaperUnit(0, "point", "typographic point");
+        public static readonly MapPaperUnit pt = new MapPaperUnit(0.0254 / 72, "point", "typographic point");
     } //class MapPaperUnits
 } //ns
