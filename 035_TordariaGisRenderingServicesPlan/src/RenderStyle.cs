@@ -74,6 +74,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                 if (value == null)
                     throw new ArgumentException("Components null");
                 _styleComponents = value;
+                _visualAttrCache = null;
             }
         }
         public virtual bool HasVisualAttributes
@@ -88,7 +89,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         {
             get
             {
-                // Built once, on first read. Each SmartStyleComponent adds its
+                // Built on first read, and again after Components is replaced. Each SmartStyleComponent adds its
                 // SourceAttributeName; components of other types add nothing.
                 if (_visualAttrCache == null)
                 {
