@@ -26,11 +26,11 @@ namespace testGridMap
 				{
 					points[j + 180, i + 90] = new EarthPoint();
 					NormalVector normVector = new NormalVector();
-					// i and j are whole degrees passed straight to Math.Sin and Math.Cos, which
-					// read them as radians.
-					normVector.X = Math.Sin(j);
-					normVector.Y = Math.Cos(j);
-					normVector.Z = Math.Sin(i);
+					// i and j are whole degrees, converted to radians before being passed to
+					// Math.Sin and Math.Cos.
+					normVector.X = Math.Sin(Degrees2Radians(j));
+					normVector.Y = Math.Cos(Degrees2Radians(j));
+					normVector.Z = Math.Sin(Degrees2Radians(i));
 					points[j + 180, i + 90].NormalVector = normVector;
 				}
 				
