@@ -75,7 +75,7 @@ namespace testGridMap
 			else if ((myDate.Month == 9 && myDate.Day >= 23) || (myDate.Month > 9 && myDate.Month < 12) || (myDate.Month == 12 && myDate.Day <= 21))
 			{
 				daysSum = (new DateTime(myDate.Year, 12, 21)).Subtract(new DateTime(myDate.Year, 9, 23)).Days;
-				declinationAngle = 23.5 / ((double)daysSum) * myDate.Subtract(new DateTime(myDate.Year, 9, 23)).Days;
+				declinationAngle = -23.5 / ((double)daysSum) * myDate.Subtract(new DateTime(myDate.Year, 9, 23)).Days;
 			}
 			else
 			{
@@ -85,24 +85,24 @@ namespace testGridMap
 				daysSum += (new DateTime(myDate.Year, 3, 21)).Subtract(new DateTime(myDate.Year, 1, 1)).Days;
 				if (myDate.Month == 12)
 				{
-					declinationAngle = 23.5 / ((double)daysSum) * (myDate.Day - 22);
+					declinationAngle = -23.5 + 23.5 / ((double)daysSum) * (myDate.Day - 22);
 				}
 				else
 				{
-					declinationAngle = 23.5 / ((double)daysSum) * (9 + myDate.Subtract(new DateTime(myDate.Year, 1, 1)).Days);
+					declinationAngle = -23.5 + 23.5 / ((double)daysSum) * (9 + myDate.Subtract(new DateTime(myDate.Year, 1, 1)).Days);
 				}
 			}
 		
 			double hourAngle = 0;
-			// Sin and Cos below take radians, so -180 is used as radians.
-			hourAngle -= 180.0;
+			// Sin and Cos below take radians, so -180 degrees is converted to radians.
+			hourAngle = Degrees2Radians(hourAngle - 180.0);
 
 
 			NormalVector vector = new NormalVector();
 			vector.X = Math.Sin(hourAngle);
 			vector.Y = Math.Cos(hourAngle);
-			// declinationAngle is in degrees but is passed to Math.Sin, which expects radians.
-			vector.Z = Math.Sin(declinationAngle);
+			// declinationAngle is in degrees and is converted to radians for Math.Sin.
+			vector.Z = Math.Sin(Degrees2Radians(declinationAngle));
 
 			return vector;
 		}
