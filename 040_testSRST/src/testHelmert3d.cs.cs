@@ -21,7 +21,7 @@ namespace testSRST
             rot.I = rot.I * 0;
             rot.J = rot.J * 0;
             rot.K = rot.K * 0;
-            // Converts degrees to radians in place, so the caller sees P in radians afterwards.
+            // Converts degrees to radians in place before the result is written back into P.
             P.X = P.X / (180 / Math.PI);
             P.Y = P.Y / (180 / Math.PI);
             H = Math.Sqrt(1 - e2 * Math.Pow(Math.Sin(P.X), 2));
@@ -48,9 +48,9 @@ namespace testSRST
                 v = A / H;
             }
             res.X = res.X * (180 / Math.PI);
-            // Assigning P only rebinds the local parameter, so the result never reaches the
-            // caller.
-            P = res;
+            // Copies the result into the caller's point.
+            P.X = res.X;
+            P.Y = res.Y;
         }
     }
 }
