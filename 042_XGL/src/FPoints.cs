@@ -78,19 +78,19 @@ namespace XGL
 		{
 			get
 			{
-				// Position is Index times BASE_DIM, not times the record size in bytes.
-				oIMStream.Position = Index * BASE_DIM;
+				// Position is Index times the record size in bytes (BASE_DIM doubles of 8 bytes).
+				oIMStream.Position = (long)Index * BASE_DIM * 8;
 				PPoint.X = mBReader.ReadDouble();
 				PPoint.Y = mBReader.ReadDouble();
-				PPoint.Z = mBReader.ReadDouble();
+				PPoint.Z = BASE_DIM > 2 ? mBReader.ReadDouble() : 0.0;
 				return PPoint;
 			}
 			set
 			{
-				oIMStream.Position =(Index*BASE_DIM);
+				oIMStream.Position =((long)Index*BASE_DIM*8);
 				mBWriter.Write(value.X);
 				mBWriter.Write(value.Y);
-				mBWriter.Write(value.Z);
+				if(BASE_DIM > 2) mBWriter.Write(value.Z);
 			}
 		}
 		/// <summary>
