@@ -90,9 +90,8 @@ namespace XGL
 			int m,i=0,j=0,k=0,l=0;
 			bool tst1,tst2;
 
-			// m starts at 3 and steps by the dimension, so it is a point index only when every
-			// step lands below Length.
-			for(m=3;m<=((PPoints.Length-1)*lDimension);m+=lDimension)
+			// m walks every point index after the first.
+			for(m=1;m<PPoints.Length;m++)
 			{
 						
 				tst1 = (PPoints[i].X<PPoints[m].X);
