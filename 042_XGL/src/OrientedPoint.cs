@@ -47,10 +47,10 @@ namespace XGL
 			normal_X = mBReader.ReadDouble();
 			normal_Y = mBReader.ReadDouble();
 			normal_Z = mBReader.ReadDouble();
-			// Vertical normal gives 90 degrees; a zero normal gives 0.
+			// Vertical normal gives 90 or 270 degrees; a zero normal gives 0.
 			if(normal_X == 0)
 			{
-				BPoint.Rotation = 90;
+				BPoint.Rotation = (normal_Y < 0) ? 270 : 90;
 				if(normal_Y == 0)
 				BPoint.Rotation = 0; 
 			}
@@ -76,7 +76,7 @@ namespace XGL
 			normal_Z = vdata.ReadDouble();
 			if(normal_X == 0)
 			{
-				BPoint.Rotation = 90;
+				BPoint.Rotation = (normal_Y < 0) ? 270 : 90;
 				if(normal_Y == 0)
 				    BPoint.Rotation = 0; 
 			}
@@ -94,14 +94,14 @@ namespace XGL
 		/// </summary>
 		public override byte[] ExportToWKB()
 		{
-			if(oIMStream.Length != INGR_POINT_BLOB_SIZE)	
-						oIMStream.SetLength(INGR_POINT_BLOB_SIZE);
+			if(oIMStream.Length != OGIS_POINT_BLOB_SIZE)	
+						oIMStream.SetLength(OGIS_POINT_BLOB_SIZE);
 			base.oIMStream.Position = 0;
 			mBWriter.Write((byte)(1));
 			mBWriter.Write((Int32)(1));
 			mBWriter.Write(BPoint.X);
 			mBWriter.Write(BPoint.Y);
-			return 	oIMStream.GetBuffer();
+			return 	oIMStream.ToArray();
 		}
 		public double X
 		{
