@@ -45,11 +45,9 @@ namespace XGL
 				switch((short)mBReader.ReadByte())
 				{
 					case INGR_ARC_GEOMETRY_SHORT:
-                        lTotalNumGeoms = 1;
 						oLinears[i] = new Arc();
 						break;
 					case INGR_LINE_GEOMETRY_SHORT:
-						lTotalNumGeoms = 1;
 						oLinears[i] = new LineString();
 						break;
 					case INGR_POLYLINE_GEOMETRY_SHORT:
