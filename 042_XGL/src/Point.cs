@@ -87,14 +87,15 @@ namespace XGL
 		/// </summary>
 		public override byte[] ExportToWKB()
 		{
-			if(oIMStream.Length != INGR_POINT_BLOB_SIZE)	
-					oIMStream.SetLength(INGR_POINT_BLOB_SIZE);
+			if(oIMStream.Length != OGIS_POINT_BLOB_SIZE)	
+					oIMStream.SetLength(OGIS_POINT_BLOB_SIZE);
 				base.oIMStream.Position = 0;
 				mBWriter.Write((byte)(1));
 				mBWriter.Write((Int32)(1));
 				mBWriter.Write(BPoint.X);
 				mBWriter.Write(BPoint.Y);
-				return 	oIMStream.GetBuffer();
+				mBWriter.Flush();
+				return 	oIMStream.ToArray();
 		}
 		/// <summary>
 		/// A point's box collapses to one corner repeated five times.
