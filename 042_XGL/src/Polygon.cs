@@ -169,16 +169,19 @@ namespace XGL
 			oOMStream.Position = 0;
 			mBWriter.Write((byte)(1));
 			mBWriter.Write((Int32)(3));
+			mBWriter.Write((Int32)(lTotalNumGeoms));
 			int i;
 			for(i=0;i<lTotalNumGeoms;i++)
 			{
+				// A ring's own export starts with an order byte and a type word (5 bytes); in a WKB
+				// polygon a ring is only its point count and points.
 				byte[] Buffer = oRing[i].ExportToWKB();
-				lBlobSize = Buffer.GetLength(0);
+				lBlobSize = Buffer.GetLength(0) - 5;
 				oOMStream.SetLength(oOMStream.Length + lBlobSize);
-				mBWriter.Write(Buffer);
+				mBWriter.Write(Buffer, 5, lBlobSize);
 			}
 			
-			return oOMStream.GetBuffer();
+			return oOMStream.ToArray();
 		} 
 		public Geometry ExteriorRing
 		{
