@@ -212,6 +212,7 @@ namespace XGL
 				dMinY = oStPoint.Y; dMaxY = oEndPoint.Y;
 			}
 
+			this.centerPoint = getCircleCenter(oStPoint, oEndPoint, dRadius, oNormalVector);
 			dRatio1 = (oStPoint.X - this.centerPoint.X) / dRadius;
 			dRatio2 = (oStPoint.Y - this.centerPoint.Y) / dRadius;
 			dRatio3 = (oEndPoint.X - this.centerPoint.X) / dRadius;
