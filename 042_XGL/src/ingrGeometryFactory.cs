@@ -62,13 +62,14 @@ namespace XGL
 				fixed (byte* sSeq2D = &vData[40])
 				{
 					dOffset = (double*)sSeq2D;
-					// With a zero cosine the angle is 90 degrees; if the sine is also zero there
-					// is no orientation and rotation stays 0.
+					// With a zero cosine the angle is 90 degrees, or 270 with a negative sine; if
+					// the sine is also zero there is no orientation and rotation stays 0.
 					if (*dOffset == 0)
 					{
 						gPoint.rotation = 90;
 						    dOffset = dOffset + 1;
 						if (*dOffset == 0) gPoint.rotation = 0;
+						else if (*dOffset < 0) gPoint.rotation = 270;
 					}
 					else
 					{
