@@ -124,7 +124,7 @@ namespace Tordaria.Gis.DataServices
             if (parameterName != value.ParameterName)
                 throw new ArgumentException("parameterName != value.ParameterName");
 
-            xparams.Add(parameterName, value);
+            xparams[parameterName] = value;
         }
 
         public override void RemoveAt(string parameterName)

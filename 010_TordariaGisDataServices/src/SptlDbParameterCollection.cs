@@ -127,7 +127,7 @@ namespace Tordaria.Gis.DataServices
             {
                 throw new ArgumentException("parameterName != value.ParameterName");
             }
-            xparams.Add(parameterName, value);
+            xparams[parameterName] = value;
         }
 
         public override void RemoveAt(string parameterName)
