@@ -174,7 +174,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       /// the Connection setter clears the transaction whenever the connection changes.
       /// </summary>
       public GdoSqlCommand(string cmdText, GdoSqlConnection connection, SqlTransaction txn) : this(cmdText, connection) {
-         _trans = txn;
+         Transaction = txn;
       }
 
       /// <summary>
@@ -274,6 +274,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
             // Only a SqlTransaction or null can be assigned; any other DbTransaction fails the
             // cast.
             _trans = (SqlTransaction)value; 
+            _sqlCmd.Transaction = _trans;
          }
       }
 
