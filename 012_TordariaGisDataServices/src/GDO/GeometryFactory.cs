@@ -517,6 +517,7 @@ namespace Tordaria.Gis.DataServices.GDO
                     {
                         point.Rotation = 90;
                         if (*pNormJ == 0) point.Rotation = 0;
+                        else if (*pNormJ < 0) point.Rotation = 270;
                     }
                     else
                     {
