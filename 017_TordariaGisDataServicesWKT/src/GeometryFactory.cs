@@ -540,22 +540,25 @@ namespace Tordaria.Gis.DataServices.WKT
             GeometryBase geom = null;
 
             // One element is built for each geometry name the parser captured inside the
-            // collection.
-            for (int i = 0; i < rg.parser.regexMatch.Groups["geometryname"].Captures.Count; i++)
+            // collection. Capture 0 is the outer GEOMETRYCOLLECTION keyword, so members start at 1.
+            var members = rg.GetEnumerator();
+            for (int i = 1; i < rg.parser.regexMatch.Groups["geometryname"].Captures.Count; i++)
             {
                 geom = null;
+                members.MoveNext();
+                RegexGeometry member = (RegexGeometry)members.Current;
 
                 // Trimmed so surrounding whitespace is not passed to the keyword lookup.
                 geomName = rg.parser.regexMatch.Groups["geometryname"].Captures[i].ToString().Trim();
 
                 if (getGeometryName(ref geomName) == WKTGeometryType.Point)
-                    geom = ToPoint(rg, 0, WKTGeometryType.GeometryCollection);
+                    geom = ToPoint(member, member.startIndex, WKTGeometryType.GeometryCollection);
 
                 if (getGeometryName(ref geomName) == WKTGeometryType.LineString)
-                    geom = ToLineString(rg, WKTGeometryType.GeometryCollection);
+                    geom = ToLineString(member, WKTGeometryType.GeometryCollection);
 
                 if (getGeometryName(ref geomName) == WKTGeometryType.Polygon)
-                    geom = ToPolygon(rg, WKTGeometryType.GeometryCollection);
+                    geom = ToPolygon(member, WKTGeometryType.GeometryCollection);
 
                 // Only points, lines and polygons are accepted as members of a collection. Any
                 // other member throws.
