@@ -65,12 +65,16 @@ namespace Tordaria.Gis.Imaging.Cit
         }
 
         /// <summary>
-        /// Freezable cloning creates the new instance through a parameterless constructor of the
-        /// runtime type.
+        /// Freezable cloning creates the new instance through the stream constructor of the
+        /// runtime type, over the same stream and options.
         /// </summary>
         protected override Freezable CreateInstanceCore()
         {
-            return (Freezable)Activator.CreateInstance(GetType());
+            return (Freezable)Activator.CreateInstance(GetType(),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public, null,
+                new object[] { _citReader.BaseStream,
+                    _decodeAs8bpp ? BitmapCreateOptions.None : BitmapCreateOptions.PreservePixelFormat,
+                    _cacheOption }, null);
         }
 
         protected sealed override void CloneCore(Freezable source)
