@@ -66,10 +66,7 @@ namespace Tordaria.Gis.Geometry.Image
         /// <returns>The new Freezable.</returns>
         protected override Freezable CreateInstanceCore()
         {
-            // The runtime type must have a public parameterless constructor, or Activator throws
-            // MissingMethodException. This class declares none, so only derived types that add one
-            // can be cloned.
-            return (Freezable)Activator.CreateInstance(GetType());
+            return (Freezable)Activator.CreateInstance(GetType(), new object[] { _image, _metadata });
         }
 
         /// <summary>
