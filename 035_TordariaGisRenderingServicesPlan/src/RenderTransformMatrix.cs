@@ -105,11 +105,11 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
       }
 
       /// <summary>
-      /// Uses the Y scale cell despite the name and truncates toward zero, so 2.9 becomes 2 and
+      /// Uses the X scale cell and truncates toward zero, so 2.9 becomes 2 and
       /// -2.9 becomes -2.
       /// </summary>
       public virtual int TransformScalarByX(double scalarValue) {
-         scalarValue *= _matrixArray[4];
+         scalarValue *= _matrixArray[0];
          return (int)scalarValue;
       }
 
