@@ -43,10 +43,7 @@ namespace Tordaria.Gis.Geometry.Support
 		{
 			if (geoms == null || geoms.Length==0)
 			{
-				// A null or empty array stores null corners, so the properties that read the
-				// corners throw afterwards.
-				_bound[0]=null;
-				_bound[1]=null;
+				// A null or empty array leaves both corners at [0,0].
 			}
 			else
 			{
