@@ -260,6 +260,7 @@ namespace XGL
 			// Distance from chord midpoint to centre: sqrt(r² - (d/2)²); a chord longer than 2r
 			// gives NaN, a zero chord divides by zero below.
 			dDistCenter = System.Math.Sqrt(System.Math.Pow(dRadius, 2) - System.Math.Pow(dDist / 2, 2));
+			if (NormalVector != null && NormalVector.K < 0) dDistCenter = -dDistCenter;
 			dDistCosTheta = dDistX / dDist;
 			dDistSinTheta = dDistY / dDist;
 
