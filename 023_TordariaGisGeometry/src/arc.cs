@@ -78,6 +78,7 @@ namespace Tordaria.Gis.Geometry {
 					throw new ArgumentException("coordList for arc must have exactly 2 points") ;
 				
 				_coordinateList = value ;
+				_centerPoint = null ;
 			}
 		}
 		
@@ -86,7 +87,7 @@ namespace Tordaria.Gis.Geometry {
 		/// </summary>
 		public double radius {
 			get { return _radius ;}
-			set { _radius = value ;}
+			set { _radius = value ; _centerPoint = null ;}
 		}
 		
 		/// <summary>
@@ -94,7 +95,7 @@ namespace Tordaria.Gis.Geometry {
 		/// </summary>
 		public NormalVector normalVector {
 			get { return _normalVector ;}
-			set { _normalVector = value ;}
+			set { _normalVector = value ; _centerPoint = null ;}
 		}
 
 		/// <summary>
