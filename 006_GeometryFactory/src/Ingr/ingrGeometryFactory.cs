@@ -342,6 +342,8 @@ namespace GeometryFactory.Ingr
 
 							if(*(doublePtr + 1) == 0) // 90 if starting angle or 0 if no angle
 								oGeom.rotation = 0;
+							else if(*(doublePtr + 1) < 0)
+								oGeom.rotation = 270;
 						}
 						else
 						{
