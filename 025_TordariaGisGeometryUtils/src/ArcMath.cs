@@ -49,10 +49,12 @@ namespace Tordaria.Gis.Geometry.Utils
             // h is the distance from the chord midpoint to the centre. A radius under half the
             // chord gives NaN.
             double h = Math.Sqrt(Math.Pow(radius, 2) - Math.Pow(d / 2, 2));
+            if (NormalVector.K < 0) h = -h;
             p0p1_x = dx / d;
             p0p1_y = dy / d;
 
-            // From the chord midpoint, step h along the left-hand normal (-dy, dx)/d. Example:
+            // From the chord midpoint, step h along the left-hand normal (-dy, dx)/d, or the
+            // right-hand one for a negative K. Example:
             // (0,0) to (2,0) with radius sqrt 2 gives d = 2, h = 1 and centre (1,1).
             oEndCoord.X = StartPoint.X + 0.5 * d * p0p1_x - h * p0p1_y;
             oEndCoord.Y = StartPoint.Y + 0.5 * d * p0p1_y + h * p0p1_x;
@@ -164,9 +166,10 @@ namespace Tordaria.Gis.Geometry.Utils
             PointY = (oEnd.Y - CenterPoint.Y) / Radius;
             iEndIndex = GetAngleIndex(PointX, PointY);
 
-            // When the end index is lower, the arc passes through 0 degrees. The count covers
-            // indexes from the start up to 71 and then from 0 up to the end index.
-            if(iEndIndex < iStartIndex)
+            // When the end index is lower (or the same sector, with the end clockwise of the start),
+            // the arc passes through 0 degrees. The count covers indexes from the start up to 71 and
+            // then from 0 up to the end index.
+            if(iEndIndex < iStartIndex - 1 || (iEndIndex == iStartIndex - 1 && (oStart.X - CenterPoint.X) * (oEnd.Y - CenterPoint.Y) - (oStart.Y - CenterPoint.Y) * (oEnd.X - CenterPoint.X) <= 0))
             {
                 n = (71 - iStartIndex) + 3;
                 n += iEndIndex;
