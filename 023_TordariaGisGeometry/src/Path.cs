@@ -7,9 +7,9 @@ namespace Tordaria.Gis.Geometry
 	/// </summary>
 	public class Path : GeometryCollection
 	{
-		static Path()
+		public Path()
 		{
-			typeLimits = new Type[] {typeof(Arc),typeof(LineString)};
+			allowedTypes = new Type[] {typeof(Arc),typeof(LineString)};
 		}
 
     public override void Add(GeometryBase oGeom)

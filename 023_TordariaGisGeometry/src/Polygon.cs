@@ -15,9 +15,9 @@ namespace Tordaria.Gis.Geometry
 	public class Polygon : GeometryCollection
 	{
 
-		static Polygon()
+		public Polygon()
 		{
-			typeLimits = new Type[] {typeof(LineRing),typeof(PathRing)};
+			allowedTypes = new Type[] {typeof(LineRing),typeof(PathRing)};
 		}
 
 		/// <summary>

@@ -7,10 +7,9 @@ namespace Tordaria.Gis.Geometry {
 	/// item.
 	/// </summary>
 	public class MultiPoint : GeometryCollection {
-		static MultiPoint() {
-			// Runs once, before the type is first used, and limits the collection's members to
-			// Point.
-			typeLimits = new Type[] {typeof(Point)} ;
+		public MultiPoint() {
+			// Limits the collection's members to Point.
+			allowedTypes = new Type[] {typeof(Point)} ;
 		}
 	}
 }
