@@ -74,12 +74,13 @@ namespace Tordaria.Gis.Drawing
                 throw new InvalidOperationException("invalid command");
             // The child is detached from its current parent before it is added here, so it is
             // never listed under two groups.
+            string key = newChild.title ?? Guid.NewGuid().ToString();
             LegendNode existing;
-            if (_childNodes.TryGetValue(newChild.title, out existing) && existing != newChild)
+            if (_childNodes.TryGetValue(key, out existing) && existing != newChild)
                 throw new ArgumentException("duplicate title");
             if (newChild.parent != null)
                 newChild.parent.removeNode(newChild);
-            _childNodes.Add(newChild.title, newChild);
+            _childNodes.Add(key, newChild);
             newChild.parent = this;
             return newChild;
         }

@@ -91,7 +91,7 @@ namespace Tordaria.Gis.Drawing.Common
 
         /// <summary>
         /// Adds newChild under this group, detaching it from any previous parent first; children
-        /// are keyed by title, so a second child with the same title makes Dictionary.Add throw.
+        /// are keyed by title, so a second child with the same title is refused.
         /// </summary>
         public LegendNode insertNode(LegendNode newChild)
         {
@@ -100,14 +100,18 @@ namespace Tordaria.Gis.Drawing.Common
                 throw new InvalidOperationException("invalid command");
             }
 
+            string key = newChild.title ?? Guid.NewGuid().ToString();
+            LegendNode existing;
+            if (_childNodes.TryGetValue(key, out existing) && existing != newChild)
+                throw new ArgumentException("duplicate title");
             //try to "move" it if the newChild has been attached to another parent 
             if (newChild.parent != null)
             {
-                // Detaching comes before Add so a node is never listed under two parents; if Add
-                // then throws on a duplicate title, the node is left detached from its old parent.
+                // Detaching comes before Add so a node is never listed under two parents; a
+                // duplicate title is refused above, before the node leaves its old parent.
                 newChild.parent.removeNode(newChild);
             }
-            _childNodes.Add(newChild.title ?? Guid.NewGuid().ToString(), newChild);
+            _childNodes.Add(key, newChild);
             newChild.parent = this;
 
             return newChild;
