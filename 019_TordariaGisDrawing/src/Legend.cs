@@ -47,6 +47,7 @@ namespace Tordaria.Gis.Drawing
         public LegendNode createLegendNode(DbDataReader dr, IRenderer[] customRenderers)
         {
             LegendNode value = new LegendNode(this, dr);
+            value.renderers = new System.Collections.Generic.List<IRenderer>(customRenderers);
             return value;
         }
 

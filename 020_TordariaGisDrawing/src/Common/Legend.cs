@@ -43,8 +43,8 @@ namespace Tordaria.Gis.Drawing.Common
 
         public LegendNode createLegendNode(DbDataReader dr, IRenderer[] customRenderers)
         {
-            // customRenderers is ignored; the node gets no renderers.
             LegendNode node = new LegendNode(this, dr);
+            node.renderers = new System.Collections.Generic.List<IRenderer>(customRenderers);
             return node;
         }
     }
