@@ -271,13 +271,16 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             float endAngle = (float)ArcMath.GetAngleByVector(geom.coordList.endPoint.X - geom.centerPoint.X,
                 geom.coordList.endPoint.Y - geom.centerPoint.Y);
 
-            // Orders the angles so the sweep passed to AddArc is never negative. This always draws
-            // the arc from the smaller angle to the larger one.
-            if (endAngle - startAngle < 0)
+            // AddArc sweeps counter-clockwise (map coordinates) by a positive angle and clockwise by a
+            // negative one; e.g. start 270, end 30 becomes end 390, sweep 120.
+            if (geom.normalVector.K < 0)
             {
-                double temp = endAngle;
-                endAngle = startAngle;
-                startAngle = (float)temp;
+                if (endAngle - startAngle > 0)
+                    endAngle -= 360f;
+            }
+            else if (endAngle - startAngle < 0)
+            {
+                endAngle += 360f;
             }
             gp.AddArc((float)(center.X - radius), (float)(center.Y - radius), (float)(radius + radius), (float)(radius + radius), startAngle, endAngle - startAngle);
             gp.Flatten();
