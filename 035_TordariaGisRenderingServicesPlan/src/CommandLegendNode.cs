@@ -72,10 +72,10 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
                         foreach (string key in new List<string>(_visualAttributes.Keys))
                             _visualAttributes[key] = dbr.GetValue(dbr.GetOrdinal(key));
                     }
-                    // The value is cast directly, so a DBNull value in the spatial column throws
-                    // here.
-                    GeometryBase geom = (GeometryBase)dbr.GetValue(dbr.GetOrdinal(renderer.SpatialFieldName));
-                    renderer.RenderGeometry(geom);
+                    // A DBNull value in the spatial column is not a geometry and is skipped.
+                    GeometryBase geom = dbr.GetValue(dbr.GetOrdinal(renderer.SpatialFieldName)) as GeometryBase;
+                    if (geom != null)
+                        renderer.RenderGeometry(geom);
                 }
             }
         }
