@@ -85,8 +85,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             // Semi-major axis is held in metres so N and the outputs are in metres before unit
             // scaling.
             this.a = geoCs.Datum.Ellipsoid.SemiMajorAxis * geoCs.Datum.Ellipsoid.AxisUnit.MetersPerUnit;
-            this.e2 = geoCs.Datum.Ellipsoid.Eccentricity;
-            this.e22 = geoCs.Datum.Ellipsoid.SecondEccentricity;
+            this.e2 = geoCs.Datum.Ellipsoid.e2;
+            this.e22 = geoCs.Datum.Ellipsoid.eII2;
 
             this.outP = new Coordinate(0d, 0d, 0d);
             this.tmpP = new Coordinate(0d, 0d, 0d);
@@ -109,8 +109,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 this.N = this.a / W;
 
                 //geocentric cartesian coordinates in geocentric cs unit
-                this.outP.X = (N + this.h) * System.Math.Cos(P.lon) * System.Math.Cos(P.lat);
-                this.outP.Y = (N + this.h) * System.Math.Cos(P.lon) * System.Math.Sin(P.lat); 
+                this.outP.X = (N + (P.Z == 0d ? this.h : P.Z)) * System.Math.Cos(P.lon) * System.Math.Cos(P.lat);
+                this.outP.Y = (N + (P.Z == 0d ? this.h : P.Z)) * System.Math.Cos(P.lon) * System.Math.Sin(P.lat);
 
                 // A zero Z means no height was given, so the default height h (0) is used instead.
                 if(P.Z==0d)
