@@ -55,10 +55,10 @@ namespace Tordaria.Gis.ReferenceSystemServices
 			new Metadata("degree", /*code supplied in GeoTiff geotools*/"EPSG", 9102, "deg", string.Empty, "=pi/180 radians"));
 
 		/// <summary> Decimal Minutes </summary>
-		public static readonly AngularUnit Minutes = new AngularUnit(2.908882086657216E-4, new Metadata("minutes", "EPSG", 9102, "min", "", "=2.9089402642989491058587154036923E-4 radians"));
+		public static readonly AngularUnit Minutes = new AngularUnit(2.908882086657216E-4, new Metadata("minutes", "EPSG", 9103, "min", "", "=2.9089402642989491058587154036923E-4 radians"));
 
 		/// <summary> Decimal Seconds </summary>
-		public static readonly AngularUnit Seconds = new AngularUnit(4.84813681109536E-6, new Metadata("seconds", "EPSG", 9102, "sec", "", " = 1 / 3600 / 180 * PI radians"));
+		public static readonly AngularUnit Seconds = new AngularUnit(4.84813681109536E-6, new Metadata("seconds", "EPSG", 9104, "sec", "", " = 1 / 3600 / 180 * PI radians"));
 
 		/// <summary> SI Standard unit for measuring angles. </summary>
 		public static readonly AngularUnit Radian = new AngularUnit(1, new Metadata("radian", "EPSG", 9101, "rad", "", "SI standard unit."));
