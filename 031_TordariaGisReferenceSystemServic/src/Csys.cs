@@ -414,9 +414,9 @@ namespace Tordaria.Gis.ReferenceSystemServices
         public static readonly AngularUnit Degrees =
             new AngularUnit(0.017453292519943295, new Metadata("degree", "EPSG", 9102, "deg", remarks: "=pi/180 radians"));
         public static readonly AngularUnit Minutes =
-            new AngularUnit(0.0002908882086657216, new Metadata("minutes", "EPSG", 9102, "min", remarks:"=2.9089402642989491058587154036923E-4 radians"));
+            new AngularUnit(0.0002908882086657216, new Metadata("minutes", "EPSG", 9103, "min", remarks:"=2.9089402642989491058587154036923E-4 radians"));
         public static readonly AngularUnit Seconds =
-            new AngularUnit(0.00000484813681109536, new Metadata("seconds", "EPSG", 9102, "sec", remarks:" = 1 / 3600 / 180 * PI radians"));
+            new AngularUnit(0.00000484813681109536, new Metadata("seconds", "EPSG", 9104, "sec", remarks:" = 1 / 3600 / 180 * PI radians"));
         public static readonly AngularUnit Radian = 
             new AngularUnit(1, new Metadata("radian", "EPSG", 9101, "rad", remarks:"SI standard unit."));
         public static readonly AngularUnit Grad = new AngularUnit(0.015707963267948967, new Metadata("grad", "EPSG", 9105, "gr", remarks:"=pi/200 radians."));
@@ -608,15 +608,15 @@ namespace Tordaria.Gis.ReferenceSystemServices
         }
         // distance units
         public static readonly DistanceUnit Milimeter =
-            new DistanceUnit(0.001, new Metadata("milimetre", "EPSG", 9001, "mm", remarks:"Known as International milimetre. SI standard unit."));
+            new DistanceUnit(0.001, new Metadata("milimetre", "unknown", -1, "mm", remarks:"Known as International milimetre. SI standard unit."));
         public static readonly DistanceUnit Centimeter =
-            new DistanceUnit(0.01, new Metadata("centimetre", "EPSG", 9001, "cm", remarks:"Known as International centimetre. SI standard unit."));
+            new DistanceUnit(0.01, new Metadata("centimetre", "unknown", -1, "cm", remarks:"Known as International centimetre. SI standard unit."));
         public static readonly DistanceUnit Decimeter =
-            new DistanceUnit(0.1, new Metadata("decimetre", "EPSG", 9001, "dm", remarks:"Known as International decimetre. SI standard unit."));
+            new DistanceUnit(0.1, new Metadata("decimetre", "unknown", -1, "dm", remarks:"Known as International decimetre. SI standard unit."));
         public static readonly DistanceUnit Meter =
             new DistanceUnit(1.0, new Metadata("metre", "EPSG", 9001, "m", "m", "Known as International metre. SI standard unit."));
         public static readonly DistanceUnit Kilometer =
-            new DistanceUnit(1000, new Metadata("kilometre", "EPSG", 9001, "km", remarks:"Known as International kilometre. SI standard unit."));
+            new DistanceUnit(1000, new Metadata("kilometre", "unknown", -1, "km", remarks:"Known as International kilometre. SI standard unit."));
         public static readonly DistanceUnit Inch = new DistanceUnit(0.025400000000000002, new Metadata("inch", "unknown", -1, "in"));
         public static readonly DistanceUnit Foot = new DistanceUnit(0.30480, new Metadata("foot", "EPSG", 9002, "ft"));
         public static readonly DistanceUnit USSurveyFoot = new DistanceUnit(0.304800609601219, 
