@@ -2,10 +2,10 @@ namespace Tordaria.Gis.ReferenceSystemServices
 {
     /// <summary>
     /// Each factor is the number of metres in one unit, so a length in the unit times the factor
-    /// gives metres: 12 ft * 0.3048 = 3.6576 m. Meter is the only entry with factor 1. The metric
-    /// entries all carry EPSG code 9001, so code alone does not identify them; the name does. Inch
-    /// uses code -1 with authority "unknown", and ProjectedDegree uses its own authority and code
-    /// 1, so neither can match an EPSG lookup.
+    /// gives metres: 12 ft * 0.3048 = 3.6576 m. Meter is the only entry with factor 1. Only Meter
+    /// carries EPSG code 9001; the other metric entries, like Inch, use code -1 with authority
+    /// "unknown", and ProjectedDegree uses its own authority and code 1, so none of them can
+    /// match an EPSG lookup.
     /// </summary>
     public static class DistanceUnits
     {
@@ -19,8 +19,8 @@ namespace Tordaria.Gis.ReferenceSystemServices
             new DistanceUnit(0.001, 
                 new Metadata(
                     name: "milimetre", 
-                    authority: "EPSG", 
-                    code: 9001,
+                    authority: "unknown", 
+                    code: -1,
                     alias: "mm",
                     description: "Known as International milimetre. SI standard unit.",
                     formula: string.Empty));
@@ -34,8 +34,8 @@ namespace Tordaria.Gis.ReferenceSystemServices
             new DistanceUnit(0.01, 
                 new Metadata(
                     name:"centimetre", 
-                    authority:"EPSG",
-                    code: 9001, 
+                    authority:"unknown",
+                    code: -1, 
                     alias: "cm", 
                     description: "Known as International centimetre. SI standard unit.", 
                     formula: string.Empty));
@@ -49,8 +49,8 @@ namespace Tordaria.Gis.ReferenceSystemServices
             new DistanceUnit(0.1, 
                 new Metadata(
                     name: "decimetre", 
-                    authority: "EPSG", 
-                    code: 9001,
+                    authority: "unknown", 
+                    code: -1,
                     alias: "dm",
                     description: "Known as International decimetre. SI standard unit.",
                     formula: string.Empty));
@@ -77,8 +77,8 @@ namespace Tordaria.Gis.ReferenceSystemServices
             new DistanceUnit(1000, 
                 new Metadata(
                     name: "kilometre",
-                    authority: "EPSG",
-                    code: 9001,
+                    authority: "unknown",
+                    code: -1,
                     alias: "km", 
                     description: "Known as International kilometre. SI standard unit.", 
                     formula: string.Empty));
