@@ -34,8 +34,7 @@ namespace testSRST
             cs2.X = (1 + m) * (cs.X + rot.K * cs.Y - rot.J * cs.Z) + pos.I;
             cs2.Y = (1 + m) * (-rot.K * cs.X + cs.Y + rot.I * cs.Z) + pos.J;
             cs2.Z = (1 + m) * (rot.J * cs.X - rot.I * cs.Y + cs.Z) + pos.K;
-            res.Y = Math.Atan(cs2.Y / cs2.X) * (180 / Math.PI);
-            // Atan of Y/X loses the quadrant, so longitudes near 180 degrees come out wrong.
+            res.Y = Math.Atan2(cs2.Y, cs2.X) * (180 / Math.PI);
             res.X = Math.Atan(cs2.Z * (1 + E22) / Math.Sqrt(cs2.X * cs2.X + cs2.Y * cs2.Y));
             H = Math.Sqrt(1 - E2 * Math.Pow(Math.Sin(res.X), 2));
             v = A / H;
