@@ -92,6 +92,11 @@ namespace Tordaria.Gis.Tests
 
             var points = new MultiPoint(); points.Add(new Point(1, 1, 1)); points.Add(new Point(2, 2, 2));
             Assert.IsType<MultiPoint>(back(points));
+
+            // an oriented point facing straight down (i = 0, j = -1) as stored
+            var down = new List<byte>(new Guid("0FD2FFC8-8CBC-11CF-ABDE-08003601B769").ToByteArray());
+            foreach (double v in new double[] { 1, 2, 3, 0, -1, 0 }) down.AddRange(BitConverter.GetBytes(v));
+            Assert.Equal(270, ((Point)gdo.createGeometry(down.ToArray())).Rotation, 9);
         }
 
         static byte[] BigEndian(params object[] parts)
@@ -139,6 +144,13 @@ namespace Tordaria.Gis.Tests
             var areas = (MultiArea)wkt.createGeometry("MULTIPOLYGON(((0 0,1 0,1 1,0 0)),((5 5,6 5,6 6,5 5),(5.2 5.1,5.8 5.1,5.8 5.7,5.2 5.1)))");
             Assert.Equal(2, ((Polygon)areas[1]).Count);
             Assert.Equal(new[] { 5.2, 5.1 }, Values(((LineRing)((Polygon)areas[1])[1]).coordList).Take(2));
+            const string members = "GEOMETRYCOLLECTION(POINT(1 2),LINESTRING(0 0,1 1),POLYGON((0 0,1 0,1 1,0 0)))";
+            var collection = (GeometryCollection)wkt.createGeometry(members);
+            Assert.Equal(new[] { typeof(Point), typeof(LineString), typeof(Polygon) }, collection.Select(g => g.GetType()).ToArray());
+            Assert.Equal(new double[] { 1, 2 }, Values(((Point)collection[0]).Origin));
+            Assert.Equal(members, (string)wkt.saveGeometry(collection));
+            const string lines = "MULTILINESTRING((0 0,1 1),(2 2,3 3))";
+            Assert.Equal(lines, (string)wkt.saveGeometry(wkt.createGeometry(lines)));
             Assert.False(wkt.canSave(new Label(0, 0, 0, "x")));
         }
 
@@ -185,6 +197,10 @@ namespace Tordaria.Gis.Tests
             Assert.True(cmd.Parameters.Contains("Tordaria.Gis.CoarseSpatialFilterSet"));
             Assert.Same(p, cmd.Parameters["Tordaria.Gis.CoarseSpatialFilterSet"]);
             Assert.Equal(new object[] { p }, cmd.Parameters.Cast<object>().ToArray());
+            DbParameter q = cmd.CreateParameter();
+            q.ParameterName = p.ParameterName;
+            cmd.Parameters[p.ParameterName] = q;
+            Assert.Same(q, cmd.Parameters[p.ParameterName]);
         }
         /// <summary>
         /// A GDO connection whose schema tables are built here instead of read from SQL Server.
