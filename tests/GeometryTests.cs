@@ -69,6 +69,29 @@ namespace Tordaria.Gis.Tests
         }
 
         [Fact]
+        public void ClockwiseArcHasItsCentreRightOfTheChord()
+        {
+            var arc = new Arc(0, 10, 0, 10, 0, 0, 0, 0, -1, 10);
+            Assert.Equal(new double[] { 0, 0 }, new[] { Math.Round(arc.centerPoint.X, 9), Math.Round(arc.centerPoint.Y, 9) });
+        }
+
+        [Theory]
+        [InlineData(12, 28, 5)]
+        [InlineData(12, 13, 2)]
+        [InlineData(90, 180, 20)]
+        public void StrokedArcStaysBetweenItsEnds(double from, double to, int count)
+        {
+            Func<double, double> x = a => 10 * Math.Cos(a * Math.PI / 180), y = a => 10 * Math.Sin(a * Math.PI / 180);
+            CoordinateList line = ArcMath.getStrokedArc(new Arc(x(from), y(from), 0, x(to), y(to), 0, 0, 0, 1, 10)).coordList;
+            Assert.Equal(count, line.Count);
+            for (int i = 0; i < line.Count; i++)
+            {
+                double angle = Math.Atan2(line[i].Y, line[i].X) * 180 / Math.PI;
+                Assert.InRange(angle, from - 1e-6, to + 1e-6);
+            }
+        }
+
+        [Fact]
         public void RefConstructorSharesTheCallersBuffer()
         {
             byte[] data = new byte[4 + 16];
