@@ -138,6 +138,17 @@ namespace Tordaria.Gis.Tests
             p = apply(bursaWolf.Inverse(), p.X, p.Y);
             Assert.Equal(lon, p.X, 6);
             Assert.Equal(lat, p.Y, 6);
+
+            // With a Bessel height of 300 m: same position, WGS84 height about 45.84 m more, and back.
+            Coordinate h = new Coordinate(lon, lat, 300);
+            bursaWolf.Transform(h);
+            Assert.Equal(14.418594123, h.X, 7);
+            Assert.Equal(50.087346728, h.Y, 7);
+            Assert.Equal(345.842, h.Z, 2);
+            bursaWolf.Inverse().Transform(h);
+            Assert.Equal(lon, h.X, 6);
+            Assert.Equal(lat, h.Y, 6);
+            Assert.Equal(300, h.Z, 1);
         }
 
         [Fact]
