@@ -55,10 +55,14 @@ namespace Tordaria.Gis.Tests
             {
                 var ms = new MemoryStream();
                 var w = new BinaryWriter(ms);
+                if (rings[i] == null) w.Write(0);   // a null shape
+                else
+                {
                 var xs = rings[i].Where((v, k) => k % 2 == 0); var ys = rings[i].Where((v, k) => k % 2 == 1);
                 w.Write(5); w.Write(xs.Min()); w.Write(ys.Min()); w.Write(xs.Max()); w.Write(ys.Max());
                 w.Write(1); w.Write(rings[i].Length / 2); w.Write(0);
                 foreach (double v in rings[i]) w.Write(v);
+                }
                 byte[] rec = ms.ToArray();
                 shx.Write(BE(offset / 2), 0, 4); shx.Write(BE(rec.Length / 2), 0, 4);
                 shp.Write(BE(i + 1), 0, 4); shp.Write(BE(rec.Length / 2), 0, 4); shp.Write(rec, 0, rec.Length);
@@ -230,6 +234,11 @@ namespace Tordaria.Gis.Tests
         public void DisplayTransform_FitsTheExtentWidth_NorthUp()
         {
             MemGridMap map = NewMap();
+            // Scale read before any set (as GridGridRenderer reads it) is the denominator, and
+            // the value it caches leaves the extent as it was.
+            Assert.Equal(200 / (200 * 0.0254 / map.Resolution), map.Scale, 6);
+            map.Height = 100;
+            Assert.Equal(200, map.ProjectionExtent.Width, 6);
             map.ProjectionExtent = new BoundingBox(1000, 2000, 1400, 2100);   // grows to 1950..2150 to fit 2:1
             Assert.Equal(new System.Drawing.Point(0, 0), map.RenderTransform.ProjectionToMap(1000, 2150));
             Assert.Equal(new System.Drawing.Point(200, 100), map.RenderTransform.ProjectionToMap(1400, 1950));
@@ -249,6 +258,19 @@ namespace Tordaria.Gis.Tests
             Bitmap bm = map.Draw();
             AssertColor(Color.Red, bm.GetPixel(35, 65));
             AssertColor(Color.Blue, bm.GetPixel(135, 65));
+            // the layer's reader is closed after drawing, so its files are free again
+            using (File.Open(Path.Combine(dir, "kat.shp"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
+
+        [Fact]
+        public void ShapefileLayer_NullShapeIsSkipped_WithoutTheMapRangeFilter()
+        {
+            string dir = NewFolder();
+            WritePolygons(dir, "nul", new[] { null, Square(20, 20, 30) }, 1, 2);
+            MemGridMap map = NewMap();
+            map.ApplyMapRangeAsSpatialFilter = false;
+            AddLayer(map, dir, "nul", new SurfaceGridRenderer(map, SurfaceStyle(Color.Red)));
+            AssertColor(Color.Red, map.Draw().GetPixel(35, 65));
         }
 
         [Fact]
@@ -285,6 +307,24 @@ namespace Tordaria.Gis.Tests
             Bitmap bm = map.Draw();
             AssertColor(Color.Blue, bm.GetPixel(50, 50));
             AssertColor(Color.Red, bm.GetPixel(25, 75));
+        }
+
+        [Fact]
+        public void Legend_ALayerInsertedAgainOrMovedIntoAGroupIsListedOnce()
+        {
+            string dir = NewFolder();
+            WritePolygons(dir, "vrstva", new[] { Square(20, 20, 60) }, 1);
+            MemGridMap map = NewMap();
+            AddLayer(map, dir, "vrstva", new SurfaceGridRenderer(map, SurfaceStyle(Color.Red)));
+            LegendNode layer = map.Legend.DisplayOrder[0];
+            map.Legend.InsertNode(layer);
+            Assert.Single(map.Legend.DisplayOrder);
+            var group = (LeafLegendNode)map.Legend.InsertNode(map.Legend.CreateLegendNode("skupina"));
+            group.InsertNode(layer);
+            Assert.Same(group, layer.ParentNode());
+            Assert.Equal(2, map.Legend.DisplayOrder.Count);
+            Assert.DoesNotContain(layer, map.Legend.ChildNodes);
+            AssertColor(Color.Red, map.Draw().GetPixel(50, 50));
         }
     }
 }
