@@ -76,6 +76,11 @@ namespace Tordaria.Gis.Tests
             byte[] written = oriented.ExportToINGRB();
             Assert.Equal(new Guid("0FD2FFC8-8CBC-11CF-ABDE-08003601B769").ToByteArray(), Slice(written, 0, 16));
             Assert.Equal(Slice(blob, 16, 48), Slice(written, 16, 48));
+
+            byte[] wkb = Bytes(w => { w.Write((byte)1); w.Write(1); w.Write(3.5); w.Write(-4.5); });
+            Assert.Equal(wkb, point.ExportToWKB());
+            Buffer.BlockCopy(new double[] { 0, -1 }, 0, blob, 40, 16);
+            Assert.Equal(270, ReadPoint(blob).rotation);
         }
 
         [Fact]
@@ -105,6 +110,8 @@ namespace Tordaria.Gis.Tests
             Assert.Equal(holed.ExteriorRing.ExportToWKB(), holedBack.ExteriorRing.ExportToWKB());
             Assert.Equal(holed.InteriorRing(0).ExportToWKB(), holedBack.InteriorRing(0).ExportToWKB());
             Assert.Equal(4, ((XGL.LinearRing)holedBack.InteriorRing(0)).NumPoints());
+            Assert.Equal(PolygonWkb(outer, hole), holed.ExportToWKB());
+            Assert.Equal(new double[] { 10, 10, 0, 10, 0, 0, 10, 0, 10, 10 }, ((XGL.LinearRing)holed.ExteriorRing).Envelope());
         }
 
         private static byte[] PolygonWkb(params double[][] rings)
