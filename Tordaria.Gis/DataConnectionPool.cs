@@ -18,8 +18,8 @@ namespace Tordaria.Gis
       public override void Add(string key, SpatialDbConnection conn)
       {
          base.Add(key, conn);
-         if (((DbConnection)conn).State != ConnectionState.Open && conn.XState == ConnectionState.Open)
-            ((DbConnection)conn).Open();
+         if (conn.State != ConnectionState.Open && conn.XState == ConnectionState.Open)
+            conn.Open();
       }
    }
 }

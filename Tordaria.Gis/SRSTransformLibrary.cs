@@ -29,9 +29,7 @@ namespace Tordaria.Gis
          }
          set
          {
-            // The cast to object forces a reference comparison, so any == overload on
-            // TransformList is bypassed.
-            if ((object)value == null)
+            if (value == null)
                throw new ArgumentException("Transforms can't be null");
 
             _transforms = value;
@@ -46,7 +44,7 @@ namespace Tordaria.Gis
       {
          foreach (var transform in anotherTransformList)
          {
-            ((List<SRSTransform>)this.Transformations).Add(transform);
+            Transformations.Add(transform);
          }
       }
    }

@@ -19,7 +19,7 @@ namespace XGL
 			oOMStream.Position = 0;
 			gGeomGUID = new Guid(INGR_POLYGON_GEOMETRY_GUID);
 			mBWriter.Write(gGeomGUID.ToByteArray());
-			mBWriter.Write((Int32)(PPoints.Length));
+			mBWriter.Write(PPoints.Length);
 			mBWriter.Write(PPoints.Buffer3D(DEFAULT_Z));
 			return oOMStream.GetBuffer();
 		}

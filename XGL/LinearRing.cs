@@ -79,8 +79,8 @@ namespace XGL
 
 			oOMStream.Position = 0;
 			mBWriter.Write((byte)(1));
-			mBWriter.Write((Int32)(2));
-			mBWriter.Write((Int32)(PPoints.Length));
+			mBWriter.Write(2);
+			mBWriter.Write(PPoints.Length);
 			mBWriter.Write(PPoints.Buffer2D());
 			return oOMStream.GetBuffer();
 		}
@@ -104,16 +104,16 @@ namespace XGL
 				if(tst1)k=m;
 				if(tst2)l=m;
 			}
-			dEnvelope[0] = (double)PPoints[i].X;
-			dEnvelope[1] = (double)PPoints[j].Y;
-			dEnvelope[2] = (double)PPoints[k].X;
-			dEnvelope[3] = (double)PPoints[j].Y;
-			dEnvelope[4] = (double)PPoints[k].X;
-			dEnvelope[5] = (double)PPoints[l].Y;
-			dEnvelope[6] = (double)PPoints[i].X;
-			dEnvelope[7] = (double)PPoints[l].Y;
-			dEnvelope[8] = (double)PPoints[i].X;
-			dEnvelope[9] = (double)PPoints[j].Y;
+			dEnvelope[0] = PPoints[i].X;
+			dEnvelope[1] = PPoints[j].Y;
+			dEnvelope[2] = PPoints[k].X;
+			dEnvelope[3] = PPoints[j].Y;
+			dEnvelope[4] = PPoints[k].X;
+			dEnvelope[5] = PPoints[l].Y;
+			dEnvelope[6] = PPoints[i].X;
+			dEnvelope[7] = PPoints[l].Y;
+			dEnvelope[8] = PPoints[i].X;
+			dEnvelope[9] = PPoints[j].Y;
 			return dEnvelope;
 		}
 		/// <summary>

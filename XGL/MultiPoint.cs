@@ -41,9 +41,8 @@ namespace XGL
         public override byte[] ExportToWKB()
         {
             // GetBuffer hands back the stream's own array, not a copy, and it can be longer than
-            // the bytes written. Trailing unused capacity comes along with it. The cast throws if
-            // oIMStream is not a MemoryStream.
-            return ((MemoryStream)oIMStream).GetBuffer();
+            // the bytes written. Trailing unused capacity comes along with it.
+            return oIMStream.GetBuffer();
         }
 
         /// <summary>
@@ -53,7 +52,7 @@ namespace XGL
         public override byte[] ExportToINGRB()
         {
             // Same stored buffer as the WKB export, including any unused capacity.
-            return ((MemoryStream)oIMStream).GetBuffer();
+            return oIMStream.GetBuffer();
         }
         #endregion
         #region Geometry Query

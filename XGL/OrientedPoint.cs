@@ -98,7 +98,7 @@ namespace XGL
 						oIMStream.SetLength(OGIS_POINT_BLOB_SIZE);
 			base.oIMStream.Position = 0;
 			mBWriter.Write((byte)(1));
-			mBWriter.Write((Int32)(1));
+			mBWriter.Write(1);
 			mBWriter.Write(BPoint.X);
 			mBWriter.Write(BPoint.Y);
 			return 	oIMStream.ToArray();
@@ -130,16 +130,16 @@ namespace XGL
 		public override double[] Envelope()
 		{
 
-			dEnvelope[0] = (double)BPoint.X;
-			dEnvelope[1] = (double)BPoint.Y;
-			dEnvelope[2] = (double)BPoint.X;
-			dEnvelope[3] = (double)BPoint.Y;
-			dEnvelope[4] = (double)BPoint.X;
-			dEnvelope[5] = (double)BPoint.Y;
-			dEnvelope[6] = (double)BPoint.X;
-			dEnvelope[7] = (double)BPoint.Y;
-			dEnvelope[8] = (double)BPoint.X;
-			dEnvelope[9] = (double)BPoint.Y;
+			dEnvelope[0] = BPoint.X;
+			dEnvelope[1] = BPoint.Y;
+			dEnvelope[2] = BPoint.X;
+			dEnvelope[3] = BPoint.Y;
+			dEnvelope[4] = BPoint.X;
+			dEnvelope[5] = BPoint.Y;
+			dEnvelope[6] = BPoint.X;
+			dEnvelope[7] = BPoint.Y;
+			dEnvelope[8] = BPoint.X;
+			dEnvelope[9] = BPoint.Y;
 			return dEnvelope;
 		}
 	}

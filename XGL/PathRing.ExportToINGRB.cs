@@ -15,7 +15,7 @@ namespace XGL
 			BinaryWriter mBWriter = new BinaryWriter(oOMStream);
 
 			oOMStream.Position = 0;
-			mBWriter.Write((Int32)(lTotalNumGeoms));
+			mBWriter.Write(lTotalNumGeoms);
 			int i;
 			for(i=0;i<lTotalNumGeoms;++i)
 			{

@@ -74,35 +74,35 @@ namespace XGL
 			// Starts from the first component's box; reads min X, min Y from slots 0,1 and max X,
 			// max Y from slots 2,5.
 			dEnvelope = oLinears[0].Envelope();
-			minx = (double)dEnvelope[0];
-			miny = (double)dEnvelope[1];
-			maxx = (double)dEnvelope[2];
-			maxy = (double)dEnvelope[5];
+			minx = dEnvelope[0];
+			miny = dEnvelope[1];
+			maxx = dEnvelope[2];
+			maxy = dEnvelope[5];
 			int i;
 			// Widens the box with each further component.
 			for (i=1;i<lTotalNumGeoms;++i)
 			{ 
 				dEnvelope = oLinears[i].Envelope();
-				bool isGtX = (minx>(double)dEnvelope[0]);
-				bool isGtY = (miny>(double)dEnvelope[1]);
+				bool isGtX = (minx> dEnvelope[0]);
+				bool isGtY = (miny> dEnvelope[1]);
 				if(isGtX)minx=dEnvelope[0];
 				if(isGtY)miny=dEnvelope[1];
 
-				isGtX = (maxx<(double)dEnvelope[2]);
-				isGtY = (maxy<(double)dEnvelope[5]);
+				isGtX = (maxx< dEnvelope[2]);
+				isGtY = (maxy< dEnvelope[5]);
 				if(isGtX)maxx=dEnvelope[2];
 				if(isGtY)maxy=dEnvelope[5];
 			}
-			dEnvelope[0] = (double)minx;
-			dEnvelope[1] = (double)miny;
-			dEnvelope[2] = (double)maxx;
-			dEnvelope[3] = (double)miny;
-			dEnvelope[4] = (double)maxx;
-			dEnvelope[5] = (double)maxy;
-			dEnvelope[6] = (double)minx;
-			dEnvelope[7] = (double)maxy;
-			dEnvelope[8] = (double)minx;
-			dEnvelope[9] = (double)miny;
+			dEnvelope[0] = minx;
+			dEnvelope[1] = miny;
+			dEnvelope[2] = maxx;
+			dEnvelope[3] = miny;
+			dEnvelope[4] = maxx;
+			dEnvelope[5] = maxy;
+			dEnvelope[6] = minx;
+			dEnvelope[7] = maxy;
+			dEnvelope[8] = minx;
+			dEnvelope[9] = miny;
 			return dEnvelope;
 		}
 		

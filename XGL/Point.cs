@@ -91,7 +91,7 @@ namespace XGL
 					oIMStream.SetLength(OGIS_POINT_BLOB_SIZE);
 				base.oIMStream.Position = 0;
 				mBWriter.Write((byte)(1));
-				mBWriter.Write((Int32)(1));
+				mBWriter.Write(1);
 				mBWriter.Write(BPoint.X);
 				mBWriter.Write(BPoint.Y);
 				mBWriter.Flush();

@@ -25,10 +25,10 @@ namespace XGL
 				return oOMStream.ToArray();
 			}
 			mBWriter.Write((byte)INGR_BOUNDARY_GEOMETRY_SHORT);
-			mBWriter.Write((Int32)(lTotalNumGeoms));
+			mBWriter.Write(lTotalNumGeoms);
 			mBWriter.Write(oRing[0].ExportToINGRB());
 			mBWriter.Write(new byte[20]);
-			mBWriter.Write((Int32)(lTotalNumGeoms - 1));
+			mBWriter.Write(lTotalNumGeoms - 1);
 			int i;
 			for(i=1;i<lTotalNumGeoms;++i)
 			{

@@ -168,8 +168,8 @@ namespace XGL
 			BinaryWriter mBWriter = new BinaryWriter(oOMStream);
 			oOMStream.Position = 0;
 			mBWriter.Write((byte)(1));
-			mBWriter.Write((Int32)(3));
-			mBWriter.Write((Int32)(lTotalNumGeoms));
+			mBWriter.Write(3);
+			mBWriter.Write(lTotalNumGeoms);
 			int i;
 			for(i=0;i<lTotalNumGeoms;i++)
 			{

@@ -65,17 +65,17 @@ namespace testGridMap
 			if ((myDate.Month == 3 && myDate.Day >= 21) || (myDate.Month > 3 && myDate.Month < 6) || (myDate.Month == 6 && myDate.Day <= 20))
 			{
 				daysSum = (new DateTime(myDate.Year, 6, 20)).Subtract(new DateTime(myDate.Year, 3, 21)).Days;
-				declinationAngle = 23.5 / (double)daysSum * myDate.Subtract(new DateTime(myDate.Year, 3, 21)).Days;
+				declinationAngle = 23.5 / daysSum * myDate.Subtract(new DateTime(myDate.Year, 3, 21)).Days;
 			}
 			else if ((myDate.Month == 6 && myDate.Day >= 21) || (myDate.Month > 6 && myDate.Month < 9) || (myDate.Month == 9 && myDate.Day <= 22))
 			{
 				daysSum = (new DateTime(myDate.Year, 9, 22)).Subtract(new DateTime(myDate.Year, 6, 21)).Days;
-				declinationAngle = 23.5 - 23.5 / ((double)daysSum) * myDate.Subtract(new DateTime(myDate.Year, 6, 21)).Days;
+				declinationAngle = 23.5 - 23.5 / daysSum * myDate.Subtract(new DateTime(myDate.Year, 6, 21)).Days;
 			}
 			else if ((myDate.Month == 9 && myDate.Day >= 23) || (myDate.Month > 9 && myDate.Month < 12) || (myDate.Month == 12 && myDate.Day <= 21))
 			{
 				daysSum = (new DateTime(myDate.Year, 12, 21)).Subtract(new DateTime(myDate.Year, 9, 23)).Days;
-				declinationAngle = -23.5 / ((double)daysSum) * myDate.Subtract(new DateTime(myDate.Year, 9, 23)).Days;
+				declinationAngle = -23.5 / daysSum * myDate.Subtract(new DateTime(myDate.Year, 9, 23)).Days;
 			}
 			else
 			{
@@ -85,11 +85,11 @@ namespace testGridMap
 				daysSum += (new DateTime(myDate.Year, 3, 21)).Subtract(new DateTime(myDate.Year, 1, 1)).Days;
 				if (myDate.Month == 12)
 				{
-					declinationAngle = -23.5 + 23.5 / ((double)daysSum) * (myDate.Day - 22);
+					declinationAngle = -23.5 + 23.5 / daysSum * (myDate.Day - 22);
 				}
 				else
 				{
-					declinationAngle = -23.5 + 23.5 / ((double)daysSum) * (9 + myDate.Subtract(new DateTime(myDate.Year, 1, 1)).Days);
+					declinationAngle = -23.5 + 23.5 / daysSum * (9 + myDate.Subtract(new DateTime(myDate.Year, 1, 1)).Days);
 				}
 			}
 		

@@ -101,10 +101,9 @@ namespace testGridMap
 
          SurfaceGridRenderer sgr = new SurfaceGridRenderer(map, s);
 
-         // Layers are inserted into the legend in this order: polygons first, then labels. The
-         // root legend is cast to LeafLegendNode to insert, so a root of another type fails here.
+         // Layers are inserted into the legend in this order: polygons first, then labels.
          LegendNode legendNode = map.Legend.CreateLegendNode(cmd, sgr);
-         ((LeafLegendNode)map.Legend).InsertNode(legendNode);
+         map.Legend.InsertNode(legendNode);
 
          // A new command object is used so the first legend node keeps its own query.
          cmd = new GdoSqlCommand();
@@ -127,7 +126,7 @@ namespace testGridMap
          LabelGridRenderer lgr = new LabelGridRenderer(map, s);
 
          legendNode = map.Legend.CreateLegendNode(cmd, lgr);
-         ((LeafLegendNode)map.Legend).InsertNode(legendNode);
+         map.Legend.InsertNode(legendNode);
 
          System.Drawing.Bitmap bm = map.Draw();
 
@@ -186,7 +185,7 @@ namespace testGridMap
          SurfaceGridRenderer sgr = new SurfaceGridRenderer(map, s);
 
          LegendNode legendNode = map.Legend.CreateLegendNode(cmd, sgr);
-         ((LeafLegendNode)map.Legend).InsertNode(legendNode);
+         map.Legend.InsertNode(legendNode);
 
          System.Drawing.Bitmap bm = map.Draw();
 

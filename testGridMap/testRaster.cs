@@ -66,7 +66,7 @@ namespace testGridMap
 
 
 			LegendNode legendNode = map.Legend.CreateLegendNode(cmd, ggr);
-			((LeafLegendNode)map.Legend).InsertNode(legendNode);
+			map.Legend.InsertNode(legendNode);
 
 
 

@@ -78,7 +78,7 @@ namespace testGridMap
 
          // The shapefile layer goes into the legend before the raster layer.
          LegendNode legendNode = map.Legend.CreateLegendNode(shpcmd, sgr);
-         ((LeafLegendNode)map.Legend).InsertNode(legendNode);
+         map.Legend.InsertNode(legendNode);
 
 
 
@@ -111,7 +111,7 @@ namespace testGridMap
 
          
          legendNode = map.Legend.CreateLegendNode(cmd, ggr);
-         ((LeafLegendNode)map.Legend).InsertNode(legendNode);
+         map.Legend.InsertNode(legendNode);
 
 
          //--------------------------------------------------

@@ -21,8 +21,8 @@ namespace testTiff
             var decoder = new Tordaria.Gis.Imaging.Tiff.Decoder(path
                , BitmapCreateOptions.None
                , BitmapCacheOption.Default);
-            var format = ((BitmapSource)decoder.Frames[4]).Format;
-            var palette = ((BitmapSource)decoder.Frames[4]).Palette;
+            var format = decoder.Frames[4].Format;
+            var palette = decoder.Frames[4].Palette;
             BlockBitmapSource bbs = (BlockBitmapSource)decoder.Frames[4];
 
             Int32Rect rect = new Int32Rect(0, 6, 5, 10);
@@ -34,7 +34,7 @@ namespace testTiff
             // The buffer size must use the padded stride; for 10 rows that is 80 bytes, and
             // CopyPixels writes each row at that stride.
             int byteCount = bitmapData.Stride * bitmapData.Height;
-            ((BitmapSource)bbs).CopyPixels(rect, bitmapData.Scan0, byteCount, bitmapData.Stride);
+            bbs.CopyPixels(rect, bitmapData.Scan0, byteCount, bitmapData.Stride);
             bitmap.UnlockBits(bitmapData);
             bitmap.Save(@"c:\temp\testcopypixels.png", System.Drawing.Imaging.ImageFormat.Png);
             // Palette returns a copy, so edited entries apply only after it is assigned back to

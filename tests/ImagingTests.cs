@@ -92,24 +92,24 @@ namespace Tordaria.Gis.Tests
         {
             byte[] file = BuildTiff(bigEndian,
                 new[] {
-                    ((ushort)256, SHORT, (object)new[] { 100 }),
-                    ((ushort)257, LONG, (object)new[] { 70000 }),
-                    ((ushort)258, SHORT, (object)new[] { 8, 8, 8 }),
-                    ((ushort)259, SHORT, (object)new[] { 32773 }),
-                    ((ushort)273, LONG, (object)new[] { 1000, 70000 }),
-                    ((ushort)278, SHORT, (object)new[] { 40 }),
-                    ((ushort)279, SHORT, (object)new[] { 10, 20 }),
-                    ((ushort)282, RATIONAL, (object)new[] { 300, 1 }),
-                    ((ushort)284, SHORT, (object)new[] { 1 }),
-                    ((ushort)315, ASCII, (object)"Tordaria"),
+                    ((ushort)256, SHORT, new[] { 100 }),
+                    ((ushort)257, LONG, new[] { 70000 }),
+                    ((ushort)258, SHORT, new[] { 8, 8, 8 }),
+                    ((ushort)259, SHORT, new[] { 32773 }),
+                    ((ushort)273, LONG, new[] { 1000, 70000 }),
+                    ((ushort)278, SHORT, new[] { 40 }),
+                    ((ushort)279, SHORT, new[] { 10, 20 }),
+                    ((ushort)282, RATIONAL, new[] { 300, 1 }),
+                    ((ushort)284, SHORT, new[] { 1 }),
+                    ((ushort)315, ASCII, "Tordaria"),
                     ((ushort)321, SHORT, (object)new[] { 10, 200 }) },
                 new[] {
-                    ((ushort)256, SHORT, (object)new[] { 16 }),
-                    ((ushort)257, SHORT, (object)new[] { 16 }),
-                    ((ushort)320, SHORT, (object)new[] { 0, 65535, 0, 65535, 0, 65535 }),
-                    ((ushort)322, SHORT, (object)new[] { 16 }),
-                    ((ushort)323, SHORT, (object)new[] { 16 }),
-                    ((ushort)324, LONG, (object)new[] { 4096 }),
+                    ((ushort)256, SHORT, new[] { 16 }),
+                    ((ushort)257, SHORT, new[] { 16 }),
+                    ((ushort)320, SHORT, new[] { 0, 65535, 0, 65535, 0, 65535 }),
+                    ((ushort)322, SHORT, new[] { 16 }),
+                    ((ushort)323, SHORT, new[] { 16 }),
+                    ((ushort)324, LONG, new[] { 4096 }),
                     ((ushort)325, SHORT, (object)new[] { 256 }) });
 
             var stream = new MemoryStream(file);
@@ -147,7 +147,7 @@ namespace Tordaria.Gis.Tests
         public void StripOffsetsOfAnotherTypeAndBadPaletteAreReported()
         {
             byte[] file = BuildTiff(false, new[] {
-                ((ushort)256, SHORT, (object)new[] { 4 }),
+                ((ushort)256, SHORT, new[] { 4 }),
                 ((ushort)273, ASCII, (object)"ab") });
             var reader = new TiffReader(new MemoryStream(file), TiffDataEndian.LittleIndian);
             reader.BaseStream.Seek(8, SeekOrigin.Begin);

@@ -108,7 +108,7 @@ namespace Tordaria.Gis.Tests
                                     "CoordinateStorageUnits = metre ;TextEncoding = 1252";
             conn.Open();
             var cmd = new ShpSelectCommand { Connection = conn, CommandType = CommandType.TableDirect, CommandText = name };
-            ((LeafLegendNode)map.Legend).InsertNode(map.Legend.CreateLegendNode(cmd, renderer));
+            map.Legend.InsertNode(map.Legend.CreateLegendNode(cmd, renderer));
         }
 
         // a renderer bound to a field in the map's own system, as CommandLegendNode binds it

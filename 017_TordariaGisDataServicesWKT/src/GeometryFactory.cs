@@ -546,7 +546,7 @@ namespace Tordaria.Gis.DataServices.WKT
             {
                 geom = null;
                 members.MoveNext();
-                RegexGeometry member = (RegexGeometry)members.Current;
+                RegexGeometry member = members.Current;
 
                 // Trimmed so surrounding whitespace is not passed to the keyword lookup.
                 geomName = rg.parser.regexMatch.Groups["geometryname"].Captures[i].ToString().Trim();

@@ -221,7 +221,7 @@ namespace Tordaria.Gis.DataServices.SHP
                 return mtlr;
 
             // With zero parts mtlr is empty, and this index throws.
-            return (GeometryBase)mtlr[0];
+            return mtlr[0];
         }
 
         public static Byte[] polygonToBinary(GeometryBase geometry)
@@ -345,7 +345,7 @@ namespace Tordaria.Gis.DataServices.SHP
                 return mtlr;
 
             // With zero parts this index throws, since the list is empty.
-            return (GeometryBase)mtlr[0];
+            return mtlr[0];
         }
 
         public static Byte[] lineStringToBinary(GeometryBase geometry)

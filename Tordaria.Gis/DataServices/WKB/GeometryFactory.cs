@@ -84,7 +84,7 @@ namespace Tordaria.Gis.DataServices.WKB
             // Example: a 5-point ring gives 4 + 5 * 16 = 84 bytes; this only presizes the stream,
             // which still grows if needed.
             pGeomStreamSize = 4 + lineRing.coordList.Count * 16;  //4 (point count) + 16 (X+Y as double) * pointCount
-            MemoryStream pMS = new MemoryStream((int)pGeomStreamSize);
+            MemoryStream pMS = new MemoryStream(pGeomStreamSize);
             BinaryWriter pBW = new BinaryWriter(pMS);
 
             pMS.Position = 0;
@@ -233,7 +233,7 @@ namespace Tordaria.Gis.DataServices.WKB
             // Example: 3 points give 9 + 3 * 16 = 57 bytes: byte order, type code, then the point
             // count and coordinates.
             pGeomStreamSize = 9 + lString.coordList.Count * 16;  //9 (header) + 16 (X+Y as double) * pointCount
-            MemoryStream pMS = new MemoryStream((int)pGeomStreamSize);
+            MemoryStream pMS = new MemoryStream(pGeomStreamSize);
             BinaryWriter pBW = new BinaryWriter(pMS);
 
             pMS.Position = 0;
@@ -279,7 +279,7 @@ namespace Tordaria.Gis.DataServices.WKB
             Point point = (Point)geometry;
 
             pGeomStreamSize = 21;  //1 (byte order) + 4 (type) + 16 (X+Y as double)
-            MemoryStream pMS = new MemoryStream((int)pGeomStreamSize);
+            MemoryStream pMS = new MemoryStream(pGeomStreamSize);
             BinaryWriter pBW = new BinaryWriter(pMS);
 
             pMS.Position = 0;

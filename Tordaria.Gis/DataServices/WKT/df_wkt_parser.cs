@@ -464,7 +464,7 @@ namespace Tordaria.Gis.DataServices.WKT
             {
                 x = null;
                 members.MoveNext();
-                RegexGeometry member = (RegexGeometry)members.Current;
+                RegexGeometry member = members.Current;
                 // Trim is needed because the member name captures include the whitespace before
                 // the name.
                 name = g.parser.regexMatch.Groups["geometryname"].Captures[i].ToString().Trim();
@@ -497,7 +497,7 @@ namespace Tordaria.Gis.DataServices.WKT
             foreach (var item in gc)
             {
                 result.Write(separator);
-                result.Write(_saveGeometryBlob((GeometryBase)item));
+                result.Write(_saveGeometryBlob(item));
                 separator = ",";
             }
             result.Write(")");
@@ -562,7 +562,7 @@ namespace Tordaria.Gis.DataServices.WKT
         {
             string separator = "";
 
-            Polygon p = (Polygon)geometry;
+            Polygon p = geometry;
             System.IO.StringWriter result = new System.IO.StringWriter();
             LineRing l;
 

@@ -139,7 +139,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                     // Arcs are converted into line strings first so they take the same clipping
                     // path.
                     LineString strokedArc = ArcMath.getStrokedArc((Arc)gc);
-                    hasOutput |= geometryToPoints(((LineString)strokedArc).coordList.getBuffer(), ((LineString)strokedArc).coordList.position, ((LineString)strokedArc).coordList.Count, ((LineString)strokedArc).coordList.dimension);
+                    hasOutput |= geometryToPoints(strokedArc.coordList.getBuffer(), strokedArc.coordList.position, strokedArc.coordList.Count, strokedArc.coordList.dimension);
                 }
             }
 
@@ -155,7 +155,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
         {
             resetPointArray();
             LineString strokedArc = ArcMath.getStrokedArc(geom);
-            if (geometryToPoints(((LineString)strokedArc).coordList.getBuffer(), ((LineString)strokedArc).coordList.position, ((LineString)strokedArc).coordList.Count, ((LineString)strokedArc).coordList.dimension))
+            if (geometryToPoints(strokedArc.coordList.getBuffer(), strokedArc.coordList.position, strokedArc.coordList.Count, strokedArc.coordList.dimension))
             {
                 trimPointArrayForCurve();
                 _outGraphic.DrawLines(_outpen, outPts);

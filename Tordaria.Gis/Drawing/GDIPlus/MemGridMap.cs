@@ -79,7 +79,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
             {
                 if (value == null)
                     throw new ArgumentException("invalid null legend");
-                _legend = (Legend)value;
+                _legend = value;
             }
         }
         #endregion

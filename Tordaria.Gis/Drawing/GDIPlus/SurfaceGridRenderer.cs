@@ -133,7 +133,7 @@ namespace Tordaria.Gis.Drawing.GDIPlus
                 else if (gc is Arc)
                 {
                     LineString strokedArc = ArcMath.getStrokedArc((Arc)gc);
-                    hasOutput |= geometryToPoints(((LineString)strokedArc).coordList.getBuffer(), ((LineString)strokedArc).coordList.position, ((LineString)strokedArc).coordList.Count, ((LineString)strokedArc).coordList.dimension);
+                    hasOutput |= geometryToPoints(strokedArc.coordList.getBuffer(), strokedArc.coordList.position, strokedArc.coordList.Count, strokedArc.coordList.dimension);
                 }
             }
             if (hasOutput)

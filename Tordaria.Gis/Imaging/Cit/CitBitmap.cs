@@ -49,7 +49,7 @@ namespace Tordaria.Gis.Imaging.Cit
             long bitsPerPixel = _decodeAs8bpp ? 8 : 1;
             // Rows are padded to 32 bits. For example, 1000 pixels gives 128 bytes at 1 bpp and
             // 1000 bytes at 8 bpp.
-            long strideBytes = ((long)h1.PixelsPerLine * bitsPerPixel + 31) / 32 * 4;
+            long strideBytes = (h1.PixelsPerLine * bitsPerPixel + 31) / 32 * 4;
             // Rejects empty images, sizes that do not fit the int properties, and images whose
             // decoded buffer would exceed Int32.MaxValue bytes.
             if (h1.PixelsPerLine == 0 || h1.NumberOfLines == 0 ||
@@ -288,7 +288,7 @@ namespace Tordaria.Gis.Imaging.Cit
             // pixels in BlackWhite needs (10 + 7) / 8 = 2 bytes.
             UInt32 minimalStride = (UInt32)(((UInt32)sourceRect.Width) * Format.BitsPerPixel);
 
-            minimalStride = ((((UInt32)minimalStride) + 7) / 8);
+            minimalStride = ((minimalStride + 7) / 8);
 
             if (stride < minimalStride)
             {
@@ -301,7 +301,7 @@ namespace Tordaria.Gis.Imaging.Cit
             }
             // The last row needs only the minimal stride, not a full stride. For example, height
             // 3, stride 4 and minimal stride 2 gives 2 × 4 + 2 = 10 bytes.
-            UInt32 minimalBufferSize = (((UInt32)(((sourceRect.Height - 1) * stride) + (UInt32)minimalStride)));
+            UInt32 minimalBufferSize = (((UInt32)(((sourceRect.Height - 1) * stride) + minimalStride)));
 
             if (bufferSize < minimalBufferSize)
             {
@@ -349,7 +349,7 @@ namespace Tordaria.Gis.Imaging.Cit
                 }
                 element = pixels.GetValue(0);
                 elementSize = System.Runtime.InteropServices.Marshal.SizeOf(element);
-                sourceBufferSize = checked((Int32)pixels.GetLength(0) * elementSize);
+                sourceBufferSize = checked(pixels.GetLength(0) * elementSize);
                 elementType = element.GetType();
             }
             else if (pixels.Rank == 2)
@@ -360,7 +360,7 @@ namespace Tordaria.Gis.Imaging.Cit
                 }
                 element = pixels.GetValue(0, 0);
                 elementSize = System.Runtime.InteropServices.Marshal.SizeOf(element);
-                sourceBufferSize = checked((Int32)(pixels.GetLength(0) * pixels.GetLength(1)) * elementSize);
+                sourceBufferSize = checked(pixels.GetLength(0) * pixels.GetLength(1) * elementSize);
                 elementType = element.GetType();
             }
             else

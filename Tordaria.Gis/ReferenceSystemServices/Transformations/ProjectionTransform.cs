@@ -31,8 +31,8 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         /// two change places.
         /// </summary>
         protected ProjectionTransform(ProjectedCoordinateSystem projCS, bool inverse)
-            : base(inverse ? (CoordinateSystem)projCS.GeographicCoordinateSystem : projCS,
-                   inverse ? (CoordinateSystem)projCS : projCS.GeographicCoordinateSystem)
+            : base(inverse ? projCS.GeographicCoordinateSystem : projCS,
+                   inverse ? projCS : projCS.GeographicCoordinateSystem)
         {
         }
 

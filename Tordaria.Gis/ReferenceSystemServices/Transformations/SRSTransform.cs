@@ -496,7 +496,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             set
             {
                 _distanceParamUnit = value;
-                if (value != (DistanceUnit)null) UpdateTransform();
+                if (value != null) UpdateTransform();
             }
         }
 
@@ -513,7 +513,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
             set
             {
                 _angularParamUnit = value;
-                if (value != (AngularUnit)null) UpdateTransform();
+                if (value != null) UpdateTransform();
             }
         }
         #endregion
@@ -526,7 +526,7 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
         protected override bool graphCompleted()
         {
             // Both parameter units and valid parameters are required before preparation runs.
-            return (AngularParameterUnit != (AngularUnit)null && DistanceParameterUnit != (DistanceUnit)null
+            return (AngularParameterUnit != null && DistanceParameterUnit != null
                 && parametersValid());
         }
 

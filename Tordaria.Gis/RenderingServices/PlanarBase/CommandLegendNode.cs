@@ -108,7 +108,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             // Connections are shared by name: a matching connection is reused, and the same name
             // with different parameters throws.
             if (DocumentService.Document.DbConnections.ContainsKey(stmpcon.Name))
-                tmpCon = (SpatialDbConnection)DocumentService.Document.DbConnections[stmpcon.Name];
+                tmpCon = DocumentService.Document.DbConnections[stmpcon.Name];
             else
                 tmpCon = null;
 
@@ -124,7 +124,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
             // instead of cmd.
             idx = DocumentService.Document.DbCommands.IndexOf(cmd);
             if (idx >= 0)
-                _data = (SpatialDbCommand)DocumentService.Document.DbCommands[idx];
+                _data = DocumentService.Document.DbCommands[idx];
             else
                 DocumentService.Document.DbCommands.Add(cmd);
          }       

@@ -256,11 +256,11 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
            // 111,311 m.
            if (_mapCRS.Unit is AngularUnit) {
                _metersPerSrsStorageUnit = Math.Sin(
-                   ((AngularUnit)((CoordinateSystem)_mapCRS).Unit).RadiansPerUnit) *
+                   ((AngularUnit)_mapCRS.Unit).RadiansPerUnit) *
                    (_mapCRS.GeographicCoordinateSystem.Datum.Ellipsoid.SemiMajorAxis *
                    _mapCRS.GeographicCoordinateSystem.Datum.Ellipsoid.AxisUnit.MetersPerUnit); 
            }
-           else _metersPerSrsStorageUnit = ((DistanceUnit)((CoordinateSystem)_mapCRS).Unit).MetersPerUnit;
+           else _metersPerSrsStorageUnit = ((DistanceUnit)_mapCRS.Unit).MetersPerUnit;
             adjustMap();
          }
       }

@@ -40,7 +40,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
         /// <returns>transform from data source cs to map cs</returns>
         public SRSTransform GetTransform(CoordinateSystem dataSourceCS, bool getInverseTransform)
         {
-            return DocumentService.Document.Transforms.GetTransform(dataSourceCS, (CoordinateSystem)_map.ProjectedCoordinateSystem, getInverseTransform);
+            return DocumentService.Document.Transforms.GetTransform(dataSourceCS, _map.ProjectedCoordinateSystem, getInverseTransform);
         }
    }
 }

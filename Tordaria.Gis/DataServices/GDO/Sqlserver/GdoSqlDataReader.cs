@@ -28,10 +28,9 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
         internal GdoSqlDataReader(GdoSqlCommand command, SqlDataReader dr)
         {
             _sqlDr = dr;
-            // The command's Extensions must be a Dictionary<string, object> holding a
-            // FeatureMetadata under "FeatureMetadata". Otherwise the cast or the lookup throws,
-            // and no reader is made.
-            _metadata = (FeatureMetadata)((Dictionary<string, object>)command.Extensions)["FeatureMetadata"];
+            // The command's Extensions must hold a FeatureMetadata under "FeatureMetadata".
+            // Otherwise the cast or the lookup throws, and no reader is made.
+            _metadata = (FeatureMetadata)command.Extensions["FeatureMetadata"];
             _gfieldNames = new List<string>();
             // Geometry column names are read once here. Later checks compare result column names
             // against this list with exact, case-sensitive string equality, so a column aliased in
@@ -125,7 +124,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver
             // as DBNull like any other column. The other typed getters, and GetBytes, still return
             // the raw database value.
             if (_gfieldNames.Contains(_sqlDr.GetName(i)) && !_sqlDr.IsDBNull(i))
-                return _gdoF.createGeometry((object)_sqlDr.GetSqlBytes(i).Value);
+                return _gdoF.createGeometry(_sqlDr.GetSqlBytes(i).Value);
             return _sqlDr.GetValue(i);
         }
 
