@@ -76,7 +76,7 @@ namespace XGL
 						// Atan only covers -90..90, so a negative cosine adds 180 to reach the
 						// other half-plane, e.g. cos=-1, sin=0 gives 180.
 						gPoint.rotation = System.Math.Atan((*(dOffset + 1)) / (*dOffset));
-						gPoint.rotation = gPoint.rotation * 180 / 3.141592653589793;
+						gPoint.rotation = gPoint.rotation * 180 / System.Math.PI;
 						if (*dOffset < 0) gPoint.rotation = gPoint.rotation + 180;
 					}
 				}

@@ -147,8 +147,8 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
                  _pixelPerInch = 96;
              }
              if (value == MapPaperUnits.px) {
-                 // A pixel is taken as 0.0254 m divided by the current Resolution.
-                 _metersPerDisplayPaperUnit = 0.0254 / _pixelPerInch;
+                 // A pixel is taken as one inch divided by the current Resolution.
+                 _metersPerDisplayPaperUnit = MapPaperUnits.inch.MetersPerUnit / _pixelPerInch;
              }
              else _metersPerDisplayPaperUnit = value.MetersPerUnit;
 
@@ -169,7 +169,7 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase {
                throw new ArgumentException("invalid pixel Per Inch value, must be 60 - 5000");
             _pixelPerInch = value;
             if (_paperOrDisplayUnit == MapPaperUnits.px) {
-               _metersPerDisplayPaperUnit = 0.0254 / _pixelPerInch;
+               _metersPerDisplayPaperUnit = MapPaperUnits.inch.MetersPerUnit / _pixelPerInch;
                adjustMap();
             }
          }

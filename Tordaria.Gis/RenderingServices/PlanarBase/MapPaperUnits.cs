@@ -24,6 +24,6 @@ namespace Tordaria.Gis.RenderingServices.PlanarBase
         /// The pixel factor is 0.0254 / 96, one inch split into 96 pixels.
         /// </summary>
         public static readonly MapPaperUnit px = new MapPaperUnit(0.00026455026455026457, "pixel", "special unit, real size is depended on display device dpi definition");
-        public static readonly MapPaperUnit pt = new MapPaperUnit(0.0254 / 72, "point", "typographic point");
+        public static readonly MapPaperUnit pt = new MapPaperUnit(inch.MetersPerUnit / 72, "point", "typographic point");
     } //class MapPaperUnits
 } //ns
