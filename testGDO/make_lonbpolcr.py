@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
 # Writes a small hand-made shapefile lonbpolcr.shp/.shx/.dbf (two polygons in S-JTSK, INGR 49,
-# metres; .dbf text in code page 1252) into the folder that 037 testGDO and 039 testGridMap open:
+# metres; .dbf text in code page 1252) into the folder that testGDO and testGridMap open:
 # a folder literally named C:\temp\GRDS_LCR\geofond under the current directory (on Windows the
 # real C:\temp\GRDS_LCR\geofond). Run it from the program's working folder.
 import os, struct, sys

@@ -13,7 +13,7 @@ namespace Tordaria.Gis.Tests
     public class ReferenceSystemTests
     {
         // Prague in S-JTSK, INGR 49 (east, north) and its WGS84 position worked out apart from this
-        // code (EPSG Krovak formulas, the 040 parameters as a coordinate frame rotation).
+        // code (EPSG Krovak formulas, the testSRST parameters as a coordinate frame rotation).
         private const double PragueEast = -743000, PragueNorth = -1043000;
         private const double PragueLon = 14.418594084475618, PragueLat = 50.08734669416676;
 
@@ -129,7 +129,7 @@ namespace Tordaria.Gis.Tests
         [Fact]
         public void BursaWolfShiftsBesselToWgs84AndBack()
         {
-            // Built as 040 builds it (object initializer), with the Bessel point of Prague on Ferro.
+            // Built as testSRST builds it (object initializer), with the Bessel point of Prague on Ferro.
             SRSTransform bursaWolf = testBursaWolfTransform.CreateTransform_jtsk_wgs84();
             double lon = 14.419686616816794 + 17 + 40 / 60.0, lat = 50.08812933849475;
             ICoordinate p = apply(bursaWolf, lon, lat);

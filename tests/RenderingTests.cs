@@ -19,7 +19,7 @@ using Point = Tordaria.Gis.Geometry.Point;
 namespace Tordaria.Gis.Tests
 {
     /// <summary>
-    /// Map rendering (035 PlanarBase, 021 Drawing/GDIPlus) as 039 testGridMap draws: shapefile layers
+    /// Map rendering (RenderingServices.PlanarBase, Drawing.GDIPlus) as testGridMap draws: shapefile layers
     /// through the legend, and the renderers driven with geometries for the rules. The rule maps are
     /// 200 x 100 px over INGR 49 (0,0)-(200,100), so pixel (x, y) is the point (x, 100 - y).
     /// </summary>
@@ -100,7 +100,7 @@ namespace Tordaria.Gis.Tests
             return map;
         }
 
-        // a shapefile layer the way 039 adds one
+        // a shapefile layer the way testGridMap adds one
         static void AddLayer(MemGridMap map, string folder, string name, RendererBase renderer)
         {
             var conn = new ShpConnection { Name = folder };
@@ -146,7 +146,7 @@ namespace Tordaria.Gis.Tests
         #endregion
 
         [Fact]
-        public void Job039_testSHP_DrawsTheFilledPolygonsOfLonbpolcr()
+        public void TestGridMap_testSHP_DrawsTheFilledPolygonsOfLonbpolcr()
         {
             string dir = NewFolder();
             string geofond = Path.Combine(dir, @"C:\temp\GRDS_LCR\geofond");

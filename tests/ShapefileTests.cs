@@ -15,7 +15,7 @@ using Xunit;
 namespace Tordaria.Gis.Tests
 {
     /// <summary>
-    /// The shapefile provider (015) as 037 testGDO and 039 use it, on small .shp/.shx/.dbf files
+    /// The shapefile provider (DataServices.SHP) as testGDO and testGridMap use it, on small .shp/.shx/.dbf files
     /// written by the tests.
     /// </summary>
     public class ShapefileTests
@@ -118,7 +118,7 @@ namespace Tordaria.Gis.Tests
 
         static ShpConnection Open(string folder, int codePage = 1252)
         {
-            // the form 037 and 039 write: blanks and line breaks around keys and values
+            // the form testGDO and testGridMap write: blanks and line breaks around keys and values
             var conn = new ShpConnection
             {
                 ConnectionString = "Data Source=" + folder + " ; \r\n         CoordinateSystemAuthority=INGR ;\r\n" +
@@ -144,9 +144,9 @@ namespace Tordaria.Gis.Tests
         #endregion
 
         [Fact]
-        public void Job037_testGDO_OpensTheFolderAndReadsTwoRecords()
+        public void TestGDO_OpensTheFolderAndReadsTwoRecords()
         {
-            // the program's working folder holds a folder literally named as the path in 037
+            // the program's working folder holds a folder literally named as the path in testGDO
             string dir = NewFolder();
             string geofond = Path.Combine(dir, @"C:\temp\GRDS_LCR\geofond");
             Directory.CreateDirectory(geofond);
@@ -281,7 +281,7 @@ namespace Tordaria.Gis.Tests
                 Assert.Equal(3.0, r["ID"]);
             }
 
-            // as 035 CommandLegendNode sets it, keyed by the geometry field name
+            // as CommandLegendNode sets it, keyed by the geometry field name
             var sfs = new SpatialFilterSet();
             sfs.Add(cmd.GetFeatureMetadata().GeometryFieldsMetadata[0].Name, new BoundingBox(105, 105, 200, 200));
             DbParameter p = ((DbCommand)cmd).CreateParameter();
