@@ -23,21 +23,21 @@ namespace Tordaria.Gis.Geometry.Image.Tiff
         /// </summary>
         /// <param name="bounds">bounds of decoded block</param>
         /// <param name="compData">input packed bit buffer</param>
-        /// <param name="dstBmpPixelByteSize">pixel size of decoded data</param>
+        /// <param name="dstBmpPixelBitSize">pixel size of decoded data in bits</param>
         /// <returns>decoded data</returns>
-        private byte[] decodePackbits(Int32Rect bounds, byte[] compData, int dstBmpPixelByteSize)
+        private byte[] decodePackbits(Int32Rect bounds, byte[] compData, int dstBmpPixelBitSize)
         {
             // Null input or a pixel size below one gives null rather than an empty buffer.
-            if (compData == null || dstBmpPixelByteSize < 1)
+            if (compData == null || dstBmpPixelBitSize < 1)
                 return null;
 
             int inOffset = 0;
             int outOffset = 0;
             int activeLength = 0;
 
-            var outStride = BitmapBlock.GetStrideLenght(bounds.Width, dstBmpPixelByteSize);
+            var outStride = BitmapBlock.GetStrideLenght(bounds.Width, dstBmpPixelBitSize);
             var decompData = new byte[outStride * bounds.Height];
-            var activeWidhtInByte = (bounds.Width * dstBmpPixelByteSize + 7) / 8;
+            var activeWidhtInByte = (bounds.Width * dstBmpPixelBitSize + 7) / 8;
             // Padding bytes at the end of each output row, skipped rather than written when a row
             // fills.
             var offsetInBuffer = outStride - activeWidhtInByte;

@@ -17,9 +17,9 @@ namespace Tordaria.Gis.Imaging.Tiff
             return decodePackbits(new Int32Rect(0, 0, block.PaddingWidth, block.PaddingHeight),comprData,srcBitsPerSample);
         }
 
-        private byte[] decodePackbits( Int32Rect bounds, byte[] compData, int dstBmpPixelByteSize)
+        private byte[] decodePackbits( Int32Rect bounds, byte[] compData, int dstBmpPixelBitSize)
         {
-            if (compData == null || dstBmpPixelByteSize < 1) return null;
+            if (compData == null || dstBmpPixelBitSize < 1) return null;
 
             int iByte = 0;
             int current = 0;
@@ -27,12 +27,12 @@ namespace Tordaria.Gis.Imaging.Tiff
 
             byte val;
             sbyte key;
-            int stride = BitmapBlock.GetStrideLenght(bounds.Width, dstBmpPixelByteSize);
+            int stride = BitmapBlock.GetStrideLenght(bounds.Width, dstBmpPixelBitSize);
             int bufferSize = stride * bounds.Height; //blockSize * blockCount
             // a new buffer for each block: the planes of a separated block are kept side by side
             _uncompressedDataBuff = new Byte[bufferSize];
 
-            int bytesInRow = (bounds.Width * dstBmpPixelByteSize + 7) / 8; //each row has decompressed byte count equal or less
+            int bytesInRow = (bounds.Width * dstBmpPixelBitSize + 7) / 8; //each row has decompressed byte count equal or less
             int padding = stride - bytesInRow; // padding will be added at end of each row
 
             try
