@@ -277,5 +277,32 @@ namespace Tordaria.Gis.Tests
             var sql = (System.Data.SqlClient.SqlCommand)typeof(GdoSqlCommand).GetField("_sqlCmd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cmd);
             Assert.Equal(new object[] { 1.0, 2.0, 3.0, 4.0 }, new[] { "xlo", "ylo", "xhi", "yhi" }.Select(n => sql.Parameters["@CoarseSpatialFilter_" + n].Value).ToArray());
         }
+
+        [Fact]
+        public void CommandPassesItsQueryParametersAndFiltersBeforeOrderBy()
+        {
+            // A command made with its text alone has no connection to read metadata through yet.
+            Assert.Null(new GdoSqlCommand("select * from roads").Connection);
+
+            var cmd = new GdoSqlCommand("select * from [DS_LHPO_WORK].[dbo].[F_A_PSK] p where p.ID > @id order by p.ID", new SchemaOnlyConnection());
+            cmd.Parameters.Add(new GdoSqlParameter("@id", 5));
+            cmd.Parameters.Add(new GdoSqlParameter("Tordaria.Gis.CoarseSpatialFilterSet", new SpatialFilterSet { { "Geometry", new BoundingBox(1, 2, 3, 4) } }));
+            // The SqlConnection behind the schema-only connection is closed, so only the preparation runs.
+            Assert.Throws<InvalidOperationException>(() => cmd.ExecuteReader());
+            var sql = (System.Data.SqlClient.SqlCommand)typeof(GdoSqlCommand).GetField("_sqlCmd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cmd);
+            Assert.Equal(5, sql.Parameters["@id"].Value);
+            Assert.False(sql.Parameters.Contains("Tordaria.Gis.CoarseSpatialFilterSet"));
+            Assert.EndsWith("where p.ID > @id  and p.Geometry_xlo < @CoarseSpatialFilter_xhi and p.Geometry_ylo < @CoarseSpatialFilter_yhi and " +
+                            "p.Geometry_xhi > @CoarseSpatialFilter_xlo and p.Geometry_yhi > @CoarseSpatialFilter_ylo  order by p.ID", cmd.CommandText);
+
+            // Metadata forced from a feature, on a text whose table cannot be told: the text runs unfiltered.
+            var forced = new GdoSqlCommand();
+            forced.Connection = new SchemaOnlyConnection();
+            forced.Parameters.Add(new GdoSqlParameter("Tordaria.Gis.ForceMetadataFromSpecificFeature", "DS_LHPO_WORK.dbo.F_A_PSK"));
+            forced.CommandText = "exec dbo.stands_in_view";
+            forced.Parameters.Add(new GdoSqlParameter("Tordaria.Gis.CoarseSpatialFilterSet", new SpatialFilterSet { { "Geometry", new BoundingBox(1, 2, 3, 4) } }));
+            Call(forced, typeof(GdoSqlCommand), "prepareSpatialFilters");
+            Assert.Equal("exec dbo.stands_in_view", forced.CommandText);
+        }
     }
 }

@@ -25,7 +25,9 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       protected override void prepareSpatialMetadata() {
          if (CommandText == "" || CommandText == null)
             return;
-         if (Connection.State != ConnectionState.Open)
+         // A command made with its text alone gets its metadata once a connection is set and the
+         // text is set again.
+         if (Connection == null || Connection.State != ConnectionState.Open)
             return;
          FeatureQualifier fq;
 
@@ -310,6 +312,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       
       public override int ExecuteNonQuery() {
          validateBeforeRun();
+         prepareSqlParameters();
          return _sqlCmd.ExecuteNonQuery();
       }
       
@@ -319,6 +322,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       /// </summary>
       public GdoSqlDataReader ExecuteReader() {
          validateBeforeRun();
+         prepareSqlParameters();
          // do intervene      
          if(Parameters != null)
             prepareSpatialFilters();
@@ -328,6 +332,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
 
       public GdoSqlDataReader ExecuteReader(CommandBehavior behavior) {
          validateBeforeRun();
+         prepareSqlParameters();
          if(Parameters != null)
             prepareSpatialFilters();
          return getgdosqlDataReader(_sqlCmd.ExecuteReader(behavior));
@@ -344,6 +349,7 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
 
       public override object ExecuteScalar() {
          validateBeforeRun();
+         prepareSqlParameters();
          return _sqlCmd.ExecuteScalar();
       }
 
@@ -354,8 +360,8 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       }
       
       protected void prepareSpatialFilters() {
-         // Filters are appended to the end of the text, and after a GROUP BY clause that would not
-         // form a valid query. The check matches only the exact lowercase "group by" with a single
+         // Filters are appended to the end of the text, before a closing ORDER BY; after a GROUP BY
+         // clause they would not form a valid query. The check matches only the exact lowercase "group by" with a single
          // space.
          if (CommandText.ToLower().Contains("group by"))
             throw new ArgumentException("sorry, group by is currently unsupported");
@@ -373,6 +379,10 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
          if(CommandType == CommandType.Text){
             // implement the spatial filter handling here
             FeatureQualifier fq = parseTableQualifierFromSqlText(CommandText);
+            // A text whose table cannot be told (forced metadata) runs unfiltered, as other command
+            // types do.
+            if(fq == null)
+               return;
             // check if the fq is aliased 
             if(fq.Alias != "")
                fq.Alias += ".";
@@ -426,6 +436,11 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
 
       protected void prepareSpatialFilterByBounds(FeatureQualifier tq, string geometryColumnName) {
          string tmpCommandText = CommandText;
+         // A closing ORDER BY is taken off and put back after the condition.
+         int orderBy = tmpCommandText.ToLower().LastIndexOf("order by");
+         string orderByText = orderBy < 0 ? "" : " " + tmpCommandText.Substring(orderBy);
+         if (orderBy >= 0)
+            tmpCommandText = tmpCommandText.Substring(0, orderBy);
          // If "where" appears anywhere in the lowercased text, the condition is joined with "and";
          // otherwise it opens the WHERE clause.
          if (tmpCommandText.ToLower().Contains("where"))
@@ -440,12 +455,16 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
                            tq.Alias + geometryColumnName + "_ylo < @CoarseSpatialFilter_yhi and " +
                            tq.Alias + geometryColumnName + "_xhi > @CoarseSpatialFilter_xlo and " +
                            tq.Alias + geometryColumnName + "_yhi > @CoarseSpatialFilter_ylo ";
-         CommandText = tmpCommandText;
+         CommandText = tmpCommandText + orderByText;
          
       }
       
       protected void prepareTileSpatialFilterByBounds(FeatureQualifier tq, string geometryColumnName){
          string tmpCommandText = CommandText;
+         int orderBy = tmpCommandText.ToLower().LastIndexOf("order by");
+         string orderByText = orderBy < 0 ? "" : " " + tmpCommandText.Substring(orderBy);
+         if (orderBy >= 0)
+            tmpCommandText = tmpCommandText.Substring(0, orderBy);
 
          DataTable dt =  _connection.GetSpatialSchema("SPATIAL_TILE_INDEXES_INFO",
                                                       new string[8] {
@@ -474,10 +493,25 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
                            dt.Rows[0]["TILE_FN_NAME"].ToString() + 
                            "(@CoarseSpatialFilter_xlo, @CoarseSpatialFilter_ylo, @CoarseSpatialFilter_xhi, @CoarseSpatialFilter_yhi) )";
 
-         CommandText = tmpCommandText;                        
+         CommandText = tmpCommandText + orderByText;
 
       }
       
+      /// <summary>
+      /// The query's own parameters go on to the SqlCommand; those named Tordaria.Gis.* steer this
+      /// command and stay here. An existing one is reused, as with the filter parameters.
+      /// </summary>
+      protected void prepareSqlParameters() {
+         foreach (SptlDbParameter p in Parameters) {
+            if (p.ParameterName.StartsWith("Tordaria.Gis."))
+               continue;
+            if (_sqlCmd.Parameters.Contains(p.ParameterName))
+               _sqlCmd.Parameters[p.ParameterName].Value = p.Value;
+            else
+               _sqlCmd.Parameters.AddWithValue(p.ParameterName, p.Value);
+         }
+      }
+
       /// <summary>
       /// An existing parameter is reused, so repeated executions update its value instead of adding
       /// a second one.
