@@ -218,20 +218,24 @@ namespace XGL
 			dRatio3 = (oEndPoint.X - this.centerPoint.X) / dRadius;
 			dRatio4 = (oEndPoint.Y - this.centerPoint.Y) / dRadius;
 
-			// A Y ratio changing sign means the chord crosses the horizontal through the centre,
-			// so the circle's left or right extreme may widen the box.
+			// A negative K runs the arc clockwise, as in getCircleCenter.
+			bool bClockwise = oNormalVector != null && oNormalVector.K < 0;
+
+			// A Y ratio changing sign means the arc crosses the horizontal through the centre: at
+			// the circle's left extreme when it starts above and runs counterclockwise, or starts
+			// below and runs clockwise; else at its right extreme.
 			if ((dRatio2 > 0 && dRatio4 < 0) || (dRatio2 < 0 && dRatio4 > 0))
 			{
-				if (dRatio1 < 0) dMinX = this.centerPoint.X - dRadius;
-				if (dRatio1 > 0) dMaxX = this.centerPoint.X + dRadius;
+				if ((dRatio2 > 0) != bClockwise) dMinX = this.centerPoint.X - dRadius;
+				else dMaxX = this.centerPoint.X + dRadius;
 			}
 
-			// Likewise an X sign change means the circle's top or bottom extreme may widen the
-			// box.
+			// Likewise an X sign change means the arc passes the circle's top (starting right and
+			// running counterclockwise, or left and clockwise) or its bottom.
 			if ((dRatio1 > 0 && dRatio3 < 0) || (dRatio1 < 0 && dRatio3 > 0))
 			{
-				if (dRatio2 < 0) dMinY = this.centerPoint.Y - dRadius;
-				if (dRatio2 > 0) dMaxY = this.centerPoint.Y + dRadius;
+				if ((dRatio1 > 0) != bClockwise) dMaxY = this.centerPoint.Y + dRadius;
+				else dMinY = this.centerPoint.Y - dRadius;
 			}
 
 			dEnvelope[0] = dMinX;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Tordaria.Gis.Geometry;
 using Tordaria.Gis.Geometry.Support;
 using Tordaria.Gis.Geometry.Utils;
@@ -73,6 +74,19 @@ namespace Tordaria.Gis.Tests
         {
             var arc = new Arc(0, 10, 0, 10, 0, 0, 0, 0, -1, 10);
             Assert.Equal(new double[] { 0, 0 }, new[] { Math.Round(arc.centerPoint.X, 9), Math.Round(arc.centerPoint.Y, 9) });
+        }
+
+        [Fact]
+        public void ArcEnvelopeWidensOnTheSidesTheArcPasses()
+        {
+            // Upper right (30 degrees) to lower left (200 degrees) counterclockwise passes the top and
+            // the leftmost point; the same arc from its other end clockwise gives the same box.
+            Func<double, double> x = a => 10 * Math.Cos(a * Math.PI / 180), y = a => 10 * Math.Sin(a * Math.PI / 180);
+            foreach (Arc arc in new[] { new Arc(x(30), y(30), 0, x(200), y(200), 0, 0, 0, 1, 10), new Arc(x(200), y(200), 0, x(30), y(30), 0, 0, 0, -1, 10) })
+            {
+                BoundingBox box = arc.BoundingBox;
+                Assert.Equal(new[] { -10, y(200), x(30), 10 }.Select(v => Math.Round(v, 9)), new[] { box.Left, box.Bottom, box.Right, box.Top }.Select(v => Math.Round(v, 9)));
+            }
         }
 
         [Theory]

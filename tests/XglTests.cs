@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -31,6 +32,13 @@ namespace Tordaria.Gis.Tests
             Assert.Equal(15, Math.Sqrt(Math.Pow(10 - centre.X, 2) + Math.Pow(10 - centre.Y, 2)), 9);
             Assert.Equal(15, Math.Sqrt(Math.Pow(20 - centre.X, 2) + Math.Pow(20 - centre.Y, 2)), 9);
             Assert.True(centre.X < 10 && centre.Y > 20);
+
+            // Upper right (30 degrees) to lower left (200 degrees) counterclockwise: the box reaches
+            // the top and the leftmost point of the circle.
+            Func<double, double> x = a => 10 * Math.Cos(a * Math.PI / 180), y = a => 10 * Math.Sin(a * Math.PI / 180);
+            arc = Activator.CreateInstance(Xgl.GetType("XGL.arcGeometry"), x(30), y(30), 0.0, x(200), y(200), 0.0, 0.0, 0.0, 1.0, 10.0);
+            double[] box = (double[])arc.GetType().GetMethod("Envelope").Invoke(arc, null);
+            Assert.Equal(new[] { -10, y(200), x(30), 10 }.Select(v => Math.Round(v, 9)), new[] { box[0], box[1], box[2], box[5] }.Select(v => Math.Round(v, 9)));
         }
 
         [Fact]

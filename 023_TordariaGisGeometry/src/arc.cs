@@ -128,20 +128,24 @@ namespace Tordaria.Gis.Geometry {
 			double endVectX   = (this.coordList.endPoint.X   - this.centerPoint.X) / _radius ;
 			double endVectY   = (this.coordList.endPoint.Y   - this.centerPoint.Y) / _radius ;
 
+			// A negative K runs the arc clockwise, as in ArcMath.GetCircleCenter.
+			bool clockwise = this.normalVector.K < 0 ;
+
 			// When the ends lie on opposite sides of the horizontal line through the center, the
-			// arc reaches its leftmost or rightmost point. The sign of the start X selects which
-			// side is widened. For example, with center (0,0), radius 1, start (-0.6,0.8) and end
-			// (-0.6,-0.8), x1 becomes -1.
+			// arc reaches its leftmost point if it starts above and runs counterclockwise, or
+			// starts below and runs clockwise; else its rightmost. For example, with center (0,0),
+			// radius 1, start (-0.6,0.8) and end (-0.6,-0.8) counterclockwise, x1 becomes -1.
 			if ((startVectY > 0 && endVectY < 0) || (startVectY < 0 && endVectY > 0)) {
-				if (startVectX < 0) x1 = this.centerPoint.X - _radius ;
-				if (startVectX > 0) x2 = this.centerPoint.X + _radius ;
+				if ((startVectY > 0) != clockwise) x1 = this.centerPoint.X - _radius ;
+				else x2 = this.centerPoint.X + _radius ;
 			}
 
 			// Same test with the axes swapped. Ends on opposite sides of the vertical line through
-			// the center widen the bottom or top to center Y ± radius.
+			// the center widen the top (starting right, counterclockwise, or left, clockwise) or
+			// the bottom to center Y ± radius.
 			if ((startVectX > 0 && endVectX < 0) || (startVectX < 0 && endVectX > 0)) {
-				if (startVectY < 0) y1 = this.centerPoint.Y - _radius ;
-				if (startVectY > 0) y2 = this.centerPoint.Y + _radius ;
+				if ((startVectX > 0) != clockwise) y2 = this.centerPoint.Y + _radius ;
+				else y1 = this.centerPoint.Y - _radius ;
 			}
 
 			// The box is cached in _envelope as well as returned.

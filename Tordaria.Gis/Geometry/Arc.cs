@@ -131,6 +131,8 @@ namespace Tordaria.Gis.Geometry
             double y1 = (coordList.startPoint.Y - centerPoint.Y) / _radius;
             double x2 = (coordList.endPoint.X - centerPoint.X) / _radius;
             double y2 = (coordList.endPoint.Y - centerPoint.Y) / _radius;
+            // A negative K runs the arc clockwise (see ArcMath.GetCircleCenter).
+            bool clockwise = normalVector.K < 0;
 
 
             /* ******************************************************
@@ -150,10 +152,10 @@ namespace Tordaria.Gis.Geometry
             if ((y1 > 0 && y2 < 0) || (y1 < 0 && y2 > 0)) 
             {
                 // The endpoints lie on opposite sides of the horizontal through the center, so the
-                // arc may pass the leftmost or rightmost point of the circle. The sign of x1 picks
-                // which side is reached.
-                if (x1 < 0) minx = centerPoint.X - _radius;
-                if (x1 > 0) maxx = centerPoint.X + _radius;
+                // arc passes the leftmost or rightmost point of the circle: the leftmost when it
+                // starts above and runs counterclockwise, or starts below and runs clockwise.
+                if ((y1 > 0) != clockwise) minx = centerPoint.X - _radius;
+                else maxx = centerPoint.X + _radius;
             }
 
 
@@ -173,10 +175,10 @@ namespace Tordaria.Gis.Geometry
             if ((x1 > 0 && x2 < 0) || (x1 < 0 && x2 > 0)) 
             {
                 // The endpoints lie on opposite sides of the vertical through the center, so the
-                // arc may pass the top or bottom of the circle. The sign of y1 picks which one is
-                // reached.
-                if (y1 < 0) miny = centerPoint.Y - _radius;
-                if (y1 > 0) maxy = centerPoint.Y + _radius;
+                // arc passes the top or bottom of the circle: the top when it starts right and
+                // runs counterclockwise, or starts left and runs clockwise.
+                if ((x1 > 0) != clockwise) maxy = centerPoint.Y + _radius;
+                else miny = centerPoint.Y - _radius;
             }
 
            
