@@ -198,8 +198,8 @@ namespace XGL
 			}
 		}
 		/// <summary>
-		/// Returns the list's own array when no conversion is needed, including any bytes before
-		/// beginOfCoords.
+		/// Returns the coordinates alone, from beginOfCoords on, as the conversions do; a list read
+		/// from a blob shares that blob's array with what lies around it.
 		/// </summary>
 		public byte[] coords2storage(dimensions destDimension)
 		{
@@ -209,7 +209,9 @@ namespace XGL
 					return Convert_2Dto3D(0);
 				return Convert_3Dto2D();
 			}
-			return coords;
+			byte[] vRet = new byte[numCoords * coordSize];
+			Buffer.BlockCopy(coords, beginOfCoords, vRet, 0, vRet.Length);
+			return vRet;
 		}
 
 		// -------------------------------------------------------

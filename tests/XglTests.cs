@@ -24,8 +24,11 @@ namespace Tordaria.Gis.Tests
             byte[] data = new XGL.ingrGeometryFactory().geometryToBinary(new XGL.pointGeometry(10, 20, 30));
             Assert.Equal(40, data.Length);
             Assert.Equal(192, data[0]);
-            XGL.coordList origin = ReadPoint(data).origin;
+            XGL.pointGeometry read = ReadPoint(data);
+            XGL.coordList origin = read.origin;
             Assert.Equal(new double[] { 10, 20, 30 }, new[] { origin[0].X, origin[0].Y, origin[0].Z });
+            // Written back, the point read from the blob gives the same blob.
+            Assert.Equal(data, new XGL.ingrGeometryFactory().geometryToBinary(read));
 
             object arc = Activator.CreateInstance(Xgl.GetType("XGL.arcGeometry"), 10.0, 10.0, 0.0, 20.0, 20.0, 0.0, 0.0, 0.0, 1.0, 15.0);
             var centre = (XGL.IPoint)arc.GetType().GetField("centerPoint").GetValue(arc);
