@@ -440,7 +440,7 @@ namespace Tordaria.Gis
             if (sourceCS is ProjectedCoordinateSystem && targetCS is ProjectedCoordinateSystem)
             {
                 SRSTransform transform1 = getProjection((ProjectedCoordinateSystem)sourceCS, false);
-                SRSTransform transform2 = getProjection((ProjectedCoordinateSystem)targetCS, false);
+                SRSTransform transform2 = getProjection((ProjectedCoordinateSystem)targetCS, true);
                 if ((transform1 != null) && (transform2 != null))
                 {
                     ttl = searchDirectTransform(((ProjectedCoordinateSystem)sourceCS).GeographicCoordinateSystem, ((ProjectedCoordinateSystem)targetCS).GeographicCoordinateSystem);
@@ -544,7 +544,7 @@ namespace Tordaria.Gis
             {
                 if (t.Target.EqualParams(currentCS, CsCompareType.SkipStorageUnits))
                 {
-                    if (_csExistInTreeAsSource(current, t.Target))
+                    if (_csExistInTreeAsSource(current, t.Source))
                     {
                         continue; // because detected csd has already existed
                     }
@@ -562,7 +562,7 @@ namespace Tordaria.Gis
             {
                 foreach (CSTPNode c in current.childs)
                 {
-                    treeSearchTransform(c, c.transform.Target);
+                    treeSearchTransform(c, c.transform.Source);
                 }
             }
         }
@@ -652,7 +652,13 @@ namespace Tordaria.Gis
                     t.Source.EqualParams(targetCS, CsCompareType.SkipStorageUnits | CsCompareType.SkipProjectionAxesOrientation) &&
                     t.Target.EqualParams(sourceCS, CsCompareType.SkipStorageUnits | CsCompareType.SkipProjectionAxesOrientation))
                 {
-                    return _resolveStorageUnitsAndAxes(t, targetCS, sourceCS);
+                    // built in t's stored direction, from targetCS to sourceCS, then inverted
+                    TransformList reverse = _resolveStorageUnitsAndAxes(t, targetCS, sourceCS);
+                    if (reverse == null)
+                    {
+                        return null;
+                    }
+                    return ((ChainedTransform)new ChainedTransform(targetCS, sourceCS, reverse).Inverse()).CoordinateTransformList;
                 }
             }
             return null;

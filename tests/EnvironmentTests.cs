@@ -89,6 +89,59 @@ namespace Tordaria.Gis.Tests
             Assert.Equal(3, Environment.Components.Count);
         }
 
+        static GeographicCoordinateSystem Ed50()
+        {
+            var ed50 = (GeographicCoordinateSystem)SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", "").Clone();
+            ed50.Datum = HorizontalDatum.European1950;
+            return ed50;
+        }
+
+        [Fact]
+        public void TransformSearchProjectsIntoTheTargetChainsLibraryStepsAndInvertsAReversedMatch()
+        {
+            var system = new SystemEnvironmentPersistables();
+            system.Components.Add("ProjectionTransforms", new CustomComponentSet {
+                { "Krovak", Component("Tordaria.Gis.ReferenceSystemServices.Transformations.KrovakProjection") },
+                { "Equirectangular", Component("Tordaria.Gis.ReferenceSystemServices.Transformations.EquirectangularProjection") } });
+            system.Libraries.SRSTransformLibrary.Transformations.Add(SearchTransform.Transforms[0]);
+            var toEd50 = (BursaWolfGeographicTransform)testSRST.testBursaWolfTransform.CreateTransform_jtsk_wgs84();
+            toEd50.Source = SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", "");
+            toEd50.Target = Ed50();
+            system.Libraries.SRSTransformLibrary.Transformations.Add(toEd50);
+            using (FileStream fs = new FileStream(SystemFile, FileMode.Create))
+                new DataContractJsonSerializer(typeof(SystemEnvironmentPersistables)).WriteObject(fs, system);
+            try { InNewDomain(TransformSearches); }
+            finally { File.Delete(SystemFile); }
+        }
+
+        static void TransformSearches()
+        {
+            CoordinateSystem jtsk = SearchCoordinateSystem.ByAuthorityAndCode("INGR", "49", "metre");
+            CoordinateSystem wgs84 = SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", "");
+            // Plate carree (projected degrees are WGS84 degrees) to S-JTSK: unprojected, shifted to
+            // Bessel, projected into S-JTSK. Prague as in ReferenceSystemTests.
+            var c = new Geometry.Support.Coordinate(14.418594084475618, 50.08734669416676, 0);
+            Environment.SearchTransformationBy(SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "32662", ""), jtsk).Transform(c);
+            Assert.Equal(-743000, c.X, 0);
+            Assert.Equal(-1043000, c.Y, 0);
+
+            // Bessel to ED50 takes two library steps, through WGS84.
+            GeographicCoordinateSystem bessel = ((ProjectedCoordinateSystem)jtsk).GeographicCoordinateSystem;
+            var chain = (ChainedTransform)Environment.SearchTransformationBy(bessel, Ed50());
+            Assert.Equal(2, chain.CoordinateTransformList.Count);
+            Assert.True(chain.CoordinateTransformList[0].Source.EqualParams(bessel, CsCompareType.CompareAllParams));
+            Assert.True(chain.CoordinateTransformList[1].Source.EqualParams(wgs84, CsCompareType.CompareAllParams));
+            Assert.True(chain.CoordinateTransformList[1].Target.EqualParams(Ed50(), CsCompareType.CompareAllParams));
+
+            // WGS84 to Bessel in grads matches the library's Bessel to WGS84 only reversed.
+            var besselInGrads = (GeographicCoordinateSystem)bessel.Clone();
+            besselInGrads.Unit = AngularUnit.Grad;
+            c = new Geometry.Support.Coordinate(14.418594084475618, 50.08734669416676, 0);
+            Environment.SearchTransformationBy(wgs84, besselInGrads).Transform(c);
+            Assert.Equal((14.419686616816794 + 17 + 40 / 60.0) * 400 / 360, c.X, 6);
+            Assert.Equal(50.08812933849475 * 400 / 360, c.Y, 6);
+        }
+
         [Fact]
         public void WithoutFileOnlyTheFixedLevelIsThere()
         {

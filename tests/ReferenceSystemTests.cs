@@ -92,6 +92,14 @@ namespace Tordaria.Gis.Tests
             ChainedTransform back = (ChainedTransform)SearchTransform.ByCoordinateSystems(plate, jtsk49);
             Assert.Equal(new[] { typeof(EquirectangularProjection), typeof(BursaWolfGeographicTransform), typeof(KrovakProjection), typeof(XYQuadrantTransform) },
                 back.CoordinateTransformList.Select(t => t.GetType()));
+
+            // WGS84 to Bessel in grads matches the cached Bessel (degrees) to WGS84 transform only
+            // reversed and with units skipped: its inverse runs first, then the unit change.
+            var besselInGrads = (GeographicCoordinateSystem)((ProjectedCoordinateSystem)jtsk49).GeographicCoordinateSystem.Clone();
+            besselInGrads.Unit = AngularUnit.Grad;
+            p = apply(SearchTransform.ByCoordinateSystems(lookup("EPSG", "4326", ""), besselInGrads), PragueLon, PragueLat);
+            Assert.Equal((14.419686616816794 + 17 + 40 / 60.0) * 400 / 360, p.X, 6);
+            Assert.Equal(50.08812933849475 * 400 / 360, p.Y, 6);
         }
 
         [Fact]

@@ -342,9 +342,11 @@ namespace Tordaria.Gis.ReferenceSystemServices.Transformations
                 if (t.IsInversible && t.Source.EqualParams(targetCS, CsCompareType.SkipStorageUnits | CsCompareType.SkipProjectionAxesOrientation) &&
                     t.Target.EqualParams(sourceCS, CsCompareType.SkipStorageUnits | CsCompareType.SkipProjectionAxesOrientation))
                 {
-                    // For the reverse match, the arguments are swapped so that t's Source lines up
-                    // with targetCS. The returned list is built around t in its stored direction.
-                    return resolveStorageUnitsAndAxes(t, targetCS, sourceCS);
+                    // For the reverse match, the list is built around t in its stored direction,
+                    // from targetCS to sourceCS, and then inverted step by step.
+                    TransformList reverse_tl = resolveStorageUnitsAndAxes(t, targetCS, sourceCS);
+                    if (reverse_tl == null) { return null; }
+                    return ((ChainedTransform)new ChainedTransform(targetCS, sourceCS, reverse_tl).Inverse()).CoordinateTransformList;
                 }
             }
             return null;
