@@ -203,7 +203,7 @@ namespace Tordaria.Gis
         {
             try
             {
-                _project = (Project)XamlReader.Load(docStr);
+                _project = (Project)DocumentService.LoadPersisted(docStr);
                 _project.ProjectPersistables.ParentPersistable = _EP;
                 _EP = _project.ProjectPersistables;
                 _settingsChanged = _componentsChanged = _librariesChanged = true;

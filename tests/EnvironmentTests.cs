@@ -13,6 +13,15 @@ using Xunit;
 
 namespace Tordaria.Gis.Tests
 {
+    /// <summary>
+    /// A type from outside the library, named in XAML: it counts its instances.
+    /// </summary>
+    public class Marker
+    {
+        public static int Made;
+        public Marker() { Made++; }
+    }
+
     public class EnvironmentTests
     {
         static readonly string SystemFile = Path.Combine(Path.GetDirectoryName(typeof(GisSettings).Assembly.Location), "Tordaria.Gis.Environment.json");
@@ -188,6 +197,13 @@ namespace Tordaria.Gis.Tests
                 Assert.Equal(connection, loaded.ConnectionString);
                 Assert.True(loaded.EqualParams(saved.DbConnections["gis"]));
                 Assert.NotNull(DocumentService.Document.Transforms);
+
+                // XAML can name any type: a document or project naming one from elsewhere is refused
+                // before anything in it is made.
+                byte[] foreign = System.Text.Encoding.UTF8.GetBytes("<Marker xmlns=\"clr-namespace:Tordaria.Gis.Tests;assembly=Tordaria.Gis.Tests\" />");
+                Assert.False(DocumentService.LoadDocument(new MemoryStream(foreign)));
+                Assert.False(Environment.OpenProject(new MemoryStream(foreign)));
+                Assert.Equal(0, Marker.Made);
             }
             finally { File.Delete(file); }
         }
