@@ -38,9 +38,18 @@ namespace Tordaria.Gis.Imaging.Cit
          {
              _cInfo = new Tordaria.Gis.Imaging.Cit.CitCodecInfo(); 
              BinaryReader br = new BinaryReader(this._data);
-             //bitmap definition
-             readHeaderMagicNumber(br);
-             prepareFrames( this._data);
+             // The base opened this file, so a file that is refused is closed again here.
+             try
+             {
+                 //bitmap definition
+                 readHeaderMagicNumber(br);
+                 prepareFrames( this._data);
+             }
+             catch
+             {
+                 this._data.Close();
+                 throw;
+             }
          }
          #endregion
          #region overrided Properties of BitmapDecoder

@@ -93,6 +93,12 @@ namespace Tordaria.Gis.Imaging.Tiff {
                 _data.Close();
                 throw new InvalidOperationException("I/O error occurred: " + iot.ToString());
                 }
+            catch
+                {
+                // the base opened this file, so a file that is not a readable TIFF is closed too
+                _data.Close();
+                throw;
+                }
             }
 
         public override ReadOnlyCollection<BitmapFrame> Frames {
