@@ -169,6 +169,10 @@ namespace Tordaria.Gis.Geometry.Image
         private BitmapSource loadData()
         {
             _samples = new List<byte[]>();
+            // Only the frame's own constructor hands a reader in; a block made otherwise reads
+            // through its frame's decoder, as ContigousBitmapBlock does.
+            if (_sourceData == null)
+                _sourceData = ((BlockBitmapFrame)_parent).Decoder.TiffReader;
 
             long[] blockOffsets = _metadata.BlockOffsets;
             int[] blockLengths = _metadata.BlockLengths;

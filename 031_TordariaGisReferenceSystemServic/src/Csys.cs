@@ -100,13 +100,15 @@ namespace Tordaria.Gis.ReferenceSystemServices
         private static CoordinateSystem _resolveNamedCsStorageUnits(CoordinateSystem cs, string inputStorageUnitName)
         {
             // An empty unit string means "keep the stored unit" and returns the found instance
-            // itself, not a copy. A null string does not take this path and goes on to
-            // MeasureUnit.Parse.
+            // itself, not a copy. A null string does not take this path and matches no unit.
             if (inputStorageUnitName == "")  // search cs with cs storage units
                 return cs;
-            // The unit name goes through the JSON parser, so this argument must be a serialized
-            // unit object; anything that fails both unit contracts makes the search return null.
-            MeasureUnit unit = MeasureUnit.Parse(inputStorageUnitName);
+            // The unit is one of the units defined below, found by its name, alias or abbreviation
+            // ("metre" or "m"); any other name makes the search return null.
+            MeasureUnit unit = typeof(DistanceUnit).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+                .Concat(typeof(AngularUnit).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                .Select(field => field.GetValue(null) as MeasureUnit)
+                .FirstOrDefault(u => (object)u != null && (u.Metadata.Name == inputStorageUnitName || u.Metadata.Alias == inputStorageUnitName || u.Metadata.Abbreviation == inputStorageUnitName));
             if (unit == null)
                 return null;
             // A distance unit cannot stand in for an angular one or the reverse, so a kind
