@@ -361,8 +361,8 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       
       protected void prepareSpatialFilters() {
          // Filters are appended to the end of the text, before a closing ORDER BY; after a GROUP BY
-         // clause they would not form a valid query. The check matches only the exact lowercase "group by" with a single
-         // space.
+         // clause they would not form a valid query. The check matches only the exact lowercase
+         // "group by" with a single space.
          if (CommandText.ToLower().Contains("group by"))
             throw new ArgumentException("sorry, group by is currently unsupported");
          // Without a filter set there is no filtering. The value must be a dictionary keyed by
