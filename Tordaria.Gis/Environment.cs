@@ -74,6 +74,7 @@ namespace Tordaria.Gis
             {
                 CoordinateSystem csClone = cs.Clone();
                 csClone.Unit = measureUnit;
+                csClone.DefaultEnvelope = new MeasureUnitTransform(cs, csClone).TransformBox(cs.DefaultEnvelope);
                 return csClone;
             }
 
@@ -290,6 +291,7 @@ namespace Tordaria.Gis
 
             FileStream fs = new FileStream(systemPath, FileMode.Create, FileAccess.Write); // filestream
             fs.Write(ms.ToArray(), 0, (Int32)ms.Length);
+            fs.Close();
 
             return true;
         }
@@ -397,10 +399,7 @@ namespace Tordaria.Gis
                     {
                         if (transform is ChainedTransform)
                         {
-                            foreach (SRSTransform s in ((ChainedTransform)transform).CoordinateTransformList)
-                            {
-                                ttl.Insert(0, s);
-                            }
+                            ttl.InsertRange(0, ((ChainedTransform)transform).CoordinateTransformList);
                         }
                         else
                         {
@@ -429,7 +428,7 @@ namespace Tordaria.Gis
                         }
                         else
                         {
-                            ttl.Insert(0, transform);
+                            ttl.Add(transform);
                         }
                         return ttl;
                     }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Json;
 using Tordaria.Gis.DataServices;
 using Tordaria.Gis.DataServices.GDO.Sqlserver;
@@ -63,6 +64,7 @@ namespace Tordaria.Gis.Tests
             system.Components.Add("GridDataDecoders", new CustomComponentSet { { ".tst", Component("Tordaria.Gis.GisSettings") }, { ".tsu", Component("Tordaria.Gis.CustomComponentSet") } });
             system.Components.Add("ProjectionTransforms", null);
             system.Libraries.SRSLibrary.CoordinateSystems.Add(SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "4326", ""));
+            system.Libraries.SRSLibrary.CoordinateSystems.Add(SearchCoordinateSystem.ByAuthorityAndCode("INGR", "49", ""));
             system.Libraries.SRSTransformLibrary.Transformations.Add(SearchTransform.Transforms[0]);
             using (FileStream fs = new FileStream(SystemFile, FileMode.Create))
                 new DataContractJsonSerializer(typeof(SystemEnvironmentPersistables)).WriteObject(fs, system);
@@ -78,6 +80,7 @@ namespace Tordaria.Gis.Tests
             Assert.Empty(Environment.Components["ProjectionTransforms"]);
             Assert.Single(Environment.Libraries.SRSTransformLibrary.Transformations);
             Assert.Equal(4326, Environment.SearchSrsBy("EPSG", "4326", "degree").Metadata.AuthorityCode);
+            Assert.Equal(-904554 / DistanceUnit.ProjectedDegree.MetersPerUnit, Environment.SearchSrsBy("INGR", "49", "PROJDEGREE").DefaultEnvelope.Left, 9);
 
             // A project saved and opened again becomes the level above the system level: its entries win.
             Environment.CreateProject("merge");
@@ -149,6 +152,20 @@ namespace Tordaria.Gis.Tests
             Environment.SearchTransformationBy(wgs84, besselInGrads).Transform(c);
             Assert.Equal((14.419686616816794 + 17 + 40 / 60.0) * 400 / 360, c.X, 6);
             Assert.Equal(50.08812933849475 * 400 / 360, c.Y, 6);
+
+            // With library steps from a geographic system to itself, the projection's own steps
+            // come first when unprojecting and last when projecting.
+            foreach (GeographicCoordinateSystem g in new[] { bessel, (GeographicCoordinateSystem)wgs84 })
+            {
+                var shift = testSRST.testBursaWolfTransform.CreateTransform_jtsk_wgs84();
+                shift.Source = g;
+                shift.Target = g;
+                Environment.Libraries.SRSTransformLibrary.Transformations.Add(shift);
+            }
+            Assert.Equal(new[] { typeof(XYQuadrantTransform), typeof(KrovakProjection), typeof(BursaWolfGeographicTransform) },
+                ((ChainedTransform)Environment.SearchTransformationBy(jtsk, bessel)).CoordinateTransformList.Select(t => t.GetType()));
+            Assert.Equal(new[] { typeof(BursaWolfGeographicTransform), typeof(EquirectangularProjection) },
+                ((ChainedTransform)Environment.SearchTransformationBy(wgs84, SearchCoordinateSystem.ByAuthorityAndCode("EPSG", "32662", ""))).CoordinateTransformList.Select(t => t.GetType()));
         }
 
         [Fact]

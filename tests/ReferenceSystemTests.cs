@@ -49,6 +49,7 @@ namespace Tordaria.Gis.Tests
             // Another unit gives a copy; the cached system keeps its own.
             CoordinateSystem inDegrees = lookup("INGR", "49", "PROJDEGREE");
             Assert.True(inDegrees.Unit.EqualParams(DistanceUnit.ProjectedDegree));
+            Assert.Equal(-904554 / DistanceUnit.ProjectedDegree.MetersPerUnit, inDegrees.DefaultEnvelope.Left, 9);
             Assert.True(lookup("INGR", "49", "").Unit.EqualParams(DistanceUnit.Meter));
             Assert.Null(lookup("INGR", "49", "furlong"));
             Assert.Null(lookup("INGR", "49", "degree"));

@@ -122,9 +122,9 @@ namespace Tordaria.Gis.ReferenceSystemServices
                 // SRSTransform.Transforms. Changing its Unit in place would alter every later
                 // search result, so the clone takes the new unit instead.
                 var ncs = cs.Clone();
-                // Only the Unit reference is replaced. The axes, bounds and other values in the
-                // clone keep their stored numbers, and nothing here rescales them.
+                // The projections read the storage unit; the envelope is rescaled into it here.
                 ncs.Unit = unit; // use ncs measure unit since "cs" can be cached in _coordinates list and we should not to modify it
+                ncs.DefaultEnvelope = new MeasureUnitTransform(cs, ncs).TransformBox(cs.DefaultEnvelope);
                 return ncs;
             }
             return cs;

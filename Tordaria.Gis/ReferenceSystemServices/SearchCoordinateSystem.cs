@@ -153,9 +153,10 @@ namespace Tordaria.Gis.ReferenceSystemServices
             }
             else
             {
-                // adjust distance unit on a copy and return it, so the cached system keeps its unit
+                // adjust unit and envelope on a copy and return it, so the cached system keeps its unit
                 CoordinateSystem output = cs.Clone();
                 output.Unit = inputUnits;
+                output.DefaultEnvelope = new Transformations.MeasureUnitTransform(cs, output).TransformBox(cs.DefaultEnvelope);
                 return output;
             }
         }
