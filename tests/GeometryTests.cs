@@ -70,6 +70,20 @@ namespace Tordaria.Gis.Tests
         }
 
         [Fact]
+        public void CollectionIsEmptyWithTheEmptyBoxUntilAnItemIsAdded()
+        {
+            var points = new MultiPoint();
+            Assert.True(points.IsEmpty);
+            Assert.Equal(new BoundingBox(), points.BoundingBox);
+            Assert.Equal(new BoundingBox(), new Polygon().BoundingBox);
+            points.Add(new Point(5, -1, 0));
+            Assert.False(points.IsEmpty);
+            Assert.Equal(5, points.BoundingBox.Left);
+            points.Clear();
+            Assert.True(points.IsEmpty);
+        }
+
+        [Fact]
         public void ClockwiseArcHasItsCentreRightOfTheChord()
         {
             var arc = new Arc(0, 10, 0, 10, 0, 0, 0, 0, -1, 10);

@@ -49,6 +49,7 @@ namespace Tordaria.Gis.Geometry
         {
             firstItem = null;
             ItemCount = 0;
+            _isEmpty = true;
         }
 
         public int IndexOf(GeometryBase oGeom)
@@ -103,6 +104,7 @@ namespace Tordaria.Gis.Geometry
                 currComponent.next.next = null;
             }
             ItemCount += 1;
+            _isEmpty = false;
         }
 
         public void Insert(int Index, GeometryBase oGeom)
@@ -165,7 +167,9 @@ namespace Tordaria.Gis.Geometry
         internal override BoundingBox getEnvelope()
         {
             double xlo, ylo, xhi, yhi;
-            // An empty collection fails here, because this[0] throws.
+            // An empty collection has the empty box, both corners at [0,0].
+            if (ItemCount == 0)
+                return _envelope = new BoundingBox();
             BoundingBox box = this[0].getEnvelope();
 
             xlo = box.Left;

@@ -37,7 +37,9 @@ namespace Tordaria.Gis.Geometry
         internal override Support.BoundingBox getEnvelope()
         {
             // Holes lie inside the exterior, so the exterior ring alone determines the polygon's
-            // envelope.
+            // envelope. Without any ring it is the collection's empty box.
+            if (Count == 0)
+                return base.getEnvelope();
             return this[0].getEnvelope();
         }
     }
