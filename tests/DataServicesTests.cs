@@ -284,7 +284,8 @@ namespace Tordaria.Gis.Tests
             // A command made with its text alone has no connection to read metadata through yet.
             Assert.Null(new GdoSqlCommand("select * from roads").Connection);
 
-            var cmd = new GdoSqlCommand("select * from [DS_LHPO_WORK].[dbo].[F_A_PSK] p where p.ID > @id order by p.ID", new SchemaOnlyConnection());
+            const string text = "select * from [DS_LHPO_WORK].[dbo].[F_A_PSK] p where p.ID > @id order by p.ID";
+            var cmd = new GdoSqlCommand(text, new SchemaOnlyConnection());
             cmd.Parameters.Add(new GdoSqlParameter("@id", 5));
             cmd.Parameters.Add(new GdoSqlParameter("Tordaria.Gis.CoarseSpatialFilterSet", new SpatialFilterSet { { "Geometry", new BoundingBox(1, 2, 3, 4) } }));
             // The SqlConnection behind the schema-only connection is closed, so only the preparation runs.
@@ -292,6 +293,10 @@ namespace Tordaria.Gis.Tests
             var sql = (System.Data.SqlClient.SqlCommand)typeof(GdoSqlCommand).GetField("_sqlCmd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cmd);
             Assert.Equal(5, sql.Parameters["@id"].Value);
             Assert.False(sql.Parameters.Contains("Tordaria.Gis.CoarseSpatialFilterSet"));
+            Assert.Equal(3.0, sql.Parameters["@CoarseSpatialFilter_xhi"].Value);
+            // The filtered text served that execution only: the text as set is back, to be filtered once again.
+            Assert.Equal(text, cmd.CommandText);
+            Call(cmd, typeof(GdoSqlCommand), "prepareSpatialFilters");
             Assert.EndsWith("where p.ID > @id  and p.Geometry_xlo < @CoarseSpatialFilter_xhi and p.Geometry_ylo < @CoarseSpatialFilter_yhi and " +
                             "p.Geometry_xhi > @CoarseSpatialFilter_xlo and p.Geometry_yhi > @CoarseSpatialFilter_ylo  order by p.ID", cmd.CommandText);
 

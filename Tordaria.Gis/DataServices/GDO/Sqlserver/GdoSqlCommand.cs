@@ -318,24 +318,35 @@ namespace Tordaria.Gis.DataServices.GDO.Sqlserver {
       
       /// <summary>
       /// Spatial filters are applied only on the reader paths; ExecuteNonQuery and ExecuteScalar
-      /// run the text as set.
+      /// run the text as set. The filtered text serves one execution, and the text as set is
+      /// put back, so a command executed again is filtered once.
       /// </summary>
       public GdoSqlDataReader ExecuteReader() {
          validateBeforeRun();
          prepareSqlParameters();
+         string text = _sqlCmd.CommandText;
          // do intervene      
          if(Parameters != null)
             prepareSpatialFilters();
          // this should return my implementation of datareader which provides spatial operation services.
-         return getgdosqlDataReader(_sqlCmd.ExecuteReader());
+         try {
+            return getgdosqlDataReader(_sqlCmd.ExecuteReader());
+         } finally {
+            _sqlCmd.CommandText = text;
+         }
       }
 
       public GdoSqlDataReader ExecuteReader(CommandBehavior behavior) {
          validateBeforeRun();
          prepareSqlParameters();
+         string text = _sqlCmd.CommandText;
          if(Parameters != null)
             prepareSpatialFilters();
-         return getgdosqlDataReader(_sqlCmd.ExecuteReader(behavior));
+         try {
+            return getgdosqlDataReader(_sqlCmd.ExecuteReader(behavior));
+         } finally {
+            _sqlCmd.CommandText = text;
+         }
       }
 
       protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) {
