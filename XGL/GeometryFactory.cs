@@ -49,8 +49,7 @@ namespace XGL
 			return null;
 		}
 		/// <summary>
-		/// Returns one shared Point or Polygon instance per factory, so two calls hand back the
-		/// same object; the blob is not imported.
+		/// Returns a new Point or Polygon imported from the blob.
 		/// </summary>
 		public System.Object CreateFromINGRB(byte[] vData)
 		{
@@ -60,9 +59,13 @@ namespace XGL
 			switch((short)vData[0])
 			{
 				case INGR_POINT_GEOMETRY_SHORT:
+					mvarPoint = new Point();
+					mvarPoint.ImportFromINGRB(vData);
 					objGeometry = mvarPoint;
 					break;
 				case INGR_POLYGON_GEOMETRY_SHORT:
+					mvarPolygon = new Polygon();
+					mvarPolygon.ImportFromINGRB(vData);
 					objGeometry = mvarPolygon;
 					break;
 				// Any other type code, including the other native codes declared above, yields

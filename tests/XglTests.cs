@@ -78,6 +78,8 @@ namespace Tordaria.Gis.Tests
             var back = new XGL.Point();
             back.ImportFromINGRB(ingr);
             Assert.Equal(new[] { 3.5, -4.5 }, new[] { back.X, back.Y });
+            var made = (XGL.Point)new XGL.GeometryFactory().CreateFromINGRB(ingr);
+            Assert.Equal(new[] { 3.5, -4.5 }, new[] { made.X, made.Y });
 
             byte[] blob = new byte[64];
             blob[0] = 200;
